@@ -1,0 +1,26 @@
+using Microsoft.Xna.Framework.Net;
+
+namespace Orb_Tower_Defense
+{
+    public class LobbyPlayer
+    {
+        public string Name { get; set; }
+        public int ID { get; set; }
+        public bool IsReady { get; set; }
+        public bool HasVoted { get; set; }
+        public bool IsMuted { get; set; }
+        public int Tag { get; set; }
+
+        /// <summary>
+        /// HasVoted keeps its default of false.
+        /// </summary>
+        public LobbyPlayer(string name, int id)
+        {
+            Tag = 0;
+            IsMuted = false;
+            IsReady = false;
+            Name = name;
+            ID = id;
+        }
+    }
+}

@@ -1,0 +1,127 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+namespace Orb_Tower_Defense
+{
+	public abstract class GameOverScreen
+	{
+		bool drawCountinue;
+		public int towersBuilt, towersSold;
+		public int upgradesPurchased;
+		public int creepsKilled;
+		public int hours, minutes, seconds;
+		public static SpriteFont Font;
+
+		private Vector2 gameOverTextPos;
+		private Vector2 extraTextPos;
+		private Vector2 towersBuildTextPos;
+		private Vector2 towersSoldTextPos;
+		private Vector2 upgradesPurchasedTextPos;
+		private Vector2 creepsKilledTextPos;
+		private Vector2 timePlayedTextPos;
+		private Vector2 additionalTextPos;
+		private BoundingRectangle continueRect;
+		/// <summary>
+		/// additonalText holds the Victory or Defeat heading, and AdditionalText holds the
+		/// subclass's summary line.
+		/// </summary>
+		public string additonalText, AdditionalText;
+		public Color color;
+
+		public GameOverScreen(int towersBuilt, int towersSold, int upgradesPurchased, int creepsKilled, TimeSpan timePlayed, string extraText, bool drawCountinue)
+		{	
+			this.drawCountinue = drawCountinue;
+			this.towersBuilt = towersBuilt;
+			this.towersSold = towersSold;
+			this.upgradesPurchased = upgradesPurchased;
+			this.creepsKilled = creepsKilled;
+			this.hours = timePlayed.Hours;
+			this.minutes = timePlayed.Minutes;
+			this.seconds = timePlayed.Seconds;
+			this.additonalText = extraText;
+
+			gameOverTextPos = new Vector2(60, 60);
+			// Places the Victory or Defeat text just after "Game Over - ", pulled back 10 pixels
+			// to close the gap.
+			extraTextPos = new Vector2(gameOverTextPos.X + MainMenu.Font.MeasureString("Game Over - ").X - 10, 60);
+			towersBuildTextPos = new Vector2(100, gameOverTextPos.Y + MainMenu.Font.MeasureString("Game Over").Y);
+			// Each row sits one line height lower than the row above, using the height of "Towers
+			// Sold" as a fixed line height.
+			towersSoldTextPos = new Vector2(100, towersBuildTextPos.Y + Font.MeasureString("Towers Sold").Y);
+			upgradesPurchasedTextPos = new Vector2(100, towersSoldTextPos.Y + Font.MeasureString("Towers Sold").Y);
+			creepsKilledTextPos = new Vector2(100, upgradesPurchasedTextPos.Y + Font.MeasureString("Towers Sold").Y);
+			timePlayedTextPos = new Vector2(100, creepsKilledTextPos.Y + Font.MeasureString("Towers Sold").Y);
+			additionalTextPos = new Vector2(100, timePlayedTextPos.Y + Font.MeasureString("Towers Sold").Y);
+			// Right-aligns the Continue text so that its bottom-right corner is at (740, 420).
+			continueRect = new BoundingRectangle(new Vector2(740 - MainMenu.Font.MeasureString("Continue").X, 420 - MainMenu.Font.MeasureString("Continue").Y), MainMenu.Font.MeasureString("Continue"));
+		}
+
+		public void Draw(SpriteBatch sb)
+		{
+			// Draw black background
+			sb.Draw(MainMenu.DarkScreen, -Game1.game.game1.offset, Color.White);
+			sb.Draw(MainMenu.MenuBoardTexture, Vector2.Zero, Color.White);
+			
+			sb.DrawString(MainMenu.Font, "Game Over - ", this.gameOverTextPos, Color.White);
+			sb.DrawString(MainMenu.Font, additonalText, extraTextPos, color);
+			sb.DrawString(Font, "Towers Built: " + this.towersBuilt.ToString(), this.towersBuildTextPos, Color.White);
+			sb.DrawString(Font, "Towers Sold: " + this.towersSold.ToString(), this.towersSoldTextPos, Color.White);
+			sb.DrawString(Font, "Upgrades Purchased: " + this.upgradesPurchased.ToString(), this.upgradesPurchasedTextPos, Color.White);
+			sb.DrawString(Font, "Creeps killed: " + this.creepsKilled.ToString(), this.creepsKilledTextPos, Color.White);
+			// Pads each part to two digits, giving times like 01:05:09. Days are dropped, so 25
+			// hours shows as 01.
+			sb.DrawString(Font, "Time Played: " + ((hours < 10 ? "0" + hours.ToString() : hours.ToString()) + ":" + (minutes < 10 ? "0" + minutes.ToString() : minutes.ToString()) + ":" + (seconds < 10 ? "0" + seconds.ToString() : seconds.ToString())), this.timePlayedTextPos, Color.White);
+			sb.DrawString(Font, AdditionalText, this.additionalTextPos, Color.White);
+			if (drawCountinue)
+			{
+				sb.DrawString(MainMenu.Font, "Continue", continueRect.Position, MainMenu.green);
+			}
+		}
+
+		public void Update()
+		{
+			// Continue fires when A was held in the previous frame and has been released in this
+			// one, so it acts once, on release.
+			GamePadButtons b = Game1.oldGamePadState[0].Buttons;
+			if (b.A == ButtonState.Pressed)
+			{
+				if (Game1.newGamePadState[0].Buttons.A == ButtonState.Released)
+				{
+					Game1.game.game1.GoToMainMenu();
+				}
+			}
+		}
+	}
+
+	public class WinScreen : GameOverScreen
+	{
+		int health, healthMax;
+		public WinScreen(int health, int healthMax, int towersBuilt, int towersSold, int upgradesPurchased, int creepsKilled, TimeSpan timePlayed, bool drawCountinue = true)
+			: base(towersBuilt, towersSold, upgradesPurchased, creepsKilled, timePlayed,"Victory", drawCountinue)
+		{
+			this.health = health;
+			this.healthMax = healthMax;
+			this.color = new Color(0, 167, 000);
+			// Shows the health left as "Health: current/max".
+			this.AdditionalText = "Health: " + health.ToString() + "/" + healthMax.ToString();
+
+		}
+	}
+
+	public class LoseScreen : GameOverScreen
+	{
+		int round, roundMax;
+		public LoseScreen(int round, int roundMax, int towersBuilt, int towersSold, int upgradesPurchased, int creepsKilled, TimeSpan timePlayed, bool drawCountinue = true)
+			: base(towersBuilt, towersSold, upgradesPurchased, creepsKilled, timePlayed, "Defeat", drawCountinue)
+		{
+			this.round = round;
+			this.color = Color.Red;
+			this.roundMax = roundMax;
+			// Shows how far the player got as "Round: current/max".
+			this.AdditionalText = "Round: " + round.ToString() + "/" + roundMax.ToString();
+
+		}
+	}
+}
