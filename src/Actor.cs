@@ -135,7 +135,7 @@ namespace Orb_Tower_Defense
                 drawRect.X = frameX * (int)frameSize.X;
                 drawRect.Y = frameY * (int)frameSize.Y;
             }
-            public virtual void Update(GameTime gameTime, Vector2? position)
+            public virtual void Update(GameTime gameTime, Vector2? position = null)
             {
                 if (!done)
                 {

@@ -31,7 +31,7 @@ namespace Orb_Tower_Defense
         public bool SpeedUp { get; set; }
         public GameOverScreen GameOverScreen;
 
-        public Player(int health, int cash, int id)
+        public Player(int health, int cash, int id = 0)
         {
             SpeedUp = false;
             IsReadyToStartRound = false;

@@ -156,7 +156,9 @@ namespace Orb_Tower_Defense
                 if (!ShouldExitOnResume)
                 {
                     //Making sure that the optionsmenu is in the correct spot after a reset
-                    mainMenu.optionsMenu.FixSpots();
+                    //(MonoGame activates the game once before LoadContent has made the menu)
+                    if (mainMenu != null)
+                        mainMenu.optionsMenu.FixSpots();
                     //Resume the song
                     if (MediaPlayer.GameHasControl)
                     {
@@ -712,6 +714,8 @@ namespace Orb_Tower_Defense
             sharedSaveDevice.DeviceSelectorCanceled += (s, e) => e.Response = SaveDeviceEventResponse.Force;
             //Register an event handler that will be called if the device gets disconnected
             sharedSaveDevice.DeviceDisconnected += (s, e) => e.Response = SaveDeviceEventResponse.Force;
+            //Loads the saved settings once the device is ready
+            sharedSaveDevice.DeviceSelected += (s, e) => LoadSettings();
             //Prompts the user for a save device
             sharedSaveDevice.PromptForDevice();
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
@@ -15,5 +16,10 @@ namespace Orb_Tower_Defense
         void CloseLobby();
         void Update(GameTime gameTime);
         void Draw(SpriteBatch sb);
+        /// <summary>
+        /// Takes a player id and returns an int index.
+        /// </summary>
+        int FindPlayerByID(int id);
+        List<LobbyPlayer> players { get; set; }
     }
 }

@@ -38,24 +38,6 @@ namespace Orb_Tower_Defense
                 HowToPlay
             }//end of MState
 
-            public enum TUState : int
-            {
-                Water,
-                Fire,
-                Plant,
-                Electric,
-                None
-            }//end of TUState
-
-            public enum HTPState : int
-            {
-                RandomPage,
-                GeneralPage,
-                ClassicPage,
-                FreestylePage,
-                None
-            }//end of HTPState
-
             private enum SelectedState : int
             {
                 Back,

@@ -4,7 +4,6 @@ namespace Orb_Tower_Defense
     using Microsoft.Xna.Framework.Graphics;
 	using Microsoft.Xna.Framework.Audio;
 
-    using MainMenu = Orb_Tower_Defense.MainMenu;
 
     /// <summary>
     /// One-button dialog that reports to IOk when confirmed.

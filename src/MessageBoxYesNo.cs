@@ -5,7 +5,6 @@ namespace Orb_Tower_Defense
     using Microsoft.Xna.Framework.Input;
 	using Microsoft.Xna.Framework.Audio;
 
-	using MainMenu = Orb_Tower_Defense.MainMenu;
 
     /// <summary>
     /// Two-choice dialog. Yes is selected at the start, and the answer goes to the IYesNo handler

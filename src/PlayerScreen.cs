@@ -10,8 +10,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-using FireFighter;
-using FireFighter.OTDNetwork.Lobby;
 using Microsoft.Xna.Framework.Net;
 
 namespace Orb_Tower_Defense
@@ -95,7 +93,7 @@ namespace Orb_Tower_Defense
                         // Packet layout: an int 0, the packet type, then a bool sent as the
                         // reverse of the new IsMuted flag.
                         Packet.packetWriter.Write((int)0);
-                        Packet.packetWriter.Write((byte)PacketType.MuteOnOf);
+                        Packet.packetWriter.Write(Packet.PACKETID_VOICE);
                         Packet.packetWriter.Write((bool)!Game1.lobby.players[Game1.lobby.FindPlayerByID(gamers[selectedPlayer].Id)].IsMuted);
                         // The packet is sent reliably and only to the gamer being muted or
                         // unmuted.

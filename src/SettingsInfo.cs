@@ -11,9 +11,9 @@ namespace Orb_Tower_Defense
     /// </summary>
     public class SettingsInfo
     {
-        public double MusicVolume = 1;
-        public double SoundVolume = 1;
-        public double Width = .15;
-        public double Height = .15;
+        public float MusicVolume = 1;
+        public float SoundVolume = 1;
+        public float Width = .15f;
+        public float Height = .15f;
     }
 }

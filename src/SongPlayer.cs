@@ -9,7 +9,7 @@ namespace Orb_Tower_Defense
 	public class Playlist
 	{
 		public Song[] Songs { get; private set; }
-		public Playlist(Song[] songs)
+		public Playlist(params Song[] songs)
 		{
 			Songs = songs;
 		}

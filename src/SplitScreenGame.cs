@@ -329,7 +329,7 @@ namespace Orb_Tower_Defense
                     currentRound.Draw(sb);
                     towerManager.Draw(sb);
                     towerManager.DrawEffects(sb);
-                    if (gameMode == GameMode.SinglePlayer)
+                    if (gameMode != GameMode.Multiplayer)
                         currentRound.DrawPath(sb);
                     if (startColor.A != 0)
                     {

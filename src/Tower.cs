@@ -308,7 +308,7 @@ namespace Orb_Tower_Defense
             // The menu layout depends on the upgrade path and on whether moving is allowed. Move
             // (p5[4]) is only shown in singleplayer before the round has started. The highlighted
             // button is drawn at 1.25 scale in white, and the others at 1.0 in light grey.
-            if (rangeUpgrade && !game.ui.HasStarted && game.gameMode == GameMode.Singleplayer)
+            if (rangeUpgrade && !game.ui.HasStarted && game.gameMode != GameMode.Multiplayer)
             {
                 if (selected == Selection.Cancel)
                 {
@@ -353,7 +353,7 @@ namespace Orb_Tower_Defense
             }
             else if (rangeUpgrade)
             {
-                if ((game.ui.HasStarted && game.gameMode == GameMode.Singleplayer) || (game.gameMode != GameMode.Singleplayer))
+                if ((game.ui.HasStarted && game.gameMode != GameMode.Multiplayer) || (game.gameMode == GameMode.Multiplayer))
                 {
                     if (selected == Selection.Cancel)
                     {
@@ -389,7 +389,7 @@ namespace Orb_Tower_Defense
                     }
                 }
             }
-            else if (upUpgrade && !game.ui.HasStarted && game.gameMode == GameMode.Singleplayer)
+            else if (upUpgrade && !game.ui.HasStarted && game.gameMode != GameMode.Multiplayer)
             {
                 if (selected == Selection.Cancel)
                 {
@@ -435,7 +435,7 @@ namespace Orb_Tower_Defense
             }
             else if (upUpgrade)
             {
-                if ((game.ui.HasStarted && game.gameMode == GameMode.Singleplayer) || (game.gameMode != GameMode.Singleplayer))
+                if ((game.ui.HasStarted && game.gameMode != GameMode.Multiplayer) || (game.gameMode == GameMode.Multiplayer))
                 {
                     if (selected == Selection.Cancel)
                     {
@@ -470,7 +470,7 @@ namespace Orb_Tower_Defense
                 }
             }
 
-            else if (!upUpgrade && !rangeUpgrade && !game.ui.HasStarted && game.gameMode == GameMode.Singleplayer)
+            else if (!upUpgrade && !rangeUpgrade && !game.ui.HasStarted && game.gameMode != GameMode.Multiplayer)
             {
                 if (selected == Selection.Cancel)
                 {
@@ -499,7 +499,7 @@ namespace Orb_Tower_Defense
             }
             else if (!upUpgrade && !rangeUpgrade)
             {
-                if ((game.ui.HasStarted && game.gameMode == GameMode.Singleplayer) || (game.gameMode != GameMode.Singleplayer))
+                if ((game.ui.HasStarted && game.gameMode != GameMode.Multiplayer) || (game.gameMode == GameMode.Multiplayer))
                 {
                     if (selected == Selection.Cancel)
                     {
@@ -581,7 +581,7 @@ namespace Orb_Tower_Defense
                 switch (tier)
                 {
                     case TowerTier.One:
-                        if(!game.ui.HasStarted && game.gameMode == GameMode.Singleplayer)
+                        if(!game.ui.HasStarted && game.gameMode != GameMode.Multiplayer)
                         {
                             // The wedges are 270..342 for Cancel, 342..54 wrapping through 0 for
                             // the top slot, 54..126 for the right slot, 126..198 for the
@@ -636,7 +636,7 @@ namespace Orb_Tower_Defense
                     case TowerTier.TwoM:
                     case TowerTier.ThreeR:
                     case TowerTier.ThreeM:
-                        if (!game.ui.HasStarted && game.gameMode == GameMode.Singleplayer)
+                        if (!game.ui.HasStarted && game.gameMode != GameMode.Multiplayer)
                         {
                             if (angle <= 360 - 18 && angle > 360 - 90)
                             {
@@ -685,7 +685,7 @@ namespace Orb_Tower_Defense
                         break;
                     case TowerTier.FourR:
                     case TowerTier.FourM:
-                        if (!game.ui.HasStarted && game.gameMode == GameMode.Singleplayer)
+                        if (!game.ui.HasStarted && game.gameMode != GameMode.Multiplayer)
                         {
                             if (angle <= 360 - 18 && angle > 360 - 90)
                             {

@@ -17,6 +17,28 @@ namespace Orb_Tower_Defense
 
         bool pulse = false;
 
+        //A sheet of four 75x75 frames in a row, played once on each pulse
+        public TowerActor(ElementType element, Vector2 position)
+            : base(GetTexture(element), new Vector2(75, 75), new Vector2(4, 0), 4, 16, position + adder)
+        {
+        }
+
+        //Picks the tower texture of the element
+        static Texture2D GetTexture(ElementType element)
+        {
+            switch (element)
+            {
+                case ElementType.Water:
+                    return WaterTowerActorTexture;
+                case ElementType.Fire:
+                    return FireTowerActorTexture;
+                case ElementType.Plant:
+                    return PlantTowerActorTexture;
+                default:
+                    return ElectricTowerActorTexture;
+            }
+        }
+
         /// <summary>
         /// This hides the base property with a setter only. Writes through an Actor reference skip
         /// the offset, and reads fall back to the base getter.
@@ -48,7 +70,7 @@ namespace Orb_Tower_Defense
             }
         }
 
-        public override void Update(GameTime gameTime, Vector2? position)
+        public override void Update(GameTime gameTime, Vector2? position = null)
         {
             // Adding to a null position stays null, so with no position given the actor keeps its
             // place.

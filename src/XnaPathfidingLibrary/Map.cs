@@ -107,7 +107,7 @@ namespace XnaPathfidingLibrary
 
 			Microsoft.Xna.Framework.Point position = node.Position;
 
-			if (type == SearchType.Orthagonal)
+			if (type == SearchType.FourWay)
 			{
 				if (orientation == SearchOrientation.Clockwise)
 				{

@@ -1,0 +1,94 @@
+using System;
+using System.Runtime.InteropServices;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Orb_Tower_Defense;
+using Xunit;
+
+// One Game1 at a time: the game keeps its state in statics.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Orb_Tower_Defense.Tests
+{
+    // Pad buttons as SDL numbers them on a virtual game controller (shared/NOTES.md).
+    public enum Pad
+    {
+        A = 0, B = 1, X = 2, Y = 3, Back = 4, Start = 6, LB = 9, RB = 10,
+        Up = 11, Down = 12, Left = 13, Right = 14
+    }
+
+    /// <summary>
+    /// Starts the real Game1 as Program does, steps it one frame at a time and presses buttons on
+    /// virtual SDL gamepads, which MonoGame's GamePad reads like real ones.
+    /// </summary>
+    public sealed class GameDriver : IDisposable
+    {
+        const string Lib = "libSDL2-2.0.so.0";
+        [DllImport(Lib)] static extern int SDL_JoystickAttachVirtual(int type, int naxes, int nbuttons, int nhats);
+        [DllImport(Lib)] static extern IntPtr SDL_JoystickOpen(int deviceIndex);
+        [DllImport(Lib)] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+        [DllImport(Lib)] static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
+        [DllImport(Lib)] static extern void SDL_JoystickUpdate();
+
+        public readonly Game1 Game;
+        readonly IntPtr[] pads;
+
+        public GameDriver(int padCount = 1)
+        {
+            // Statics that outlive a Game1 are cleared, as at a fresh start of the program.
+            Game1.game = null;
+            Game1.lobby = null;
+            Game1.ShouldExitOnResume = false;
+            Game1.ShowMarket = false;
+            Game = new Game1();
+            pads = new IntPtr[padCount];
+            for (int i = 0; i < padCount; i++)
+            {
+                pads[i] = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, 15, 1));
+                // Triggers rest fully released.
+                SDL_JoystickSetVirtualAxis(pads[i], 4, short.MinValue);
+                SDL_JoystickSetVirtualAxis(pads[i], 5, short.MinValue);
+            }
+            SDL_JoystickUpdate();
+            Frames(3);
+        }
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+                Game.RunOneFrame();
+        }
+
+        /// <summary>
+        /// Holds a button for two frames and releases it for two: the game acts on most buttons
+        /// on release.
+        /// </summary>
+        public void Press(Pad button, int pad = 0)
+        {
+            Hold(button, true, pad);
+            Frames(2);
+            Hold(button, false, pad);
+            Frames(2);
+        }
+
+        public void Hold(Pad button, bool down, int pad = 0)
+        {
+            SDL_JoystickSetVirtualButton(pads[pad], (int)button, (byte)(down ? 1 : 0));
+            SDL_JoystickUpdate();
+        }
+
+        /// <summary>
+        /// Sets a stick or trigger axis: 0 LeftX, 1 LeftY (+ is down), 2 RightX, 3 RightY, 4 LT, 5 RT.
+        /// </summary>
+        public void Axis(int axis, short value, int pad = 0)
+        {
+            SDL_JoystickSetVirtualAxis(pads[pad], axis, value);
+            SDL_JoystickUpdate();
+        }
+
+        public void Dispose()
+        {
+            Game.Dispose();
+        }
+    }
+}
