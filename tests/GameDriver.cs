@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -33,13 +34,21 @@ namespace Orb_Tower_Defense.Tests
         public readonly Game1 Game;
         readonly IntPtr[] pads;
 
-        public GameDriver(int padCount = 1)
+        /// <summary>
+        /// saveDir is the save device's folder; by default a new empty one.
+        /// </summary>
+        public GameDriver(int padCount = 1, string saveDir = null)
         {
-            // Statics that outlive a Game1 are cleared, as at a fresh start of the program.
+            Environment.SetEnvironmentVariable("OTD_SAVE_DIR", saveDir ?? NewFolder());
+            // Statics that outlive a Game1 are cleared, as at a fresh start of the program: an
+            // unpaid copy with nobody signed in.
             Game1.game = null;
             Game1.lobby = null;
             Game1.ShouldExitOnResume = false;
             Game1.ShowMarket = false;
+            Guide.IsTrialMode = true;
+            for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
+                Guide.SignOut(i);
             Game = new Game1();
             pads = new IntPtr[padCount];
             for (int i = 0; i < padCount; i++)
@@ -51,6 +60,13 @@ namespace Orb_Tower_Defense.Tests
             }
             SDL_JoystickUpdate();
             Frames(3);
+        }
+
+        public static string NewFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "otd-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
         }
 
         public void Frames(int count)
