@@ -38,9 +38,10 @@ namespace Orb_Tower_Defense
 
         /// <summary>
         /// Display order: the session's gamers sorted by kill count, highest first. playerSelected
-        /// indexes this list, not players.
+        /// indexes this list, not players. Empty until the session's first Update raises the
+        /// joins, which comes after the lobby is first drawn.
         /// </summary>
-        private List<NetworkGamer> gamers;
+        private List<NetworkGamer> gamers = new List<NetworkGamer>();
 
         private bool IsShowingAreYouSure;
 
