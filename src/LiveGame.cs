@@ -405,11 +405,11 @@ namespace Orb_Tower_Defense
         }
 
         /// <summary>
-        /// Stores an incoming packet so it can be processed on its turn
+        /// Stores the incoming packets so each can be processed on its turn
         /// </summary>
         private void ReadPackets()
         {
-            if (session.LocalGamers[0].IsDataAvailable)
+            while (session.LocalGamers[0].IsDataAvailable)
             {
                 StoredPacket packet = new StoredPacket();
                 storedPackets.Add(packet);
