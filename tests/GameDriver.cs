@@ -50,6 +50,9 @@ namespace Orb_Tower_Defense.Tests
             for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
                 Guide.SignOut(i);
             Game = new Game1();
+            // One update of 18 ms per frame however slow the machine is: a late frame does not
+            // catch up with extra updates, so a button held two frames is seen in two updates.
+            Game.MaxElapsedTime = Game.TargetElapsedTime;
             pads = new IntPtr[padCount];
             for (int i = 0; i < padCount; i++)
             {
