@@ -107,8 +107,8 @@ namespace Orb_Tower_Defense
             catch (GuideAlreadyVisibleException e)
             {
             }
-            // Disregard makes the next A press on the BuyGame entry do nothing, so the release
-            // that closed the dialog does not reopen it straight away.
+            // Disregard makes the next A press on the BuyGame or Exit entry do nothing, so the
+            // release that closed the dialog does not reopen it straight away.
             Disregard = true;
             state = MenuStates.MainMenu;
         }
@@ -142,6 +142,11 @@ namespace Orb_Tower_Defense
                         case MenuStates.Help: game1.soundEffectPlayer.PlaySound("click"); State = MenuStates.Help; helpMenu.Show(); break;
                         case MenuStates.Credits: game1.soundEffectPlayer.PlaySound("click"); State = MenuStates.Credits; credits.Show(); break;
                         case MenuStates.Exit:
+                            if (Disregard)
+                            {
+                                Disregard = false;
+                                break;
+                            }
                             game1.soundEffectPlayer.PlaySound("click");
                             if (Guide.IsTrialMode)
                             {

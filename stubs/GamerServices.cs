@@ -2,10 +2,13 @@
 // service and a billing service, which MonoGame and the registries do not serve. Only the members
 // the game calls. Nobody is signed in at the start; Guide.ShowSignIn signs in a profile named after
 // its pad. The copy is a trial: Guide.IsTrialMode answers true, and only a test may set it to
-// false (nothing in the game sets it). The marketplace never sells.
+// false (nothing in the game sets it). The marketplace never sells; like the console's overlay it
+// takes the game away and gives it back: the game is deactivated and activated again on the
+// component's next update.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 
 namespace Microsoft.Xna.Framework.GamerServices
@@ -15,6 +18,24 @@ namespace Microsoft.Xna.Framework.GamerServices
         public GamerServicesComponent(Game game)
             : base(game)
         {
+        }
+
+        // Closes the marketplace opened since the last update. The game's OnDeactivated and
+        // OnActivated are protected, so they are called as the platform would call them.
+        public override void Update(GameTime gameTime)
+        {
+            if (Guide.IsVisible)
+            {
+                Guide.IsVisible = false;
+                Raise("OnDeactivated");
+                Raise("OnActivated");
+            }
+        }
+
+        void Raise(string name)
+        {
+            typeof(Game).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Game, new object[] { this, EventArgs.Empty });
         }
     }
 
@@ -181,11 +202,11 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// </summary>
         public static bool IsTrialMode { get; set; } = true;
 
-        // The stand-in shows no overlay: each call below finishes at once.
-        public static bool IsVisible
-        {
-            get { return false; }
-        }
+        /// <summary>
+        /// True while the marketplace is open, until the GamerServicesComponent's next update.
+        /// The sign-in finishes at once.
+        /// </summary>
+        public static bool IsVisible { get; internal set; }
 
         /// <summary>
         /// Signs in a profile on the first pad that has none, named after that pad, with online
@@ -213,12 +234,14 @@ namespace Microsoft.Xna.Framework.GamerServices
         }
 
         /// <summary>
-        /// Throws GamerPrivilegeException with no profile on the pad; otherwise nothing is bought.
+        /// Throws GamerPrivilegeException with no profile on the pad; otherwise opens the
+        /// marketplace, where nothing is bought.
         /// </summary>
         public static void ShowMarketplace(PlayerIndex player)
         {
             if (Gamer.SignedInGamers[player] == null)
                 throw new GamerPrivilegeException();
+            IsVisible = true;
         }
 
         public static void ShowGamerCard(PlayerIndex player, Gamer gamer)
