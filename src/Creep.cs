@@ -276,7 +276,7 @@ namespace Orb_Tower_Defense
                         (((LiveGame)game).session.FindGamerById((byte)game.players[TowerOwner].ID)).Tag = (int)((LiveGame)game).session.FindGamerById((byte)game.players[TowerOwner].ID).Tag + 1;
                 }
                 else if (game as SplitScreenGame != null)
-                    Game1.lobby.players[TowerOwner].Tag += 1;
+                    Game1.lobby.players[Game1.lobby.FindPlayerByID(TowerOwner)].Tag += 1;
                 else if (game as SinglePlayerGame != null)
                     game.players[TowerOwner].CreepsKilled += 1;
                 return true;

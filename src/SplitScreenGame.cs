@@ -287,11 +287,16 @@ namespace Orb_Tower_Defense
 
         public override void Draw(SpriteBatch sb)
         {
-            for (int i = 0; i < viewports.Length; i++)
+            // The views go to the playing pads in pad order, so pads 2 and 3 alone get the first
+            // two.
+            int view = 0;
+            for (int i = 0; i < 4; i++)
             {
+                if (!PlayingPlayers[i])
+                    continue;
                 // Each view gets its own Begin and End because the viewport is set before the
                 // batch begins.
-                game1.GraphicsDevice.Viewport = viewports[i];
+                game1.GraphicsDevice.Viewport = viewports[view++];
                 sb.Begin(SpriteSortMode.Deferred, null, null, null, null, Game1.effect);
                 PlayingPlayer = i;
                 if (PlayingPlayers[i])

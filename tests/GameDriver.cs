@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -69,10 +70,18 @@ namespace Orb_Tower_Defense.Tests
             return folder;
         }
 
+        // MonoGame's own loop (Game.Run) runs the work other threads queued for the main thread
+        // after each frame, e.g. the map pictures Game1 loads on worker threads; RunOneFrame does not.
+        static readonly MethodInfo RunQueued = typeof(Microsoft.Xna.Framework.Game).Assembly
+            .GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++)
+            {
                 Game.RunOneFrame();
+                RunQueued.Invoke(null, null);
+            }
         }
 
         /// <summary>
