@@ -109,7 +109,7 @@ namespace Orb_Tower_Defense
 		/// toward 255.
 		/// </summary>
 		bool goUp;
-		private Vector2 tmSelcetedpos;
+		private Vector2[] tmSelcetedpos = new Vector2[6];
 		enum BuildingWhat
 		{
 			Cancel,
@@ -418,7 +418,7 @@ namespace Orb_Tower_Defense
 			bool isplacable;
 			// The poll returns true once the server has answered, and isplacable then carries the
 			// verdict. The flag is cleared only after an answer arrives.
-			if (IsWaitingForTM[game.PlayingPlayer] && ((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)tmSelcetedpos.X, (int)tmSelcetedpos.Y, out isplacable, game.PlayingPlayer))
+			if (IsWaitingForTM[game.PlayingPlayer] && ((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, out isplacable, game.PlayingPlayer))
 			{
 				if(!isplacable)
 				{
@@ -431,42 +431,42 @@ namespace Orb_Tower_Defense
 						case BuildingWhat.Electric:
 							if (game is LiveGame)
 							{
-								((LiveGame)game).SendPlaceTower(ElementType.Electric, tmSelcetedpos, (byte)game.PlayingPlayer);
+								((LiveGame)game).SendPlaceTower(ElementType.Electric, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 							}
 							else
 							{
-								game.towerManager.PlaceTower(new ElectricTowerBase(tmSelcetedpos, game, game.PlayingPlayer), (int)tmSelcetedpos.X, (int)tmSelcetedpos.Y, false);
+								game.towerManager.PlaceTower(new ElectricTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
 							}
 
 							break;
 						case BuildingWhat.Fire:
 							if (game is LiveGame)
 							{
-								((LiveGame)game).SendPlaceTower(ElementType.Fire, tmSelcetedpos, (byte)game.PlayingPlayer);
+								((LiveGame)game).SendPlaceTower(ElementType.Fire, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 							}
 							else
 							{
-								game.towerManager.PlaceTower(new FireTowerBase(tmSelcetedpos, game, game.PlayingPlayer), (int)tmSelcetedpos.X, (int)tmSelcetedpos.Y, false);
+								game.towerManager.PlaceTower(new FireTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
 							}
 							break;
 						case BuildingWhat.Plant:
 							if (game is LiveGame)
 							{
-								((LiveGame)game).SendPlaceTower(ElementType.Plant, tmSelcetedpos, (byte)game.PlayingPlayer);
+								((LiveGame)game).SendPlaceTower(ElementType.Plant, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 							}
 							else
 							{
-								game.towerManager.PlaceTower(new PlantTowerBase(tmSelcetedpos, game, game.PlayingPlayer), (int)tmSelcetedpos.X, (int)tmSelcetedpos.Y, false);
+								game.towerManager.PlaceTower(new PlantTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
 							}
 							break;
 						case BuildingWhat.Water:
 							if (game is LiveGame)
 							{
-								((LiveGame)game).SendPlaceTower(ElementType.Water, tmSelcetedpos, (byte)game.PlayingPlayer);
+								((LiveGame)game).SendPlaceTower(ElementType.Water, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 							}
 							else
 							{
-								game.towerManager.PlaceTower(new WaterTowerBase(tmSelcetedpos, game, game.PlayingPlayer), (int)tmSelcetedpos.X, (int)tmSelcetedpos.Y, false);
+								game.towerManager.PlaceTower(new WaterTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
 							}
 							break;
 					}
@@ -494,7 +494,7 @@ namespace Orb_Tower_Defense
 			{
 				// Same answer handling as in UiUpdateRound. When no answer has arrived,
 				// UiUpdateRound polls a second time in the same frame.
-				if (((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)tmSelcetedpos.X, (int)tmSelcetedpos.Y, out isplacable, game.PlayingPlayer))
+				if (((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, out isplacable, game.PlayingPlayer))
 				{
 					if (!isplacable)
 					{
@@ -507,42 +507,42 @@ namespace Orb_Tower_Defense
 							case BuildingWhat.Electric:
 								if (game is LiveGame)
 								{
-									((LiveGame)game).SendPlaceTower(ElementType.Electric, tmSelcetedpos, (byte)game.PlayingPlayer);
+									((LiveGame)game).SendPlaceTower(ElementType.Electric, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 								}
 								else
 								{
-									game.towerManager.PlaceTower(new ElectricTowerBase(tmSelcetedpos, game, game.PlayingPlayer), (int)tmSelcetedpos.X, (int)tmSelcetedpos.Y, false);
+									game.towerManager.PlaceTower(new ElectricTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
 								}
 
 								break;
 							case BuildingWhat.Fire:
 								if (game is LiveGame)
 								{
-									((LiveGame)game).SendPlaceTower(ElementType.Fire, tmSelcetedpos, (byte)game.PlayingPlayer);
+									((LiveGame)game).SendPlaceTower(ElementType.Fire, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 								}
 								else
 								{
-									game.towerManager.PlaceTower(new FireTowerBase(tmSelcetedpos, game, game.PlayingPlayer), (int)tmSelcetedpos.X, (int)tmSelcetedpos.Y, false);
+									game.towerManager.PlaceTower(new FireTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
 								}
 								break;
 							case BuildingWhat.Plant:
 								if (game is LiveGame)
 								{
-									((LiveGame)game).SendPlaceTower(ElementType.Plant, tmSelcetedpos, (byte)game.PlayingPlayer);
+									((LiveGame)game).SendPlaceTower(ElementType.Plant, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 								}
 								else
 								{
-									game.towerManager.PlaceTower(new PlantTowerBase(tmSelcetedpos, game, game.PlayingPlayer), (int)tmSelcetedpos.X, (int)tmSelcetedpos.Y, false);
+									game.towerManager.PlaceTower(new PlantTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
 								}
 								break;
 							case BuildingWhat.Water:
 								if (game is LiveGame)
 								{
-									((LiveGame)game).SendPlaceTower(ElementType.Water, tmSelcetedpos, (byte)game.PlayingPlayer);
+									((LiveGame)game).SendPlaceTower(ElementType.Water, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 								}
 								else
 								{
-									game.towerManager.PlaceTower(new WaterTowerBase(tmSelcetedpos, game, game.PlayingPlayer), (int)tmSelcetedpos.X, (int)tmSelcetedpos.Y, false);
+									game.towerManager.PlaceTower(new WaterTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
 								}
 								break;
 						}
@@ -697,7 +697,7 @@ namespace Orb_Tower_Defense
 											// the placement once the answer arrives. An immediate
 											// negative answer is reported right away.
 											IsWaitingForTM[game.PlayingPlayer] = true;
-											tmSelcetedpos = TileSelected;					
+											tmSelcetedpos[game.PlayingPlayer] = TileSelected;					
 											((IMultiplayerMap)game.towerManager).StartTowerTrulyPlaceable(game.PlayingPlayer);
 											bool checkPlace;
 											if (((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)TileSelected.X, (int)TileSelected.Y, out checkPlace, game.PlayingPlayer))
@@ -730,7 +730,7 @@ namespace Orb_Tower_Defense
 										else //ask server
 										{
 											IsWaitingForTM[game.PlayingPlayer] = true;
-											tmSelcetedpos = TileSelected;
+											tmSelcetedpos[game.PlayingPlayer] = TileSelected;
 											((IMultiplayerMap)game.towerManager).StartTowerTrulyPlaceable(game.PlayingPlayer);
 											bool checkPlace;
 											if (((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)TileSelected.X, (int)TileSelected.Y, out checkPlace, game.PlayingPlayer))
@@ -762,7 +762,7 @@ namespace Orb_Tower_Defense
 										else //ask server
 										{
 											IsWaitingForTM[game.PlayingPlayer] = true;
-											tmSelcetedpos = TileSelected;
+											tmSelcetedpos[game.PlayingPlayer] = TileSelected;
 											((IMultiplayerMap)game.towerManager).StartTowerTrulyPlaceable(game.PlayingPlayer);
 											bool checkPlace;
 											if (((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)TileSelected.X, (int)TileSelected.Y, out checkPlace, game.PlayingPlayer))
@@ -794,7 +794,7 @@ namespace Orb_Tower_Defense
 										else //ask server
 										{
 											IsWaitingForTM[game.PlayingPlayer] = true;
-											tmSelcetedpos = TileSelected;
+											tmSelcetedpos[game.PlayingPlayer] = TileSelected;
 											((IMultiplayerMap)game.towerManager).StartTowerTrulyPlaceable(game.PlayingPlayer);
 											bool checkPlace;
 											if (((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)TileSelected.X, (int)TileSelected.Y, out checkPlace, game.PlayingPlayer))

@@ -15,6 +15,10 @@ namespace Orb_Tower_Defense.Tests
         // second A on the first of them opens the lobby.
         static SplitScreenLobby OpenLobby(GameDriver driver, params int[] pads)
         {
+            // Game1 loads the two map pictures on worker threads at the start; a player takes
+            // longer than this to reach a game.
+            while (MultiplayerMap1.MapTexture == null || MultiplayerMap2.MapTexture == null)
+                driver.Frames(1);
             driver.Press(Pad.Start);
             driver.Press(Pad.A);
             driver.Axis(0, short.MaxValue);
@@ -35,19 +39,45 @@ namespace Orb_Tower_Defense.Tests
             return (SplitScreenGame)Game1.game;
         }
 
-        // A at the centre of the pad's view opens the build wheel, the stick up picks the electric
-        // tower, and A places it once the map has checked every spawn route (one a frame).
-        // Returns the point of the map the view was centred on.
-        static Vector2 BuildTower(GameDriver driver, SplitScreenGame game, int pad)
+        // A at the centre of each pad's view opens the build wheel, the stick up picks the
+        // electric tower, and A places it once the map has checked every spawn route (one a
+        // frame). The pads press together. Returns the points of the map the views were centred
+        // on.
+        static Vector2[] BuildTower(GameDriver driver, SplitScreenGame game, params int[] pads)
         {
-            Vector2 centre = new Vector2(400, 240) - game.map.TopCorner[pad];
-            driver.Press(Pad.A, pad);
+            Vector2[] centres = pads.Select(pad => new Vector2(400, 240) - game.map.TopCorner[pad]).ToArray();
+            Hold(driver, Pad.A, pads);
+            foreach (int pad in pads)
+                driver.Axis(1, short.MinValue, pad);
+            driver.Frames(2);
+            foreach (int pad in pads)
+                driver.Axis(1, 0, pad);
+            Hold(driver, Pad.A, pads);
+            driver.Frames(12);
+            return centres;
+        }
+
+        static void Hold(GameDriver driver, Pad button, int[] pads)
+        {
+            foreach (int pad in pads)
+                driver.Hold(button, true, pad);
+            driver.Frames(2);
+            foreach (int pad in pads)
+                driver.Hold(button, false, pad);
+            driver.Frames(2);
+        }
+
+        // LB opens the attack upgrades, the stick up picks electric, A buys twice and LB closes
+        // them: 40 damage a hit kills a round-1 creep on either map.
+        static void UpgradeElectricTwice(GameDriver driver, int pad)
+        {
+            driver.Press(Pad.LB, pad);
             driver.Axis(1, short.MinValue, pad);
             driver.Frames(2);
             driver.Axis(1, 0, pad);
             driver.Press(Pad.A, pad);
-            driver.Frames(12);
-            return centre;
+            driver.Press(Pad.A, pad);
+            driver.Press(Pad.LB, pad);
         }
 
         [Fact]
@@ -81,13 +111,12 @@ namespace Orb_Tower_Defense.Tests
                 SplitScreenGame game = StartGame(driver, 1, 2);
                 driver.Frames(20);
 
-                Vector2 centre1 = BuildTower(driver, game, 1);
-                Vector2 centre2 = BuildTower(driver, game, 2);
+                Vector2[] centres = BuildTower(driver, game, 1, 2);
 
                 // Each view opens on its own spawn corner.
-                Assert.NotEqual(centre1, centre2);
-                Assert.Equal(1, game.towerManager.GetTower((int)centre1.X, (int)centre1.Y).TowerOwner);
-                Assert.Equal(2, game.towerManager.GetTower((int)centre2.X, (int)centre2.Y).TowerOwner);
+                Assert.NotEqual(centres[0], centres[1]);
+                Assert.Equal(1, game.towerManager.GetTower((int)centres[0].X, (int)centres[0].Y).TowerOwner);
+                Assert.Equal(2, game.towerManager.GetTower((int)centres[1].X, (int)centres[1].Y).TowerOwner);
                 Assert.Equal(1000 - ElectricTowerBase.Price, game.players[1].CaCash);
                 Assert.Equal(1000 - ElectricTowerBase.Price, game.players[2].CaCash);
 
@@ -113,6 +142,7 @@ namespace Orb_Tower_Defense.Tests
                 SplitScreenGame game = StartGame(driver, 1, 2);
                 driver.Frames(20);
                 BuildTower(driver, game, 1);
+                UpgradeElectricTwice(driver, 1);
 
                 // Both vote to start the round with RB and hold RT to speed it up.
                 driver.Press(Pad.RB, 1);
@@ -127,6 +157,92 @@ namespace Orb_Tower_Defense.Tests
                 Assert.Equal(1, lobby.players[0].ID);
                 Assert.Equal(0, lobby.players[1].Tag);
             }
+        }
+
+        [Fact]
+        public void GameOverShowsTheResultThenReturnsToTheLobbyWithTheKills()
+        {
+            // Pads 2 and 3 play; pad 2 ("Player 2") makes the kills.
+            using (GameDriver driver = new GameDriver(3))
+            {
+                SplitScreenLobby lobby = OpenLobby(driver, 1, 2);
+                SplitScreenGame game = StartGame(driver, 1, 2);
+                driver.Frames(20);
+                BuildTower(driver, game, 1);
+                UpgradeElectricTwice(driver, 1);
+                driver.Press(Pad.RB, 1);
+                driver.Press(Pad.RB, 2);
+                driver.Axis(5, short.MaxValue, 1);
+                driver.Axis(5, short.MaxValue, 2);
+                for (int i = 0; i < 1000 && lobby.players[0].Tag == 0; i++)
+                    driver.Frames(1);
+
+                // The next creep to get through ends the game.
+                game.players[1].Health = 1;
+                game.players[2].Health = 1;
+                for (int i = 0; i < 1500 && lobby.IsGamePlaying; i++)
+                    driver.Frames(1);
+                Assert.False(lobby.IsGamePlaying);
+                Assert.Same(game, Game1.game);
+
+                // The result shows for ten seconds, then the lobby lists the players by kills,
+                // none of them ready, and a new game starts when both are.
+                driver.Frames(570);
+                Assert.Equal("Player 2", lobby.sortedPlayers[0].Name);
+                Assert.True(lobby.sortedPlayers[0].Tag > 0);
+                Assert.All(lobby.players, p => Assert.False(p.IsReady));
+                SplitScreenGame next = StartGame(driver, 1, 2);
+                Assert.NotSame(game, next);
+                Assert.True(lobby.IsGamePlaying);
+            }
+        }
+
+        [Fact]
+        public void LobbyNamesFollowSignInAndSignOut()
+        {
+            using (GameDriver driver = new GameDriver(2))
+            {
+                // The first sign-in takes the first pad.
+                Guide.ShowSignIn(1, false);
+                SplitScreenLobby lobby = OpenLobby(driver, 0, 1);
+                Assert.Equal(new[] { "Player One", "Player 2" }, lobby.players.Select(p => p.Name));
+
+                Guide.ShowSignIn(1, false);
+                Assert.Equal(new[] { "Player One", "Player Two" }, lobby.players.Select(p => p.Name));
+
+                Guide.SignOut(PlayerIndex.One);
+                Assert.Equal(new[] { "Player 1", "Player Two" }, lobby.players.Select(p => p.Name));
+            }
+        }
+
+        // The map preview changes when enough players vote with X to skip the map: one of two,
+        // two of three. A player's second X does not count.
+        [Theory]
+        [InlineData(2, 1)]
+        [InlineData(3, 2)]
+        public void SkipMapVoteNeedsEnoughPlayers(int players, int votes)
+        {
+            using (GameDriver driver = new GameDriver(players))
+            {
+                OpenLobby(driver, Enumerable.Range(0, players).ToArray());
+                Color preview = PreviewPixel(driver);
+                for (int pad = 0; pad < votes - 1; pad++)
+                {
+                    driver.Press(Pad.X, pad);
+                    driver.Press(Pad.X, pad);
+                }
+                Assert.Equal(preview, PreviewPixel(driver));
+                driver.Press(Pad.X, votes - 1);
+                Assert.NotEqual(preview, PreviewPixel(driver));
+            }
+        }
+
+        // A point inside the lobby's map preview; the two maps' previews differ in colour.
+        static Color PreviewPixel(GameDriver driver)
+        {
+            Color[] screen = new Color[1280 * 720];
+            driver.Game.GraphicsDevice.GetBackBufferData(screen);
+            return screen[280 + 1280 * 510];
         }
     }
 }
