@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -50,6 +51,9 @@ namespace Orb_Tower_Defense.Tests
             for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
                 Guide.SignOut(i);
             Game = new Game1();
+            // One update of 18 ms per frame however slow the machine is: a late frame does not
+            // catch up with extra updates, so a button held two frames is seen in two updates.
+            Game.MaxElapsedTime = Game.TargetElapsedTime;
             pads = new IntPtr[padCount];
             for (int i = 0; i < padCount; i++)
             {
@@ -69,10 +73,18 @@ namespace Orb_Tower_Defense.Tests
             return folder;
         }
 
+        // MonoGame's loop runs, after each frame, the work other threads left for the game's
+        // thread (textures the game loads on its own threads); RunOneFrame does not.
+        static readonly MethodInfo RunQueued = typeof(Microsoft.Xna.Framework.Game).Assembly
+            .GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.Static | BindingFlags.NonPublic);
+
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++)
+            {
                 Game.RunOneFrame();
+                RunQueued.Invoke(null, null);
+            }
         }
 
         /// <summary>
