@@ -133,34 +133,7 @@ namespace Orb_Tower_Defense.Tests
         }
 
         [Fact]
-        public void AKillIsCreditedToTheTowerOwnersLobbyPlayer()
-        {
-            // Pads 2 and 3 join, so the lobby's players (in join order) are not indexed by pad.
-            using (GameDriver driver = new GameDriver(3))
-            {
-                SplitScreenLobby lobby = OpenLobby(driver, 1, 2);
-                SplitScreenGame game = StartGame(driver, 1, 2);
-                driver.Frames(20);
-                BuildTower(driver, game, 1);
-                UpgradeElectricTwice(driver, 1);
-
-                // Both vote to start the round with RB and hold RT to speed it up.
-                driver.Press(Pad.RB, 1);
-                driver.Press(Pad.RB, 2);
-                Assert.True(game.ui.HasStarted);
-                driver.Axis(5, short.MaxValue, 1);
-                driver.Axis(5, short.MaxValue, 2);
-                for (int i = 0; i < 1000 && lobby.players.All(p => p.Tag == 0); i++)
-                    driver.Frames(1);
-
-                Assert.True(lobby.players[0].Tag > 0);
-                Assert.Equal(1, lobby.players[0].ID);
-                Assert.Equal(0, lobby.players[1].Tag);
-            }
-        }
-
-        [Fact]
-        public void GameOverShowsTheResultThenReturnsToTheLobbyWithTheKills()
+        public void AKillIsCreditedToTheTowerOwnerAndGameOverReturnsToTheLobby()
         {
             // Pads 2 and 3 play; pad 2 ("Player 2") makes the kills.
             using (GameDriver driver = new GameDriver(3))
@@ -174,8 +147,13 @@ namespace Orb_Tower_Defense.Tests
                 driver.Press(Pad.RB, 2);
                 driver.Axis(5, short.MaxValue, 1);
                 driver.Axis(5, short.MaxValue, 2);
-                for (int i = 0; i < 1000 && lobby.players[0].Tag == 0; i++)
+                for (int i = 0; i < 1000 && lobby.players.All(p => p.Tag == 0); i++)
                     driver.Frames(1);
+                // Pads 2 and 3 joined, so the lobby's players (in join order) are not indexed by
+                // pad: the kill goes to pad 2's own player.
+                Assert.True(lobby.players[0].Tag > 0);
+                Assert.Equal(1, lobby.players[0].ID);
+                Assert.Equal(0, lobby.players[1].Tag);
 
                 // The next creep to get through ends the game.
                 game.players[1].Health = 1;
