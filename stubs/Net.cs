@@ -231,14 +231,6 @@ namespace Microsoft.Xna.Framework.Net
                 voiceOff.Add(remoteGamer);
         }
 
-        /// <summary>
-        /// What EnableSendVoice last recorded for that gamer (the game never asks; a test may).
-        /// </summary>
-        public bool IsSendingVoiceTo(NetworkGamer remoteGamer)
-        {
-            return !voiceOff.Contains(remoteGamer);
-        }
-
         internal void Deliver(NetworkGamer sender, byte[] data)
         {
             received.Enqueue((sender, data));
