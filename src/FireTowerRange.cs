@@ -4,8 +4,7 @@ using Microsoft.Xna.Framework.Graphics;
 namespace Orb_Tower_Defense
 {
     /// <summary>
-    /// Second ranged tier. Its sell or total value is Price plus Price, 175 + 175 = 350, rather
-    /// than adding FireTowerBase.Price (which would be 275).
+    /// Second ranged tier. Its total value is its Price plus FireTowerBase.Price, 175 + 100 = 275.
     /// </summary>
     public class FireTowerRange : Tower
     {
@@ -13,7 +12,7 @@ namespace Orb_Tower_Defense
         Creep creep;
 
         public FireTowerRange(Vector2 position, Game game, int TowerOwner)
-            : base(game, position, ElementType.Fire, 1f, 2f, Price, Price + Price, TowerTier.TwoR, TowerOwner)
+            : base(game, position, ElementType.Fire, 1f, 2f, Price, Price + FireTowerBase.Price, TowerTier.TwoR, TowerOwner)
         {
             this.upgradeCost = FireTowerRange1.Price;
             this.upUpgrade = true;

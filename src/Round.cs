@@ -134,12 +134,16 @@ namespace Orb_Tower_Defense
 
             // Reset the boss rounds
             if (round % 10 == 0)
+            {
                 bossRound = true;
+                IsFadedOut = false;
+            }
             // For that 1 frame
             else if ((round - 1) != 0 && ((round - 1) % 10 == 0))
             {
                 wasJustBossRound = true;
                 bossRound = false;
+                IsFadedOut = false;
             }
             else
                 bossRound = false;
@@ -537,8 +541,7 @@ namespace Orb_Tower_Defense
             // song started.
             if (bossRound && !IsFadedOut)
             {
-                // IsFadedOut is never cleared in this class once it becomes true, so both fade
-                // branches depend on it staying false.
+                // MakeNextRound clears IsFadedOut for a boss round and for the round after it.
                 IsFadedOut = game.game1.songPlayer.FadeOut(.03f);
 
                 if (IsFadedOut)// zero out the volume

@@ -982,17 +982,6 @@ namespace Orb_Tower_Defense
 							case Tower.Selection.Cancel:
 								uiState[game.PlayingPlayer] = UIStates.Main;
 								break;
-							case Tower.Selection.Upgrade:
-								// These branches only count the upgrade. Any purchase is handled
-								// inside APress.
-								game.players[game.PlayingPlayer].UpgradesPurchased += 1;
-								break;
-							case Tower.Selection.Upgrade1:
-								game.players[game.PlayingPlayer].UpgradesPurchased += 1;
-								break;
-							case Tower.Selection.Upgrade2:
-								game.players[game.PlayingPlayer].UpgradesPurchased += 1;
-								break;
 							case Tower.Selection.Sell:
 								// In LiveGame a sale waits for the server, and the UI is held in
 								// Main until it answers.

@@ -31,6 +31,11 @@ namespace Orb_Tower_Defense.Tests
         [DllImport(Lib)] static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
         [DllImport(Lib)] static extern void SDL_JoystickUpdate();
 
+        // Work other threads hand to the game's thread (a texture read on a loading thread);
+        // the platform's own loop runs it after every frame, RunOneFrame does not.
+        static readonly System.Reflection.MethodInfo RunUiThreadWork = typeof(Microsoft.Xna.Framework.Game).Assembly
+            .GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+
         public readonly Game1 Game;
         readonly IntPtr[] pads;
 
@@ -47,9 +52,15 @@ namespace Orb_Tower_Defense.Tests
             Game1.ShouldExitOnResume = false;
             Game1.ShowMarket = false;
             Guide.IsTrialMode = true;
+            // The map pictures are read once a program; a new Game1 reads them again.
+            ClassicMap1.MapTexture = ClassicMap2.MapTexture = ClassicMap3.MapTexture = ClassicMap4.MapTexture =
+                ClassicMap5.MapTexture = RandomMap.MapTexture = FreestyleMap.MapTexture = null;
             for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
                 Guide.SignOut(i);
             Game = new Game1();
+            // One Update per frame: on a busy machine the game would catch up with several
+            // Updates in one frame, and frame counts would mean nothing.
+            Game.MaxElapsedTime = Game.TargetElapsedTime;
             pads = new IntPtr[padCount];
             for (int i = 0; i < padCount; i++)
             {
@@ -72,7 +83,10 @@ namespace Orb_Tower_Defense.Tests
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++)
+            {
                 Game.RunOneFrame();
+                RunUiThreadWork.Invoke(null, null);
+            }
         }
 
         /// <summary>
