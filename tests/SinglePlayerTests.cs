@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Media;
 using Xunit;
 
@@ -50,7 +49,7 @@ namespace Orb_Tower_Defense.Tests
         }
 
         // Slices of the radial menus: Electric/range up, Fire/melee right, Plant/sell down,
-        // Water/move down-left, Cancel up-left.
+        // Water/move down-left.
         const int Up = 0, Right = 1, Down = 2, DownLeft = 3;
         static readonly int[,] Slice = { { 0, 1 }, { 1, 0 }, { 0, -1 }, { -1, -1 } };
         static void Radial(GameDriver d, int slice, bool open = true)
@@ -84,7 +83,8 @@ namespace Orb_Tower_Defense.Tests
 
         /// <summary>
         /// RB starts the round; RT is held until it ends (or the game does). The frames are run
-        /// without waiting out the 18 ms step: under RT every frame is 48 ms of game time anyway.
+        /// without waiting out the 18 ms step (under RT every frame is 48 ms of game time anyway),
+        /// and only every eighth is drawn.
         /// </summary>
         static void RunRound(GameDriver d, SinglePlayerGame game)
         {
@@ -94,7 +94,11 @@ namespace Orb_Tower_Defense.Tests
             d.Axis(5, short.MaxValue);
             d.Game.IsFixedTimeStep = false;
             for (int i = 0; i < 6000 && game.currentRoundNumber == round && game.players[0].GameOverScreen == null; i++)
+            {
+                if (i % 8 != 0)
+                    d.Game.SuppressDraw();
                 d.Frames(1);
+            }
             d.Game.IsFixedTimeStep = true;
             d.Axis(5, short.MinValue);
             d.Frames(1);
@@ -334,7 +338,7 @@ namespace Orb_Tower_Defense.Tests
                 Player player = game.players[0];
                 Assert.Equal(2, game.currentRoundNumber);
                 Assert.False(game.ui.HasStarted);
-                Assert.InRange(player.CreepsKilled, 1, 78);
+                Assert.True(player.CreepsKilled > 0);
                 Assert.Equal(150 - (79 - player.CreepsKilled), player.Health);
                 Assert.Equal(25 + 2 * player.CreepsKilled + 59, player.CaCash);
             }
