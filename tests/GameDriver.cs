@@ -48,6 +48,9 @@ namespace Orb_Tower_Defense.Tests
             Game1.ShouldExitOnResume = false;
             Game1.ShowMarket = false;
             Guide.IsTrialMode = true;
+            // The map pictures are read once a program; a new Game1 reads them again.
+            ClassicMap1.MapTexture = ClassicMap2.MapTexture = ClassicMap3.MapTexture = ClassicMap4.MapTexture =
+                ClassicMap5.MapTexture = RandomMap.MapTexture = FreestyleMap.MapTexture = null;
             for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
                 Guide.SignOut(i);
             Game = new Game1();
