@@ -91,6 +91,24 @@ namespace Orb_Tower_Defense.Tests
         }
 
         /// <summary>
+        /// Steps frames until done holds, at most maxFrames of them; tells whether it holds.
+        /// </summary>
+        public bool Until(Func<bool> done, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++)
+                Frames(1);
+            return done();
+        }
+
+        /// <summary>
+        /// Reads a field of the game's, public or not, for asserting what a screen shows.
+        /// </summary>
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>
         /// Holds a button for two frames and releases it for two: the game acts on most buttons
         /// on release.
         /// </summary>

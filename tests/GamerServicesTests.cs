@@ -84,7 +84,7 @@ namespace Orb_Tower_Defense.Tests
         static object OpenXboxLive(GameDriver driver)
         {
             driver.Go(Pad.Start, Pad.A, Pad.Right, Pad.A, Pad.Down, Pad.A);
-            return Menus.Field(Menus.Field(Game1.mainMenu, "playMenu"), "multiplayerMenu");
+            return GameDriver.Field<object>(GameDriver.Field<object>(Game1.mainMenu, "playMenu"), "multiplayerMenu");
         }
 
         [Fact]
@@ -93,11 +93,11 @@ namespace Orb_Tower_Defense.Tests
             using (GameDriver driver = new GameDriver())
             {
                 object menu = OpenXboxLive(driver);
-                Assert.Equal("NotAvaible", Menus.Field(menu, "state").ToString());
+                Assert.Equal("NotAvaible", GameDriver.Field<object>(menu, "state").ToString());
                 driver.Go(Pad.A);
-                Assert.Equal("BuyGame", Menus.Field(menu, "state").ToString());
+                Assert.Equal("BuyGame", GameDriver.Field<object>(menu, "state").ToString());
                 driver.Go(Pad.Right, Pad.A);
-                Assert.Equal("TypeOfMultiplayer", Menus.Field(menu, "state").ToString());
+                Assert.Equal("TypeOfMultiplayer", GameDriver.Field<object>(menu, "state").ToString());
                 Assert.Empty(Gamer.SignedInGamers);
             }
         }
@@ -109,10 +109,10 @@ namespace Orb_Tower_Defense.Tests
             {
                 Guide.IsTrialMode = false;
                 object menu = OpenXboxLive(driver);
-                Assert.Equal("TypeOfMultiplayer", Menus.Field(menu, "state").ToString());
+                Assert.Equal("TypeOfMultiplayer", GameDriver.Field<object>(menu, "state").ToString());
                 Assert.True(Gamer.SignedInGamers[PlayerIndex.One].Privileges.AllowOnlineSessions);
                 driver.Go(Pad.A);
-                Assert.Equal("HostOrJoin", Menus.Field(menu, "state").ToString());
+                Assert.Equal("HostOrJoin", GameDriver.Field<object>(menu, "state").ToString());
             }
         }
 
@@ -124,12 +124,12 @@ namespace Orb_Tower_Defense.Tests
                 Guide.IsTrialMode = false;
                 Guide.ShowSignIn(1, false);
                 object menu = OpenXboxLive(driver);
-                Assert.Equal("NoPerm", Menus.Field(menu, "state").ToString());
+                Assert.Equal("NoPerm", GameDriver.Field<object>(menu, "state").ToString());
                 // Ok, then Yes to signing in with another account.
                 driver.Go(Pad.A);
-                Assert.NotNull(Menus.Field(Menus.Field(menu, "npb"), "yesNo"));
+                Assert.NotNull(GameDriver.Field<object>(GameDriver.Field<object>(menu, "npb"), "yesNo"));
                 driver.Go(Pad.A);
-                Assert.Equal("TypeOfMultiplayer", Menus.Field(menu, "state").ToString());
+                Assert.Equal("TypeOfMultiplayer", GameDriver.Field<object>(menu, "state").ToString());
                 Assert.Equal(2, Gamer.SignedInGamers.Count);
             }
         }

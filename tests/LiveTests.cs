@@ -14,22 +14,14 @@ namespace Orb_Tower_Defense.Tests
     /// </summary>
     public class LiveTests
     {
-        // Reads a private field of the game, for asserting what a screen shows.
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         static void Until(GameDriver driver, Func<bool> done, int maxFrames, string what)
         {
-            for (int i = 0; i < maxFrames && !done(); i++)
-                driver.Frames(1);
-            Assert.True(done(), what);
+            Assert.True(driver.Until(done, maxFrames), what);
         }
 
         static object MultiplayerMenu()
         {
-            return Field<object>(Field<object>(Game1.mainMenu, "playMenu"), "multiplayerMenu");
+            return GameDriver.Field<object>(GameDriver.Field<object>(Game1.mainMenu, "playMenu"), "multiplayerMenu");
         }
 
         /// <summary>
@@ -48,12 +40,12 @@ namespace Orb_Tower_Defense.Tests
 
         static string Selected()
         {
-            return Field<object>(MultiplayerMenu(), "selectedState").ToString();
+            return GameDriver.Field<object>(MultiplayerMenu(), "selectedState").ToString();
         }
 
         static string MenuState()
         {
-            return Field<object>(MultiplayerMenu(), "state").ToString();
+            return GameDriver.Field<object>(MultiplayerMenu(), "state").ToString();
         }
 
         /// <summary>
@@ -124,10 +116,10 @@ namespace Orb_Tower_Defense.Tests
 
                 // The game is played on map 1, whose first view has creeps in the tower's reach:
                 // map 2 is skipped.
-                if (Field<int>(lobby, "MapToPlay") == 2)
+                if (GameDriver.Field<int>(lobby, "MapToPlay") == 2)
                 {
                     driver.Press(Pad.X);
-                    Until(driver, () => Field<int>(lobby, "MapToPlay") == 1, 10, "map skipped");
+                    Until(driver, () => GameDriver.Field<int>(lobby, "MapToPlay") == 1, 10, "map skipped");
                 }
                 LiveGame game = StartMatch(driver, lobby);
                 Assert.Equal(1, game.Map);
@@ -148,9 +140,9 @@ namespace Orb_Tower_Defense.Tests
                 driver.Press(Pad.RB);
                 Until(driver, () => game.ui.HasStarted, 10, "round started");
                 driver.Press(Pad.Back);
-                Assert.True(Field<PlayerScreen>(game, "playerScreen").IsShown);
+                Assert.True(GameDriver.Field<PlayerScreen>(game, "playerScreen").IsShown);
                 driver.Press(Pad.Back);
-                Assert.False(Field<PlayerScreen>(game, "playerScreen").IsShown);
+                Assert.False(GameDriver.Field<PlayerScreen>(game, "playerScreen").IsShown);
 
                 // Speed up, and let the next creep out end the game.
                 driver.Axis(5, short.MaxValue);
@@ -161,10 +153,10 @@ namespace Orb_Tower_Defense.Tests
 
                 // The defeat shows over the lobby, whose list is sorted by the kills of the game.
                 Assert.True(game.players[0].Health <= 0);
-                Assert.True(Field<bool>(game, "done"));
-                Assert.False(Field<bool>(game, "wasVic"));
+                Assert.True(GameDriver.Field<bool>(game, "done"));
+                Assert.False(GameDriver.Field<bool>(game, "wasVic"));
                 Assert.Same(lobby, Game1.lobby);
-                NetworkGamer host = Assert.Single(Field<List<NetworkGamer>>(lobby, "gamers"));
+                NetworkGamer host = Assert.Single(GameDriver.Field<List<NetworkGamer>>(lobby, "gamers"));
                 Assert.True((int)host.Tag > 0);
             }
         }
@@ -175,17 +167,17 @@ namespace Orb_Tower_Defense.Tests
             using (GameDriver driver = new GameDriver())
             {
                 LiveLobby lobby = HostMatch(driver);
-                NetworkSession session = Field<NetworkSession>(lobby, "session");
+                NetworkSession session = GameDriver.Field<NetworkSession>(lobby, "session");
 
                 // Skip map: one vote of the one gamer picks the other map, once.
-                int map = Field<int>(lobby, "MapToPlay");
+                int map = GameDriver.Field<int>(lobby, "MapToPlay");
                 Assert.InRange(map, 1, 2);
                 driver.Press(Pad.X);
-                Until(driver, () => Field<int>(lobby, "MapToPlay") == 3 - map, 10, "map skipped");
-                Assert.True(Field<bool>(lobby, "NoChange"));
+                Until(driver, () => GameDriver.Field<int>(lobby, "MapToPlay") == 3 - map, 10, "map skipped");
+                Assert.True(GameDriver.Field<bool>(lobby, "NoChange"));
 
                 driver.Press(Pad.B);
-                Assert.True(Field<bool>(lobby, "IsShowingAreYouSure"));
+                Assert.True(GameDriver.Field<bool>(lobby, "IsShowingAreYouSure"));
                 driver.Press(Pad.A);        // Yes
                 Assert.Null(Game1.lobby);
                 Assert.True(session.IsDisposed);
@@ -216,16 +208,16 @@ namespace Orb_Tower_Defense.Tests
                 MoveTo(driver, "SelectJoin", Pad.Right, Pad.Right);
                 driver.Press(Pad.A);
                 Assert.Equal("MatchList", MenuState());
-                object matchList = Field<object>(MultiplayerMenu(), "matchList");
-                Assert.Empty(Field<AvailableNetworkSessionCollection>(matchList, "sessions"));
+                object matchList = GameDriver.Field<object>(MultiplayerMenu(), "matchList");
+                Assert.Empty(GameDriver.Field<AvailableNetworkSessionCollection>(matchList, "sessions"));
                 driver.Press(Pad.Y);
-                Assert.Equal("None", Field<object>(matchList, "state").ToString());
+                Assert.Equal("None", GameDriver.Field<object>(matchList, "state").ToString());
                 driver.Press(Pad.A);
                 Assert.Null(Game1.lobby);
-                Assert.Equal("None", Field<object>(matchList, "state").ToString());
+                Assert.Equal("None", GameDriver.Field<object>(matchList, "state").ToString());
                 driver.Press(Pad.B);
                 Assert.Equal("HostOrJoin", MenuState());
-                Assert.True(Field<AvailableNetworkSessionCollection>(matchList, "sessions").IsDisposed);
+                Assert.True(GameDriver.Field<AvailableNetworkSessionCollection>(matchList, "sessions").IsDisposed);
             }
         }
 
@@ -291,8 +283,8 @@ namespace Orb_Tower_Defense.Tests
                     case "PlaceSpecial":
                         game.SendPlaceSpecial(SpecialStructureManager.SpecialStructType.DealDamage, at);
                         game.SendPlaceSpecial(SpecialStructureManager.SpecialStructType.SlowDown, at);
-                        Until(driver, () => Field<List<SpecialStructure>>(game.ssm, "structsTar").Count == 1, 2, "tar placed");
-                        Assert.Single(Field<List<SpecialStructure>>(game.ssm, "structsSpikes"));
+                        Until(driver, () => GameDriver.Field<List<SpecialStructure>>(game.ssm, "structsTar").Count == 1, 2, "tar placed");
+                        Assert.Single(GameDriver.Field<List<SpecialStructure>>(game.ssm, "structsSpikes"));
                         break;
                     case "VoteStartRound":
                         Assert.False(game.ui.HasStarted);
@@ -303,9 +295,9 @@ namespace Orb_Tower_Defense.Tests
                         break;
                     case "SpeedUp":
                         game.SendSpeedUp(true);
-                        Until(driver, () => Field<bool>(game, "SpeedUpGame"), 2, "sped up");
+                        Until(driver, () => GameDriver.Field<bool>(game, "SpeedUpGame"), 2, "sped up");
                         game.SendSpeedUp(false);
-                        Until(driver, () => !Field<bool>(game, "SpeedUpGame"), 2, "normal speed");
+                        Until(driver, () => !GameDriver.Field<bool>(game, "SpeedUpGame"), 2, "normal speed");
                         break;
                 }
             }

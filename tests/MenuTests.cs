@@ -32,11 +32,6 @@ namespace Orb_Tower_Defense.Tests
             driver.Hold(button, false);
             driver.Frames(2);
         }
-
-        public static object Field(object owner, string name)
-        {
-            return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
     }
 
     public class MenuTests
@@ -80,12 +75,12 @@ namespace Orb_Tower_Defense.Tests
             using (GameDriver driver = new GameDriver())
             {
                 driver.Go(Pad.Start, Pad.Right, Pad.A);
-                MainMenu.HelpMenu help = (MainMenu.HelpMenu)Menus.Field(Game1.mainMenu, "helpMenu");
+                MainMenu.HelpMenu help = (MainMenu.HelpMenu)GameDriver.Field<object>(Game1.mainMenu, "helpMenu");
                 driver.Go(moves);
                 Assert.Equal(screen, help.State);
                 if (page != null)
                 {
-                    MainMenu.HelpMenu.Page shown = (MainMenu.HelpMenu.Page)Menus.Field(help, "page");
+                    MainMenu.HelpMenu.Page shown = (MainMenu.HelpMenu.Page)GameDriver.Field<object>(help, "page");
                     Assert.Equal(page, shown.GetType().Name);
                     driver.Go(Pad.Right);
                     Assert.Equal(pageAfterTurn, shown.lineNumber);
@@ -105,7 +100,7 @@ namespace Orb_Tower_Defense.Tests
             {
                 // How To Play, Orb TD In General: eleven pages.
                 driver.Go(Pad.Start, Pad.Right, Pad.A, Pad.Right, Pad.A, Pad.Left, Pad.A);
-                MainMenu.HelpMenu.Page page = (MainMenu.HelpMenu.Page)Menus.Field(Menus.Field(Game1.mainMenu, "helpMenu"), "page");
+                MainMenu.HelpMenu.Page page = (MainMenu.HelpMenu.Page)GameDriver.Field<object>(GameDriver.Field<object>(Game1.mainMenu, "helpMenu"), "page");
                 for (int i = 0; i < 12; i++)
                     driver.Go(Pad.Right);
                 Assert.Equal(11, page.lineNumber);
@@ -150,8 +145,8 @@ namespace Orb_Tower_Defense.Tests
                 Assert.Equal(1280 * 0.13f / 2, driver.Game.offset.X);
                 // The options show them too.
                 MainMenu.OptionsMenu options = Game1.mainMenu.optionsMenu;
-                Assert.Equal(80, ((Slider)Menus.Field(options, "musicSlider")).Value);
-                Assert.Equal(39, ((Slider)Menus.Field(options, "widthSlider")).Value);
+                Assert.Equal(80, ((Slider)GameDriver.Field<object>(options, "musicSlider")).Value);
+                Assert.Equal(39, ((Slider)GameDriver.Field<object>(options, "widthSlider")).Value);
             }
         }
     }

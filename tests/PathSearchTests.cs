@@ -18,16 +18,9 @@ namespace Orb_Tower_Defense.Tests
             driver.Press(Pad.Start);
             SinglePlayerGame game = new SinglePlayerGame(driver.Game, Rounds.Ten, difficulty, GameMode.Freestyle, sandBox);
             Game1.game = game;
-            Until(driver, () => FreestyleMap.MapTexture != null, 600);
+            driver.Until(() => FreestyleMap.MapTexture != null, 600);
             driver.Frames(20);
             return game;
-        }
-
-        // Steps frames until the condition holds, at most max of them.
-        static void Until(GameDriver driver, System.Func<bool> condition, int max)
-        {
-            for (int i = 0; i < max && !condition(); i++)
-                driver.Frames(1);
         }
 
         // Scrolls field cell (x, y) under the cursor at the screen centre (400, 240).
@@ -111,7 +104,7 @@ namespace Orb_Tower_Defense.Tests
                 FreestyleMap map = (FreestyleMap)game.map;
                 driver.Press(Pad.RB);
                 FastForward(driver, true);
-                Until(driver, () => CreepsNear(game, new Vector2(600, 400), 2000).Any(c => c.Position.X > 150), 600);
+                driver.Until(() => CreepsNear(game, new Vector2(600, 400), 2000).Any(c => c.Position.X > 150), 600);
                 FastForward(driver, false);
 
                 // A tower on the middle row, in the walking creeps' way.
@@ -167,7 +160,7 @@ namespace Orb_Tower_Defense.Tests
                 driver.Press(Pad.A);
                 Assert.Equal(UI.UIStates.Building, game.ui.uiState[game.PlayingPlayer]);
                 FastForward(driver, true);
-                Until(driver, () => CreepsNear(game, Centre(cx, cy), 37).Length > 0, 600);
+                driver.Until(() => CreepsNear(game, Centre(cx, cy), 37).Length > 0, 600);
                 FastForward(driver, false);
                 PickFireAndPressA(driver);
                 Assert.True(game.ui.drawCantBuildThere[game.PlayingPlayer]);
