@@ -84,10 +84,10 @@ namespace Orb_Tower_Defense
 		{
 			// Continue fires when A was held in the previous frame and has been released in this
 			// one, so it acts once, on release.
-			GamePadButtons b = Game1.oldGamePadState[0].Buttons;
+			GamePadButtons b = Game1.oldGamePadState[Game1.game.game1.ControllingPlayer].Buttons;
 			if (b.A == ButtonState.Pressed)
 			{
-				if (Game1.newGamePadState[0].Buttons.A == ButtonState.Released)
+				if (Game1.newGamePadState[Game1.game.game1.ControllingPlayer].Buttons.A == ButtonState.Released)
 				{
 					Game1.game.game1.GoToMainMenu();
 				}
