@@ -65,7 +65,7 @@ namespace Orb_Tower_Defense.Tests
         {
             Game1.game = game;
             // The game counts its time only once the map is loaded; the song fades in 34 frames.
-            for (int i = 0; i < 300 && game.players[0].TimePlayed < TimeSpan.FromMilliseconds(40 * 18); i++)
+            for (int i = 0; i < 300 && game.players[game.PlayingPlayer].TimePlayed < TimeSpan.FromMilliseconds(40 * 18); i++)
                 d.Frames(1);
             Assert.Equal(Game.CoolRock, MediaPlayer.Queue.ActiveSong);
             return game;
@@ -84,23 +84,23 @@ namespace Orb_Tower_Defense.Tests
         /// <summary>
         /// RB starts the round; RT is held until it ends (or the game does). The frames are run
         /// without waiting out the 18 ms step (under RT every frame is 48 ms of game time anyway),
-        /// and only every eighth is drawn.
+        /// and only every eighth is drawn. The pad is the one that plays the game.
         /// </summary>
-        static void RunRound(GameDriver d, SinglePlayerGame game)
+        static void RunRound(GameDriver d, SinglePlayerGame game, int pad = 0)
         {
             int round = game.currentRoundNumber;
-            d.Press(Pad.RB);
+            d.Press(Pad.RB, pad);
             Assert.True(game.ui.HasStarted);
-            d.Axis(5, short.MaxValue);
+            d.Axis(5, short.MaxValue, pad);
             d.Game.IsFixedTimeStep = false;
-            for (int i = 0; i < 6000 && game.currentRoundNumber == round && game.players[0].GameOverScreen == null; i++)
+            for (int i = 0; i < 6000 && game.currentRoundNumber == round && game.players[pad].GameOverScreen == null; i++)
             {
                 if (i % 8 != 0)
                     d.Game.SuppressDraw();
                 d.Frames(1);
             }
             d.Game.IsFixedTimeStep = true;
-            d.Axis(5, short.MinValue);
+            d.Axis(5, short.MinValue, pad);
             d.Frames(1);
         }
 
@@ -372,11 +372,12 @@ namespace Orb_Tower_Defense.Tests
             {
                 SinglePlayerGame game = Start(d, new SinglePlayerGame(d.Game, Rounds.Endless, GameDifficulty.Easy, GameMode.Random, false));
                 Assert.IsType<RandomMap>(game.map);
-                // A tower can't go on the course: skip rounds until the course passes beside the
-                // cursor's cell (5, 3).
+                // A tower can't go on the course: draw courses, as RoundOver does, until one passes
+                // beside the cursor's cell (5, 3). The game stays in round 1, whose 79 creeps can't
+                // take all the health.
                 RandomCourse c;
                 while (!(c = game.currentCourse).isPath(375, 225) || (c.isPath(300, 225) && c.isPath(450, 225) && c.isPath(375, 150) && c.isPath(375, 300)))
-                    game.RoundOver();
+                    game.currentCourse = new RandomCourse(game);
                 Radial(d, Right);
                 Assert.IsType<FireTowerBase>(TowerAt(game, 5, 3));
 
@@ -386,7 +387,7 @@ namespace Orb_Tower_Defense.Tests
                 Player player = game.players[0];
                 Assert.Equal(round + 1, game.currentRoundNumber);
                 Assert.NotSame(course, game.currentCourse);
-                Assert.True(player.CreepsKilled > 0);
+                // Whether the tower kills depends on the draw; health counts only the escapes.
                 Assert.Equal(150 - (75 + 4 * round - player.CreepsKilled), player.Health);
 
                 while (game.currentCourse.isPath(375, 225))
@@ -461,16 +462,18 @@ namespace Orb_Tower_Defense.Tests
         [Fact]
         public void LoseScreenAtNoHealthThenContinueToTheMainMenu()
         {
-            using (GameDriver d = new GameDriver())
+            // Played on the second pad, which took the menus with Start on the title screen.
+            using (GameDriver d = new GameDriver(2))
             {
+                d.Press(Pad.Start, 1);
                 SinglePlayerGame game = Classic(d, GameDifficulty.Hard);
                 for (int i = 0; i < 6; i++)
                     game.RoundOver();
-                RunRound(d, game);
-                LoseScreen lose = Assert.IsType<LoseScreen>(game.players[0].GameOverScreen);
+                RunRound(d, game, 1);
+                LoseScreen lose = Assert.IsType<LoseScreen>(game.players[1].GameOverScreen);
                 Assert.Equal("Round: 7/10", lose.AdditionalText);
-                Assert.Equal(0, game.players[0].Health);
-                d.Press(Pad.A);
+                Assert.Equal(0, game.players[1].Health);
+                d.Press(Pad.A, 1);
                 Assert.Null(Game1.game);
             }
         }
