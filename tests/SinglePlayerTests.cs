@@ -84,11 +84,11 @@ namespace Orb_Tower_Defense.Tests
         /// <summary>
         /// RB starts the round; RT is held until it ends (or the game does). The frames are run
         /// without waiting out the 18 ms step (under RT every frame is 48 ms of game time anyway),
-        /// and only every eighth is drawn. The pad is the one that plays the game.
+        /// and only every eighth is drawn, on the pad that plays the game.
         /// </summary>
-        static void RunRound(GameDriver d, SinglePlayerGame game, int pad = 0)
+        static void RunRound(GameDriver d, SinglePlayerGame game)
         {
-            int round = game.currentRoundNumber;
+            int round = game.currentRoundNumber, pad = game.PlayingPlayer;
             d.Press(Pad.RB, pad);
             Assert.True(game.ui.HasStarted);
             d.Axis(5, short.MaxValue, pad);
@@ -469,7 +469,7 @@ namespace Orb_Tower_Defense.Tests
                 SinglePlayerGame game = Classic(d, GameDifficulty.Hard);
                 for (int i = 0; i < 6; i++)
                     game.RoundOver();
-                RunRound(d, game, 1);
+                RunRound(d, game);
                 LoseScreen lose = Assert.IsType<LoseScreen>(game.players[1].GameOverScreen);
                 Assert.Equal("Round: 7/10", lose.AdditionalText);
                 Assert.Equal(0, game.players[1].Health);
