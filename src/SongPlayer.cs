@@ -30,12 +30,13 @@ namespace Orb_Tower_Defense
 		}
 
 		/// <summary>
-		/// Treats a pause as the end of a song and moves to the next song, wrapping back to the
-		/// first.
+		/// Treats a pause (the console's end of a song) or a stop (MonoGame's) as the end of a song
+		/// and moves to the next song, wrapping back to the first. Stop drops the playlist first, so
+		/// the stop it asks for starts nothing.
 		/// </summary>
 		void MediaPlayer_MediaStateChanged(object sender, EventArgs e)
 		{
-			if (MediaPlayer.GameHasControl && currentPlaylist != null && MediaPlayer.State == MediaState.Paused)
+			if (MediaPlayer.GameHasControl && currentPlaylist != null && MediaPlayer.State != MediaState.Playing)
 			{
 				this.currentSong++;
 				if (currentSong >= songsToPlay.Length)
@@ -204,6 +205,7 @@ namespace Orb_Tower_Defense
 
 		public void Stop()
 		{
+			currentPlaylist = null;
 			if (MediaPlayer.GameHasControl)
 			{
 				MediaPlayer.Stop();

@@ -137,6 +137,9 @@ namespace Orb_Tower_Defense.Tests
 
         public void Dispose()
         {
+            // MediaPlayer outlives a Game1 and tells every SongPlayer when a song ends: this
+            // game's stops its music, so it never plays its songs once they are disposed.
+            Game.songPlayer.Stop();
             Game.Dispose();
         }
     }

@@ -67,7 +67,8 @@ namespace Orb_Tower_Defense.Tests
             // The game counts its time only once the map is loaded; the song fades in 34 frames.
             for (int i = 0; i < 300 && game.players[game.PlayingPlayer].TimePlayed < TimeSpan.FromMilliseconds(40 * 18); i++)
                 d.Frames(1);
-            Assert.Equal(Game.CoolRock, MediaPlayer.Queue.ActiveSong);
+            // The placeholder songs last a second, so a slow frame may already have moved on.
+            Assert.Contains(MediaPlayer.Queue.ActiveSong, game.playList.Songs);
             return game;
         }
 
@@ -433,7 +434,32 @@ namespace Orb_Tower_Defense.Tests
                 Assert.Equal(Game.Raw, MediaPlayer.Queue.ActiveSong);
                 game.RoundOver();
                 d.Frames(40);
-                Assert.Equal(Game.CoolRock, MediaPlayer.Queue.ActiveSong);
+                Assert.Contains(MediaPlayer.Queue.ActiveSong, game.playList.Songs);
+            }
+        }
+
+        [Fact]
+        public void GameSongThatEndsMovesOnToTheNextAndStopLeavesTheMusicStopped()
+        {
+            using (GameDriver d = new GameDriver())
+            {
+                Game1.game = new SinglePlayerGame(d.Game, Rounds.Ten, GameDifficulty.Easy, 1, false);
+                // The songs heard in turn, each once, until the second game song plays.
+                var heard = new System.Collections.Generic.List<Song>();
+                d.Until(() =>
+                {
+                    // (the queue is briefly empty while the player's thread starts the next song)
+                    Song song = MediaPlayer.Queue.ActiveSong;
+                    if (song != null && (heard.Count == 0 || heard[heard.Count - 1] != song))
+                        heard.Add(song);
+                    return heard.Contains(Game.DeadDrop);
+                }, 1000);
+                Assert.Equal(new[] { MainMenu.WallpaperSong, Game.CoolRock, Game.DeadDrop }, heard);
+                Assert.Equal(MediaState.Playing, MediaPlayer.State);
+
+                d.Game.songPlayer.Stop();
+                d.Frames(90);           // longer than a song
+                Assert.Equal(MediaState.Stopped, MediaPlayer.State);
             }
         }
 
