@@ -102,9 +102,9 @@ namespace Orb_Tower_Defense
             public static Vector2 RotatePositionAroundTower(Vector2 towerPosition, Vector2 enemyPos)
             {
                 Vector2 beamToRotate = new Vector2(34.5f, 0);
-            // The angle is taken from the fixed beam offset rather than from the tower, and a
-            // quarter turn is added to match a sprite drawn pointing up.
-            double currentIteration = Math.Atan2((enemyPos.Y - beamToRotate.Y), (enemyPos.X - beamToRotate.X)) + (float)(Math.PI / 2);
+            // The angle is taken from the tower to the enemy, and a quarter turn is added to match
+            // a sprite drawn pointing up.
+            double currentIteration = Math.Atan2((enemyPos.Y - towerPosition.Y), (enemyPos.X - towerPosition.X)) + (float)(Math.PI / 2);
                 beamToRotate.X = (float)((34.5f) * Math.Cos(currentIteration) - beamToRotate.Y * Math.Sin(currentIteration));
                 beamToRotate.Y = (float)((34.5f) * Math.Sin(currentIteration) + beamToRotate.Y * Math.Cos(currentIteration));
 

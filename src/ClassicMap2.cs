@@ -45,7 +45,7 @@ namespace Orb_Tower_Defense
             courseL.Add(new Vector2(11, 4));
             foreach (Vector2 values in courseL)
             {
-                if (values.X >= 0)
+                if (values.X >= 0 && values.X < SizeX)
                 {
                     mapSpaces[(int)values.X + SizeX * (int)values.Y] = true; //Tells the map, this space is not open for skeletron, and he may not build there.
                 }

@@ -250,10 +250,13 @@ namespace Orb_Tower_Defense
 
         /// <summary>
         /// Returns true only on the hit that brings health to 0 or below; that hit pays the bounty
-        /// and credits the kill to the tower owner.
+        /// and credits the kill to the tower owner. A creep already dead takes no more hits.
         /// </summary>
         public bool Attack(float dmg, ElementType element, int TowerOwner)
         {
+            if (Dead)
+                return false;
+
             // element here is the attacker's element; the creep's own element is read from the
             // field inside dmgMultiplier.
             this.health -= dmgMultiplier(dmg, element, TowerOwner);

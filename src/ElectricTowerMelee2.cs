@@ -48,7 +48,8 @@ namespace Orb_Tower_Defense
 
 			public override void Update(GameTime gameTime)
 			{
-                if (creep == null || creep.Dead)
+                // Once the main beam has struck, the chain beams run on even if it killed the target.
+                if (creep == null || (creep.Dead && drawUpdateActor1))
                 {
                     done = true;
                 }
@@ -137,13 +138,13 @@ namespace Orb_Tower_Defense
                             break;
                         }
                     }
-                    // If more than two creeps remain, no chain beam is made.
+                    // If more than two creeps remain, the first two get the chain beams.
                     if (creeps.Count == 1)
                     {
                         effectA = new LightningAttack2(creep, creeps[0], TowerOwner);
                         return;
                     }
-                    if (creeps.Count == 2)
+                    if (creeps.Count >= 2)
                     {
                         effectA = new LightningAttack2(creep, creeps[0], TowerOwner);
                         effectB = new LightningAttack2(creep, creeps[1], TowerOwner);
@@ -152,12 +153,15 @@ namespace Orb_Tower_Defense
 			}
 
 			/// <summary>
-			/// The main beam stops drawing but done is not set, so the chain beams keep running.
+			/// The main beam stops drawing but done is not set, so the chain beams keep running. With
+			/// no chain beam the effect ends here.
 			/// </summary>
 			protected override void Actor1Done()
 			{
                 drawUpdateActor1 = false;
 				DealDamage();
+				if (effectA == null && effectB == null)
+					done = true;
 			}
 
 			protected override void DealDamage()

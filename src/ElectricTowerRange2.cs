@@ -22,8 +22,8 @@ namespace Orb_Tower_Defense
 			if ((creep = game.currentRound.FindNewestCreep(circle)) != null)
 			{
 				// When the newest creep in range changes, both the new and the old target are hit
-				// at the half rate.
-				if (oldCreep != null && oldCreep != creep)
+				// at the half rate, as long as the old one is alive and still in range.
+				if (oldCreep != null && oldCreep != creep && !oldCreep.Dead && oldCreep.bCircle.Intersection(circle))
 				{
 					AddEffect(new LightningAttack(new Vector2(position.X + 34.5f, position.Y + 34.5f), creep, false, TowerOwner));
                     AddEffect(new LightningAttack(new Vector2(position.X + 34.5f, position.Y + 34.5f), oldCreep, false, TowerOwner));

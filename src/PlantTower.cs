@@ -378,7 +378,7 @@ namespace Orb_Tower_Defense
 
             /// <summary>
             /// The main target is excluded so it is not hit twice. If no other creeps are nearby,
-            /// attacks is empty and the loop in Update never sets done.
+            /// attacks is empty and the effect ends with the hit animation.
             /// </summary>
             protected override void Actor1Done()
             {
@@ -395,8 +395,10 @@ namespace Orb_Tower_Defense
 
             protected override void Actor2Done()
             {
-                // Only hides the hit animation. Completion is left to the splash attacks.
+                // Hides the hit animation. Completion is left to the splash attacks, if there are any.
                 drawUpdateActor2 = false;
+                if (attacks.Length == 0)
+                    done = true;
             }
 
             protected override void DealDamage()

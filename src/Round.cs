@@ -166,9 +166,9 @@ namespace Orb_Tower_Defense
         /// <returns>Returns null if no creep found, or next creep to the one given.</returns>
         public Creep GetNextCreep(Creep creep)
         {
-            // If the creep is not found, i stays 0 and the creep at index 1 is returned. Creeps
-            // are matched by position, so two creeps at the same spot resolve to the first one.
-            int i = 0;
+            // If the creep is not found, i stays past the end and null is returned. Creeps are
+            // matched by position, so two creeps at the same spot resolve to the first one.
+            int i = creeps.Length;
 
             // Get the creeps position in array
             for (int t = 0; t < creeps.Length; t++)

@@ -104,7 +104,7 @@ namespace Orb_Tower_Defense
 			{
 				if (MediaPlayer.GameHasControl)
 				{
-					MediaPlayer.Volume = (volume + fadeAmount >= (1 - volume)) ? volume : volume + fadeAmount;
+					MediaPlayer.Volume = (volume + fadeAmount <= 0) ? 0 : volume + fadeAmount;
 					if (MediaPlayer.Volume >= (volume))
 					{
 						fadeAmount = 0f;

@@ -225,14 +225,24 @@ namespace Orb_Tower_Defense.Tests
         }
 
         // Runs the game's search settings over a grid drawn as text: S start, E end, # blocked.
+        // The map is made by size, as the game's are, or from a walkability table.
         static AStarSearch Search(params string[] rows)
         {
-            XnaPathfidingLibrary.Map map = new XnaPathfidingLibrary.Map(rows[0].Length, rows.Length);
+            return Search(false, SearchType.FourWay, rows);
+        }
+
+        static AStarSearch Search(bool fromTable, SearchType type, params string[] rows)
+        {
+            bool[,] table = new bool[rows.Length, rows[0].Length];
+            for (int y = 0; y < rows.Length; y++)
+                for (int x = 0; x < rows[y].Length; x++)
+                    table[y, x] = rows[y][x] != '#';
+            XnaPathfidingLibrary.Map map = fromTable ? new XnaPathfidingLibrary.Map(table) : new XnaPathfidingLibrary.Map(rows[0].Length, rows.Length);
             for (int y = 0; y < rows.Length; y++)
             {
                 for (int x = 0; x < rows[y].Length; x++)
                 {
-                    map.Nodes[x, y].Navigable = rows[y][x] != '#';
+                    map.Nodes[x, y].Navigable = table[y, x];
                     if (rows[y][x] == 'S')
                         map.StartNode = map.Nodes[x, y];
                     else if (rows[y][x] == 'E')
@@ -243,7 +253,7 @@ namespace Orb_Tower_Defense.Tests
             search.Map = map;
             search.Heuristic = Heuristic.Manhattan;
             search.Orientation = SearchOrientation.Counterclockwise;
-            search.Type = SearchType.FourWay;
+            search.Type = type;
             search.Configuration = SearchConfiguration.NotTimed;
             search.Start();
             search.Update();
@@ -275,6 +285,27 @@ namespace Orb_Tower_Defense.Tests
                 Assert.True(search.Path[i].Navigable);
                 Point a = search.Path[i - 1].Position, b = search.Path[i].Position;
                 Assert.Equal(1, System.Math.Abs(a.X - b.X) + System.Math.Abs(a.Y - b.Y));
+            }
+        }
+
+        /// <summary>
+        /// A map that is wider than high, made from a walkability table or searched eight ways, is
+        /// read [x, y] like the game's own.
+        /// </summary>
+        [Theory]
+        [InlineData(true, SearchType.FourWay, 9)]
+        [InlineData(false, SearchType.EightWay, 5)]
+        public void WideMapIsSearchedTheRightWayRoundFromATableOrEightWays(bool fromTable, SearchType type, int nodes)
+        {
+            AStarSearch search = Search(fromTable, type, "S.#.E", "..#..", ".....");
+            Assert.Equal(SearchState.FinishedFound, search.State);
+            Assert.Equal(nodes, search.Path.Count);
+            Assert.Equal(new Point(2, 2), search.Path[nodes / 2].Position);
+            for (int i = 1; i < nodes; i++)
+            {
+                Point a = search.Path[i - 1].Position, b = search.Path[i].Position;
+                Assert.True(search.Path[i].Navigable);
+                Assert.Equal(1, System.Math.Max(System.Math.Abs(a.X - b.X), System.Math.Abs(a.Y - b.Y)));
             }
         }
 

@@ -235,6 +235,28 @@ namespace Orb_Tower_Defense.Tests
             }
         }
 
+        /// <summary>
+        /// The last range Plant tower's shot splashes the creeps near its target; with none near,
+        /// it ends once its hit has played.
+        /// </summary>
+        [Fact]
+        public void LastRangePlantShotWithNoCreepNearToSplashEnds()
+        {
+            using (GameDriver d = new GameDriver())
+            {
+                SinglePlayerGame game = Classic(d);
+                Round round = game.currentRound;
+                round.StartRound();
+                round.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(999)));
+                Creep creep = Assert.Single(round.GetCreepsInCircle(new BoundingCircle(Vector2.Zero, 100000)));
+                PlantTowerRange2.PlantAttack shot = new PlantTowerRange2.PlantAttack(creep.bCircle.position, creep, 0);
+                for (int i = 0; i < 500 && !shot.Done; i++)
+                    shot.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(18)));
+                Assert.True(creep.Dead);
+                Assert.True(shot.Done);
+            }
+        }
+
         [Fact]
         public void SoldTowerPaysItsShareAndFreesItsCell()
         {
@@ -683,7 +705,11 @@ namespace Orb_Tower_Defense.Tests
                     {
                         round.Update(second);
                         foreach (Creep creep in round.GetCreepsInCircle(all))
+                        {
+                            // The second hit in the frame finds the creep dead and pays nothing.
                             creep.Attack(1000000, ElementType.Fire, 0);
+                            creep.Attack(1000000, ElementType.Fire, 0);
+                        }
                     }
                     Assert.Equal(79, player.CreepsKilled);
                     Assert.Equal(cash + 79 * (int)row[2] + (int)row[4], player.CaCash);

@@ -54,19 +54,18 @@ namespace XnaPathfidingLibrary
         }
 
 		/// <summary>
-		/// Indexed [row, column], so Point.X is the column and Point.Y is the row. Orthogonal
-		/// neighbour lookup indexes [X, Y], so on a non-square grid from this constructor it reads
-		/// the wrong cell or throws.
+		/// The table is indexed [row, column]; the nodes are stored [x, y] as by the width/height
+		/// constructor, so Point.X is the column and Point.Y is the row.
 		/// </summary>
 		public Map(bool[,] nodes)
 		{
-			_nodes = new MapNode[nodes.GetLength(0), nodes.GetLength(1)];
+			_nodes = new MapNode[nodes.GetLength(1), nodes.GetLength(0)];
 
 			for (int y = 0; y < nodes.GetLength(0); y++)
 			{
 				for (int x = 0; x < nodes.GetLength(1); x++)
 				{
-					_nodes[y, x] = new MapNode(nodes[y, x], new Microsoft.Xna.Framework.Point(x, y));
+					_nodes[x, y] = new MapNode(nodes[y, x], new Microsoft.Xna.Framework.Point(x, y));
 				}
 			}
         }
@@ -140,59 +139,58 @@ namespace XnaPathfidingLibrary
 			}
 			else if (type == SearchType.EightWay)
 			{
-				// This branch indexes [Y, X], matching the bool[,] constructor. Orthogonal search
-				// indexes [X, Y], matching the width/height constructor.
+				// Like the orthogonal search, this branch indexes [X, Y], as both constructors store.
 				if (orientation == SearchOrientation.Clockwise)
 				{
 					//Check up, if valid add to neighbors
-                    if (position.Y > 0) { neighbors.Add(_nodes[position.Y - 1, position.X]); }
+                    if (position.Y > 0) { neighbors.Add(_nodes[position.X, position.Y - 1]); }
 
 					//Check up-right, if valid add to neighbors
-                    if (position.Y > 0 && position.X < _nodes.GetLength(1) - 1) { neighbors.Add(_nodes[position.Y - 1, position.X + 1]); }
+                    if (position.Y > 0 && position.X < _nodes.GetLength(0) - 1) { neighbors.Add(_nodes[position.X + 1, position.Y - 1]); }
 
 					//Check right, if valid add to neighbors
-					if (position.X < _nodes.GetLength(1) - 1) { neighbors.Add(_nodes[position.Y, position.X + 1]); }
+					if (position.X < _nodes.GetLength(0) - 1) { neighbors.Add(_nodes[position.X + 1, position.Y]); }
 
 					//Check down-right, if valid add to neighbors
-					if (position.Y < _nodes.GetLength(0) - 1 && position.X < _nodes.GetLength(1) - 1) { neighbors.Add(_nodes[position.Y + 1, position.X + 1]); }
+					if (position.Y < _nodes.GetLength(1) - 1 && position.X < _nodes.GetLength(0) - 1) { neighbors.Add(_nodes[position.X + 1, position.Y + 1]); }
 
 					//Check down, if valid add to neighbors
-                    if (position.Y < _nodes.GetLength(0) - 1) { neighbors.Add(_nodes[position.Y + 1, position.X]); }
+                    if (position.Y < _nodes.GetLength(1) - 1) { neighbors.Add(_nodes[position.X, position.Y + 1]); }
 
 					//Check down-left, if valid add to neighbors
-                    if (position.Y < _nodes.GetLength(0) - 1 && position.X > 0) { neighbors.Add(_nodes[position.Y + 1, position.X - 1]); }
+                    if (position.Y < _nodes.GetLength(1) - 1 && position.X > 0) { neighbors.Add(_nodes[position.X - 1, position.Y + 1]); }
 
 					//Check left, if valid add to neighbors
-					if (position.X > 0) { neighbors.Add(_nodes[position.Y, position.X - 1]); }
+					if (position.X > 0) { neighbors.Add(_nodes[position.X - 1, position.Y]); }
 
 					//Check up-left, if valid add to neighbors
-                    if (position.Y > 0 && position.X > 0) { neighbors.Add(_nodes[position.Y - 1, position.X - 1]); }
+                    if (position.Y > 0 && position.X > 0) { neighbors.Add(_nodes[position.X - 1, position.Y - 1]); }
 				}
 				else if (orientation == SearchOrientation.Counterclockwise)
 				{
 					//Check up, if valid add to neighbors
-                    if (position.Y > 0) { neighbors.Add(_nodes[position.Y - 1, position.X]); }
+                    if (position.Y > 0) { neighbors.Add(_nodes[position.X, position.Y - 1]); }
 
 					//Check up-left, if valid add to neighbors
-                    if (position.Y > 0 && position.X > 0) { neighbors.Add(_nodes[position.Y - 1, position.X - 1]); }
+                    if (position.Y > 0 && position.X > 0) { neighbors.Add(_nodes[position.X - 1, position.Y - 1]); }
 
 					//Check left, if valid add to neighbors
-					if (position.X > 0) { neighbors.Add(_nodes[position.Y, position.X - 1]); }
+					if (position.X > 0) { neighbors.Add(_nodes[position.X - 1, position.Y]); }
 
 					//Check down-left, if valid add to neighbors
-					if (position.Y < _nodes.GetLength(0) - 1 && position.X > 0) { neighbors.Add(_nodes[position.Y + 1, position.X - 1]); }
+					if (position.Y < _nodes.GetLength(1) - 1 && position.X > 0) { neighbors.Add(_nodes[position.X - 1, position.Y + 1]); }
 
 					//Check down, if valid add to neighbors
-					if (position.Y < _nodes.GetLength(0) - 1) { neighbors.Add(_nodes[position.Y + 1, position.X]); }
+					if (position.Y < _nodes.GetLength(1) - 1) { neighbors.Add(_nodes[position.X, position.Y + 1]); }
 
 					//Check down-right, if valid add to neighbors
-					if (position.Y < _nodes.GetLength(0) - 1 && position.X < _nodes.GetLength(1) - 1) { neighbors.Add(_nodes[position.Y + 1, position.X + 1]); }
+					if (position.Y < _nodes.GetLength(1) - 1 && position.X < _nodes.GetLength(0) - 1) { neighbors.Add(_nodes[position.X + 1, position.Y + 1]); }
 
 					//Check right, if valid add to neighbors
-					if (position.X < _nodes.GetLength(1) - 1) { neighbors.Add(_nodes[position.Y, position.X + 1]); }
+					if (position.X < _nodes.GetLength(0) - 1) { neighbors.Add(_nodes[position.X + 1, position.Y]); }
 
 					//Check up-right, if valid add to neighbors
-                    if (position.Y > 0 && position.X < _nodes.GetLength(1) - 1) { neighbors.Add(_nodes[position.Y - 1, position.X + 1]); }
+                    if (position.Y > 0 && position.X < _nodes.GetLength(0) - 1) { neighbors.Add(_nodes[position.X + 1, position.Y - 1]); }
 				}
 			}
 
