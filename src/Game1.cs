@@ -109,8 +109,9 @@ namespace Orb_Tower_Defense
         {
             // This reads a file straight from the title folder, not through the content pipeline,
             // so the path is relative to the title location and the file must ship as a plain
-            // file.
-            return Texture2D.FromStream(GraphicsDevice, TitleContainer.OpenStream(name));
+            // file. The file is closed once read.
+            using (System.IO.Stream stream = TitleContainer.OpenStream(name))
+                return Texture2D.FromStream(GraphicsDevice, stream);
         }
 
         //Sets the songvolume which is used

@@ -675,6 +675,8 @@ namespace Orb_Tower_Defense
                 // Remove the ready for the next round.
                 for (int i = 0; i < players.Length; i++)
                     players[i].IsReadyToStartRound = false;
+
+                VotesToStart = 0;
             }
         }
 
@@ -743,7 +745,8 @@ namespace Orb_Tower_Defense
             // Read Owner.
             int owner = Packet.packetReader.ReadByte();
 
-            if (sender.IsLocal)// If the packet is from our self we want to subtract cash.
+            // The sender is null once they have left the session.
+            if (sender != null && sender.IsLocal)// If the packet is from our self we want to subtract cash.
             {
                 if (type == ElementType.Electric)
                     players[PlayingPlayer].CaCash -= ElectricTowerBase.Price;

@@ -275,6 +275,7 @@ namespace Orb_Tower_Defense
             hasVoted = false;
             NoChange = false;
             xVotes = 0;
+            startIt = false;
             votes.ClearVotes();
             ((LiveGame)Game1.game).EndGame();
 
@@ -616,6 +617,7 @@ namespace Orb_Tower_Defense
                     case 17:
                         MapToPlay = Packet.packetReader.ReadByte();
                         NoChange = true;
+                        xVotes = 0;
                         votes.ClearVotes();
                         break;
                     // A request for our kill count. The reply goes only to the asker.

@@ -132,6 +132,9 @@ namespace Orb_Tower_Defense
                     {
                         sessions.Dispose();
                     }
+                    // A new list starts at its first row.
+                    offset = 0;
+                    currentSelectedMatch = 0;
                     // Searches player matches for one local gamer with no search properties.
                     result = NetworkSession.BeginFind(NetworkSessionType.PlayerMatch, 1, null, null, null);
                     state = State.Finding;
@@ -470,12 +473,12 @@ namespace Orb_Tower_Defense
                         if (sessions.Count > 0)
                         {
                             // Picks the lowest average roundtrip among sessions with QoS data;
-                            // index 0 is the starting candidate whether or not its QoS is
-                            // available.
+                            // index 0 is the starting candidate, and any session with QoS data
+                            // beats one without.
                             int bestSession = 0;
                             for (int i = 0; i < sessions.Count; i++)
                             {
-                                if (sessions[i].QualityOfService.IsAvailable && sessions[i].QualityOfService.AverageRoundtripTime < sessions[bestSession].QualityOfService.AverageRoundtripTime)
+                                if (sessions[i].QualityOfService.IsAvailable && (!sessions[bestSession].QualityOfService.IsAvailable || sessions[i].QualityOfService.AverageRoundtripTime < sessions[bestSession].QualityOfService.AverageRoundtripTime))
                                 {
                                     bestSession = i;
                                 }

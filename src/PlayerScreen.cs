@@ -102,6 +102,9 @@ namespace Orb_Tower_Defense
 
                 // update the gamers ^^
                 gamers = session.AllGamers.ToList<NetworkGamer>().OrderByDescending(gamer => (int)gamer.Tag).ToList();
+                // A gamer who left may have taken the last row.
+                if (selectedPlayer >= gamers.Count)
+                    selectedPlayer = gamers.Count - 1;
             }
         }
 
@@ -123,19 +126,18 @@ namespace Orb_Tower_Defense
                     if (--selectedPlayer < 0)
                     {
                         selectedPlayer = 0;
-                        // The 200 ms delay is set only when the cursor hits an end, so movement
-                        // inside the list is not throttled.
-                        delay = 200;
                     }
+                    // The cursor waits 200 ms before it moves again, so a held stick steps.
+                    delay = 200;
                 }
                 else if (ts.Left.Y < -0.5f)
                 {
                     // Moves down if it is able to
                     if (++selectedPlayer >= session.AllGamers.Count)
                     {
-                        delay = 200;
                         selectedPlayer = session.AllGamers.Count - 1;
                     }
+                    delay = 200;
                 }
             }
         }

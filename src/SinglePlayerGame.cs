@@ -105,10 +105,10 @@ namespace Orb_Tower_Defense
                         currentRound = new FreestyleRound(this, 1000);
                     toLoad = MapTextureToLoad.Freestyle;
                     break;
-                // Classic here keeps toLoad at its default, Done, so no background texture load
-                // happens for it. That state is then decided only by the thread started below.
+                // Classic plays map one, whose texture the thread started below loads.
                 case GameMode.Classic:
                     map = new ClassicMap1(this);
+                    toLoad = MapTextureToLoad.Map1;
                     towerManager = new ClassicTowerManager(this);
                     if (rounds != Rounds.Endless)
                         currentRound = new ClassicRound(this, numberOfRounds);
@@ -252,7 +252,7 @@ namespace Orb_Tower_Defense
             Freestyle,
         }
 
-        MapTextureToLoad toLoad;
+        volatile MapTextureToLoad toLoad;
         System.Threading.Thread thread;
         /// <summary>
         /// Runs on a worker thread. Each texture is static and loaded once per process; a later

@@ -179,6 +179,7 @@ namespace Orb_Tower_Defense
                             if (PlayingPlayers[i])
                                 players[i].IsReadyToStartRound = false;
                         }
+                        VotesToStart = 0;
                     }
                 }
                 playerScreen.Update(gameTime);

@@ -885,6 +885,9 @@ namespace Orb_Tower_Defense
 								if (CanBuy((game.players[game.PlayingPlayer].ElectricUpgrades + 1) * 5 + 45))
 								{
 									game.game1.soundEffectPlayer.PlaySound("click");
+									// The price checked is charged before the count goes up, here
+									// off-line or when the packet comes back in LiveGame.
+									game.players[game.PlayingPlayer].CaCash -= (game.players[game.PlayingPlayer].ElectricUpgrades + 1) * 5 + 45;
 									// In LiveGame the upgrade count is not raised here. The UI
 									// waits for PacketRecived and then returns to AttackUpgrade.
 									if (game.GetType() == typeof(LiveGame))
@@ -897,9 +900,6 @@ namespace Orb_Tower_Defense
 									{
 										game.players[game.PlayingPlayer].ElectricUpgrades += 1;
 									}
-									// Off-line this runs after the increment, so n * 5 + 45 equals
-									// the price that was checked.
-									game.players[game.PlayingPlayer].CaCash -= game.players[game.PlayingPlayer].ElectricUpgrades * 5 + 45;
 									game.players[game.PlayingPlayer].UpgradesPurchased += 1;
 								}
 								else
@@ -910,6 +910,7 @@ namespace Orb_Tower_Defense
 								if (CanBuy((game.players[game.PlayingPlayer].FireUpgrades + 1) * 5 + 45))
 								{
 									game.game1.soundEffectPlayer.PlaySound("click");
+									game.players[game.PlayingPlayer].CaCash -= (game.players[game.PlayingPlayer].FireUpgrades + 1) * 5 + 45;
 									if (game.GetType() == typeof(LiveGame))
 									{
 										((LiveGame)game).SendUpgradeAttack(ElementType.Fire, (byte)game.PlayingPlayer);
@@ -920,7 +921,6 @@ namespace Orb_Tower_Defense
 									{
 										game.players[game.PlayingPlayer].FireUpgrades += 1;
 									}
-									game.players[game.PlayingPlayer].CaCash -= game.players[game.PlayingPlayer].FireUpgrades * 5 + 45;
 									game.players[game.PlayingPlayer].UpgradesPurchased += 1;
 								}
 								else
@@ -930,6 +930,7 @@ namespace Orb_Tower_Defense
 								if (CanBuy((game.players[game.PlayingPlayer].PlantUpgrades + 1) * 5 + 45))
 								{
 									game.game1.soundEffectPlayer.PlaySound("click");
+									game.players[game.PlayingPlayer].CaCash -= (game.players[game.PlayingPlayer].PlantUpgrades + 1) * 5 + 45;
 									if (game.GetType() == typeof(LiveGame))
 									{
 										((LiveGame)game).SendUpgradeAttack(ElementType.Plant, (byte)game.PlayingPlayer);
@@ -940,7 +941,6 @@ namespace Orb_Tower_Defense
 									{
 										game.players[game.PlayingPlayer].PlantUpgrades += 1;
 									}
-									game.players[game.PlayingPlayer].CaCash -= game.players[game.PlayingPlayer].PlantUpgrades * 5 + 45;
 									game.players[game.PlayingPlayer].UpgradesPurchased += 1;
 								}
 								else
@@ -950,6 +950,7 @@ namespace Orb_Tower_Defense
 								if (CanBuy((game.players[game.PlayingPlayer].WaterUpgrades + 1) * 5 + 45))
 								{
 									game.game1.soundEffectPlayer.PlaySound("click");
+									game.players[game.PlayingPlayer].CaCash -= (game.players[game.PlayingPlayer].WaterUpgrades + 1) * 5 + 45;
 									if (game.GetType() == typeof(LiveGame))
 									{
 										((LiveGame)game).SendUpgradeAttack(ElementType.Water, (byte)game.PlayingPlayer);
@@ -960,7 +961,6 @@ namespace Orb_Tower_Defense
 									{
 										game.players[game.PlayingPlayer].WaterUpgrades += 1;
 									}
-									game.players[game.PlayingPlayer].CaCash -= game.players[game.PlayingPlayer].WaterUpgrades * 5 + 45;
 									game.players[game.PlayingPlayer].UpgradesPurchased += 1;
 								}
 								else

@@ -157,6 +157,12 @@ namespace Orb_Tower_Defense.Tests
                 Assert.Equal(1825, ClassicMap1.MapTexture.Width);
                 d.Frames(1);
                 Assert.NotEqual(Color.Black, Screen(d)[10]);
+
+                // A Classic game made by its mode, as Random and Freestyle are, loads map one too.
+                ClassicMap1.MapTexture = null;
+                game = Start(d, new SinglePlayerGame(d.Game, Rounds.Ten, GameDifficulty.Easy, GameMode.Classic, false));
+                Assert.IsType<ClassicMap1>(game.map);
+                Assert.Equal(1825, ClassicMap1.MapTexture.Width);
             }
         }
 
