@@ -140,6 +140,9 @@ namespace Orb_Tower_Defense.Tests
             // MediaPlayer outlives a Game1 and tells every SongPlayer when a song ends: this
             // game's stops its music, so it never plays its songs once they are disposed.
             Game.songPlayer.Stop();
+            // Game1 loads the multiplayer maps' pictures on threads of its own, whose texture work
+            // waits for this game's thread: they are let finish, so none is left for the next game.
+            Until(() => MultiplayerMap1.MapTexture?.GraphicsDevice == Game.GraphicsDevice && MultiplayerMap2.MapTexture?.GraphicsDevice == Game.GraphicsDevice, 300);
             Game.Dispose();
         }
     }
