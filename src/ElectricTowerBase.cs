@@ -53,7 +53,7 @@ namespace Orb_Tower_Defense
 		public class LightningAttack : Effect
 		{
 			private Creep creep;
-            private bool reachedAttacker, hasItHappend;
+            private bool reachedTarget, damageDealt;
 			private int TowerOwner;
             private Vector2 hitPosition;
 
@@ -63,13 +63,13 @@ namespace Orb_Tower_Defense
 			{
 				this.TowerOwner = TowerOwner;
 				creep = Creep;
-				reachedAttacker = false;
+				reachedTarget = false;
 			}
             /// <summary>
             /// Hides the bolt and shows the hit actor in the same step as damage, so the bolt never
             /// draws again.
             /// </summary>
-            private void switchItUp()
+            private void DealDamageAndShowHit()
             {
                 // When it reaches the end, automatically do damage
                 DealDamage();
@@ -87,14 +87,14 @@ namespace Orb_Tower_Defense
                 if (!done)
                 {
                     // Phase one: the bolt moves toward the creep and spins 2 per frame.
-                    if (!reachedAttacker)
+                    if (!reachedTarget)
                     {
                         MoveTowardsPoint(creep.bCircle.position, 300, gameTime);
 
-                        reachedAttacker = creep.bCircle.CenterContains(position);
+                        reachedTarget = creep.bCircle.CenterContains(position);
 						actor1.Rotation += 2;
 
-                        if (reachedAttacker)
+                        if (reachedTarget)
                         {
                             // The hit point is kept relative to the creep so the hit animation
                             // follows it as it moves.
@@ -105,10 +105,10 @@ namespace Orb_Tower_Defense
                     else
                     {
                         // The flag keeps damage and the switch to the hit actor to a single time.
-                        if (!hasItHappend)
+                        if (!damageDealt)
                         {
-                            hasItHappend = true;
-                            switchItUp();
+                            damageDealt = true;
+                            DealDamageAndShowHit();
                             
                         }
                         // Make the hit appear on top of the creep

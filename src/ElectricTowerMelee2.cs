@@ -36,7 +36,7 @@ namespace Orb_Tower_Defense
 		{
 			private Creep creep;
 			private int TowerOwner;
-			private bool time = false;
+			private bool chainsStarted = false;
 			private LightningAttack2 effectA, effectB;
 
 			public LightningAttack(Vector2 position, Creep Creep, int TowerOwner) : 
@@ -67,12 +67,12 @@ namespace Orb_Tower_Defense
                     }
 
                     // Chains start once the main beam is 35% done, and only once.
-                    if (!time && actor1.PercentageDone >= 0.35)
+                    if (!chainsStarted && actor1.PercentageDone >= 0.35)
                     {
                         MakeOtherBeams();
-                        time = true;
+                        chainsStarted = true;
                     }
-                    if (time)
+                    if (chainsStarted)
                     {
                         if (effectA != null)
                             effectA.Update(gameTime);
@@ -187,15 +187,15 @@ namespace Orb_Tower_Defense
 		/// </summary>
 		public class LightningAttack2 : Effect
 		{
-			private Creep creep, positionC;
+			private Creep creep, sourceCreep;
 			private int TowerOwner;
 			
-			public LightningAttack2(Creep position, Creep Creep, int TowerOwner)
-				: base(position.bCircle.position, new ElectricTowerRange1.SmallerAttackActor(position.bCircle.position), null)
+			public LightningAttack2(Creep sourceCreep, Creep Creep, int TowerOwner)
+				: base(sourceCreep.bCircle.position, new ElectricTowerRange1.SmallerAttackActor(sourceCreep.bCircle.position), null)
 			{
 				this.TowerOwner = TowerOwner;
 				creep = Creep;
-				positionC = position;
+				this.sourceCreep = sourceCreep;
 			}
 
 			public override void Update(GameTime gameTime)
@@ -208,7 +208,7 @@ namespace Orb_Tower_Defense
                 {
                     actor1.RotateTowards(creep.bCircle.position);
                     // Moves the beam's origin with the source creep each frame.
-                    actor1.Update(gameTime, positionC.bCircle.position);
+                    actor1.Update(gameTime, sourceCreep.bCircle.position);
                     actor1.ScaleBeam(creep.bCircle.position);
 
                     base.Update(gameTime);

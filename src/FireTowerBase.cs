@@ -53,19 +53,19 @@ namespace Orb_Tower_Defense
         public class FireAttack : Effect
         {
             private Creep creep;
-            private bool reachedAttacker;
+            private bool reachedTarget;
             private int TowerOwner;
-            private bool hasItHappend;
+            private bool damageDealt;
             private Vector2 hitPosition;
             public FireAttack(Vector2 position, Creep Creep, int TowerOwner)
                 : base(position, new AttackActor(position), new AttackActorHit(position))
             {
                 this.TowerOwner = TowerOwner;
                 this.creep = Creep;
-                this.reachedAttacker = false;
+                this.reachedTarget = false;
             }
 
-            private void switchItUp()
+            private void DealDamageAndShowHit()
             {
                 DealDamage();
                 this.actor1.Done = true;
@@ -83,12 +83,12 @@ namespace Orb_Tower_Defense
                 }
                 if (!this.done)
                 {
-                    if (!this.reachedAttacker)
+                    if (!this.reachedTarget)
                     {
                         MoveTowardsPoint(this.creep.bCircle.position, 300, gameTime);
-                        this.reachedAttacker = this.creep.bCircle.CenterContains(this.position);
+                        this.reachedTarget = this.creep.bCircle.CenterContains(this.position);
                         this.actor1.Rotation += 2f;
-                        if (this.reachedAttacker)
+                        if (this.reachedTarget)
                         {
                             // The hit offset is stored relative to the creep, so the hit animation
                             // follows the creep as it moves.
@@ -98,12 +98,12 @@ namespace Orb_Tower_Defense
                     }
                     else
                     {
-                        // hasItHappend makes sure damage is applied exactly once, even though this
+                        // damageDealt makes sure damage is applied exactly once, even though this
                         // branch runs every frame after arrival.
-                        if (!this.hasItHappend)
+                        if (!this.damageDealt)
                         {
-                            this.hasItHappend = true;
-                            this.switchItUp();
+                            this.damageDealt = true;
+                            this.DealDamageAndShowHit();
                         }
                         this.actor2.Update(gameTime, this.hitPosition + this.creep.Position);
                     }

@@ -34,7 +34,7 @@ namespace Orb_Tower_Defense
         public class FireAttack : Effect
         {
             private Creep creep;
-            private FireAttack2 fa2;
+            private FireAttack2 secondBlade;
             private int TowerOwner;
             public FireAttack(Vector2 position, Creep Creep, int TowerOwner)
                 : base(position, new FireTowerMelee.AttackActor(position), null)
@@ -43,7 +43,7 @@ namespace Orb_Tower_Defense
                 this.creep = Creep;
                 // The second blade is built with the first actor's rotation as it stands at
                 // construction time, before any RotateTowards.
-                this.fa2 = new FireAttack2(position, this.actor1.Rotation);
+                this.secondBlade = new FireAttack2(position, this.actor1.Rotation);
             }
 
             public override void Update(GameTime gameTime)
@@ -59,16 +59,16 @@ namespace Orb_Tower_Defense
                     // The main blade is turned 5 past the target and the second is set 10 below
                     // that, so the two bracket the creep.
                     this.actor1.Rotation += 5;
-                    this.fa2.SetRotation(this.actor1.Rotation -10);
+                    this.secondBlade.SetRotation(this.actor1.Rotation -10);
                     this.actor1.Update(gameTime);
-                    this.fa2.Update(gameTime);
+                    this.secondBlade.Update(gameTime);
                     base.Update(gameTime);
                 }
             }
             public override void Draw(SpriteBatch sb)
             {
                 base.Draw(sb);
-                fa2.Draw(sb);
+                secondBlade.Draw(sb);
             }
             /// <summary>
             /// Damage is tied only to the main blade's animation. The second blade is ended
@@ -77,7 +77,7 @@ namespace Orb_Tower_Defense
             protected override void Actor1Done()
             {
                 DealDamage();
-                fa2.SetDone();
+                secondBlade.SetDone();
                 this.done = true;
 
             }

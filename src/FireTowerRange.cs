@@ -40,19 +40,19 @@ namespace Orb_Tower_Defense
         public class FireAttack : Effect
         {
             private Creep creep;
-            private bool reachedAttacker;
+            private bool reachedTarget;
             private int TowerOwner;
-            private bool hasItHappend;
+            private bool damageDealt;
             private Vector2 hitPosition;
             public FireAttack(Vector2 position, Creep Creep, int TowerOwner)
                 : base(position, new AttackActor(position), new AttackActorHit(position))
             {
                 this.TowerOwner = TowerOwner;
                 this.creep = Creep;
-                this.reachedAttacker = false;
+                this.reachedTarget = false;
             }
 
-            private void switchItUp()
+            private void DealDamageAndShowHit()
             {
                 DealDamage();
                 this.actor1.Done = true;
@@ -70,13 +70,13 @@ namespace Orb_Tower_Defense
                 }
                 if (!this.done)
                 {
-                    if (!this.reachedAttacker)
+                    if (!this.reachedTarget)
                     {
                         MoveTowardsPoint(this.creep.bCircle.position, 300, gameTime);
-                        this.reachedAttacker = this.creep.bCircle.CenterContains(this.position);
+                        this.reachedTarget = this.creep.bCircle.CenterContains(this.position);
                         // Arrival means the projectile has entered the creep's bounding circle
                         // centre. The offset is stored so the hit animation moves with the creep.
-                        if (this.reachedAttacker)
+                        if (this.reachedTarget)
                         {
                             this.hitPosition = this.position - this.creep.Position;
                         }
@@ -89,10 +89,10 @@ namespace Orb_Tower_Defense
                     {
                         // Guards the one-time damage call. Without it the creep would take 70
                         // damage every frame.
-                        if (!this.hasItHappend)
+                        if (!this.damageDealt)
                         {
-                            this.hasItHappend = true;
-                            this.switchItUp();
+                            this.damageDealt = true;
+                            this.DealDamageAndShowHit();
                         }
                         this.actor2.Update(gameTime, this.hitPosition + this.creep.Position);
                     }

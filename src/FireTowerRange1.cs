@@ -41,19 +41,19 @@ namespace Orb_Tower_Defense
         public class FireAttack : Effect
         {
             private Creep creep;
-            private bool reachedAttacker;
+            private bool reachedTarget;
             private int TowerOwner;
-            private bool hasItHappend;
+            private bool damageDealt;
             private Vector2 hitPosition;
             public FireAttack(Vector2 position, Creep Creep, int TowerOwner)
                 : base(position, new AttackActor(position), new AttackActorHit(position))
             {
                 this.TowerOwner = TowerOwner;
                 this.creep = Creep;
-                this.reachedAttacker = false;
+                this.reachedTarget = false;
             }
 
-            private void switchItUp()
+            private void DealDamageAndShowHit()
             {
                 DealDamage();
                 this.actor1.Done = true;
@@ -70,13 +70,13 @@ namespace Orb_Tower_Defense
                 }
                 if (!this.done)
                 {
-                    if (!this.reachedAttacker)
+                    if (!this.reachedTarget)
                     {
                         MoveTowardsPoint(this.creep.bCircle.position, 300, gameTime);
                         // Once the projectile is inside the target's circle, the offset from the
                         // creep is recorded so the hit sprite tracks it.
-                        this.reachedAttacker = this.creep.bCircle.CenterContains(this.position);
-                        if (this.reachedAttacker)
+                        this.reachedTarget = this.creep.bCircle.CenterContains(this.position);
+                        if (this.reachedTarget)
                         {
                             this.hitPosition = this.position - this.creep.Position;
                         }
@@ -85,10 +85,10 @@ namespace Orb_Tower_Defense
                     else
                     {
                         // One-shot flag, so damage is dealt only on the first frame after arrival.
-                        if (!this.hasItHappend)
+                        if (!this.damageDealt)
                         {
-                            this.hasItHappend = true;
-                            this.switchItUp();
+                            this.damageDealt = true;
+                            this.DealDamageAndShowHit();
                         }
                         this.actor2.Update(gameTime, this.hitPosition + this.creep.Position);
                     }

@@ -42,11 +42,11 @@ namespace Orb_Tower_Defense
                 if (time >= 2500)
                 {
                     HasBurn = true;
-                    var g = (PlantTowerMelee2.Directions)game.random.Next(0, 8);
+                    var direction = (PlantTowerMelee2.Directions)game.random.Next(0, 8);
 
                     // Only one burn is kept. A new one replaces the old reference, and an
                     // unfinished earlier zone stops being updated or drawn.
-                    burn = new BurnAttack(new Vector2(this.position.X + 34.5f, this.position.Y + 34.5f), PlantTowerMelee2.PlantAttack.movements[g] + new Vector2(this.position.X + 34.5f, this.position.Y + 34.5f), this.TowerOwner);
+                    burn = new BurnAttack(new Vector2(this.position.X + 34.5f, this.position.Y + 34.5f), PlantTowerMelee2.PlantAttack.movements[direction] + new Vector2(this.position.X + 34.5f, this.position.Y + 34.5f), this.TowerOwner);
                     time = 0;
                 }
             }
@@ -68,9 +68,9 @@ namespace Orb_Tower_Defense
         public class FireAttack : Effect
         {
             private Creep creep;
-            private bool reachedAttacker;
+            private bool reachedTarget;
             private int TowerOwner;
-            private bool hasItHappend;
+            private bool damageDealt;
             private Vector2 hitPosition;
             /// <summary>
             /// Reuses the FireTowerRange1 sprites but deals 150 damage.
@@ -80,10 +80,10 @@ namespace Orb_Tower_Defense
             {
                 this.TowerOwner = TowerOwner;
                 this.creep = Creep;
-                this.reachedAttacker = false;
+                this.reachedTarget = false;
             }
 
-            private void switchItUp()
+            private void DealDamageAndShowHit()
             {
                 DealDamage();
                 this.actor1.Done = true;
@@ -99,11 +99,11 @@ namespace Orb_Tower_Defense
                 }
                 if (!this.done)
                 {
-                    if (!this.reachedAttacker)
+                    if (!this.reachedTarget)
                     {
                         MoveTowardsPoint(this.creep.bCircle.position, 300, gameTime);
-                        this.reachedAttacker = this.creep.bCircle.CenterContains(this.position);
-                        if (this.reachedAttacker)
+                        this.reachedTarget = this.creep.bCircle.CenterContains(this.position);
+                        if (this.reachedTarget)
                         {
                             this.hitPosition = this.position - this.creep.Position;
                         }
@@ -112,10 +112,10 @@ namespace Orb_Tower_Defense
                     }
                     else
                     {
-                        if (!this.hasItHappend)
+                        if (!this.damageDealt)
                         {
-                            this.hasItHappend = true;
-                            this.switchItUp();
+                            this.damageDealt = true;
+                            this.DealDamageAndShowHit();
                         }
                         this.actor2.Update(gameTime, this.hitPosition + this.creep.Position);
                     }

@@ -704,7 +704,7 @@ namespace Orb_Tower_Defense
             UI.Cursor = Content.Load<Texture2D>("Textures\\UI\\Cursor");
             //Sets the title to the main menu
             mainMenu = new MainMenu(this);
-            PlantTowerMelee2.PlantAttack.InitilizeMovements();
+            PlantTowerMelee2.PlantAttack.InitializeMovements();
 
             //Starting the save device
             SharedSaveDevice sharedSaveDevice = new SharedSaveDevice();

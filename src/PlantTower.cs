@@ -43,7 +43,7 @@ namespace Orb_Tower_Defense
         public class PlantAttack : Effect
         {
             Creep creep;
-            bool reachedAttacker;
+            bool reachedTarget;
             int TowerOwner;
 
             public PlantAttack(Vector2 position, Creep Creep, int TowerOwner)
@@ -52,13 +52,13 @@ namespace Orb_Tower_Defense
                 this.TowerOwner = TowerOwner;
 
                 creep = Creep;
-                reachedAttacker = false;
+                reachedTarget = false;
             }
 
-            bool hasItHappend;
+            bool damageDealt;
             Vector2 hitPosition;
 
-            void switchItUp()
+            void DealDamageAndShowHit()
             {
                 DealDamage();
 
@@ -75,14 +75,14 @@ namespace Orb_Tower_Defense
                 if (!done)
                 {
                     //If it hasn't reached the target yet, move toward it
-                    if (!reachedAttacker)
+                    if (!reachedTarget)
                     {
                         MoveTowardsPoint(creep.bCircle.position, 200,
                             gameTime);
 
-                        reachedAttacker = (creep.bCircle.CenterContains(position));
+                        reachedTarget = (creep.bCircle.CenterContains(position));
 
-                        if (reachedAttacker)
+                        if (reachedTarget)
                         {
                             hitPosition = position - creep.Position;
                         }
@@ -94,10 +94,10 @@ namespace Orb_Tower_Defense
                     }
                     else
                     {
-                        if (!hasItHappend)
+                        if (!damageDealt)
                         {
-                            hasItHappend = true;
-                            switchItUp();
+                            damageDealt = true;
+                            DealDamageAndShowHit();
                         }
 
                         actor2.Update(gameTime, new Vector2(hitPosition.X + creep.Position.X,
@@ -181,7 +181,7 @@ namespace Orb_Tower_Defense
         public class PlantAttack : Effect
         {
             Creep creep;
-            bool reachedAttacker;
+            bool reachedTarget;
             int TowerOwner;
 
             /// <summary>
@@ -193,13 +193,13 @@ namespace Orb_Tower_Defense
                 this.TowerOwner = TowerOwner;
 
                 creep = Creep;
-                reachedAttacker = false;
+                reachedTarget = false;
             }
 
-            bool hasItHappend;
+            bool damageDealt;
             Vector2 hitPosition;
 
-            void switchItUp()
+            void DealDamageAndShowHit()
             {
                 DealDamage();
 
@@ -216,14 +216,14 @@ namespace Orb_Tower_Defense
                 if (!done)
                 {
                     //If it hasn't reached the target yet, move toward it
-                    if (!reachedAttacker)
+                    if (!reachedTarget)
                     {
                         MoveTowardsPoint(creep.bCircle.position, 300,
                             gameTime);
 
-                        reachedAttacker = (creep.bCircle.CenterContains(position));
+                        reachedTarget = (creep.bCircle.CenterContains(position));
 
-                        if (reachedAttacker)
+                        if (reachedTarget)
                         {
                             hitPosition = position - creep.Position;
                         }
@@ -232,10 +232,10 @@ namespace Orb_Tower_Defense
                     }
                     else
                     {
-                        if (!hasItHappend)
+                        if (!damageDealt)
                         {
-                            hasItHappend = true;
-                            switchItUp();
+                            damageDealt = true;
+                            DealDamageAndShowHit();
                         }
 
                         actor2.Update(gameTime, new Vector2(hitPosition.X + creep.Position.X,
@@ -288,7 +288,7 @@ namespace Orb_Tower_Defense
         public class PlantAttack : Effect
         {
             Creep creep;
-            bool reachedAttacker;
+            bool reachedTarget;
             int TowerOwner;
             SmallerPlantAttack[] attacks;
 
@@ -298,17 +298,17 @@ namespace Orb_Tower_Defense
                 this.TowerOwner = TowerOwner;
 
                 creep = Creep;
-                reachedAttacker = false;
+                reachedTarget = false;
             }
 
-            bool hasItHappend;
+            bool damageDealt;
             Vector2 hitPosition;
 
             /// <summary>
             /// Actor1Done is called here directly so the splash projectiles spawn on the same
             /// update that the main hit lands.
             /// </summary>
-            void switchItUp()
+            void DealDamageAndShowHit()
             {
                 DealDamage();
 
@@ -344,16 +344,16 @@ namespace Orb_Tower_Defense
                         }
 
                     //If it hasn't reached the target yet, move toward it
-                    if (!reachedAttacker)
+                    if (!reachedTarget)
                     {
                         // After the main target dies, this path still runs every update and reads
                         // creep.bCircle or creep.Position.
                         MoveTowardsPoint(creep.bCircle.position, 300,
                             gameTime);
 
-                        reachedAttacker = (creep.bCircle.CenterContains(position));
+                        reachedTarget = (creep.bCircle.CenterContains(position));
 
-                        if (reachedAttacker)
+                        if (reachedTarget)
                         {
                             hitPosition = position - creep.Position;
                         }
@@ -362,10 +362,10 @@ namespace Orb_Tower_Defense
                     }
                     else
                     {
-                        if (!hasItHappend)
+                        if (!damageDealt)
                         {
-                            hasItHappend = true;
-                            switchItUp();
+                            damageDealt = true;
+                            DealDamageAndShowHit();
                         }
 
                         actor2.Update(gameTime, new Vector2(hitPosition.X + creep.Position.X,
@@ -423,7 +423,7 @@ namespace Orb_Tower_Defense
         public class SmallerPlantAttack : Effect
         {
             Creep creep;
-            bool reachedAttacker;
+            bool reachedTarget;
             int TowerOwner;
 
             public SmallerPlantAttack(Vector2 position, Creep creep, int TowerOwner)
@@ -431,14 +431,14 @@ namespace Orb_Tower_Defense
             {
                 this.TowerOwner = TowerOwner;
 
-                reachedAttacker = false;
+                reachedTarget = false;
                 this.creep = creep;
             }
 
-            bool hasItHappend;
+            bool damageDealt;
             Vector2 hitPosition;
 
-            void switchItUp()
+            void DealDamageAndShowHit()
             {
                 DealDamage();
 
@@ -455,14 +455,14 @@ namespace Orb_Tower_Defense
                 if (!done)
                 {
                     //If it hasn't reached the target yet, move toward it
-                    if (!reachedAttacker)
+                    if (!reachedTarget)
                     {
                         MoveTowardsPoint(creep.bCircle.position, 300,
                             gameTime);
 
-                        reachedAttacker = (creep.bCircle.Contains(position));
+                        reachedTarget = (creep.bCircle.Contains(position));
 
-                        if (reachedAttacker)
+                        if (reachedTarget)
                         {
                             hitPosition = position - creep.Position;
                         }
@@ -471,10 +471,10 @@ namespace Orb_Tower_Defense
                     }
                     else
                     {
-                        if (!hasItHappend)
+                        if (!damageDealt)
                         {
-                            hasItHappend = true;
-                            switchItUp();
+                            damageDealt = true;
+                            DealDamageAndShowHit();
                         }
 
                         actor2.Update(gameTime, new Vector2(hitPosition.X + creep.Position.X,

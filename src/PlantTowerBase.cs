@@ -48,7 +48,7 @@ namespace Orb_Tower_Defense
         public class PlantAttack : Effect
         {
             Creep creep;
-            bool reachedAttacker;
+            bool reachedTarget;
             int TowerOwner;
 
             public PlantAttack(Vector2 position, Creep Creep, int TowerOwner)
@@ -57,13 +57,13 @@ namespace Orb_Tower_Defense
                 this.TowerOwner = TowerOwner;
 
                 creep = Creep;
-                reachedAttacker = false;
+                reachedTarget = false;
             }
 
-            bool hasItHappend;
+            bool damageDealt;
             Vector2 hitPosition;
 
-            void switchItUp()
+            void DealDamageAndShowHit()
             {
                 DealDamage();
 
@@ -80,7 +80,7 @@ namespace Orb_Tower_Defense
                 if (!done)
                 {
                     //If it hasn't reached the target yet, move toward it
-                    if (!reachedAttacker)
+                    if (!reachedTarget)
                     {
                         MoveTowardsPoint(creep.bCircle.position, 300,
                             gameTime);
@@ -89,9 +89,9 @@ namespace Orb_Tower_Defense
 
                         // Once it lands, the offset from the creep is stored so the hit animation
                         // follows the moving creep.
-                        reachedAttacker = (creep.bCircle.CenterContains(position));
+                        reachedTarget = (creep.bCircle.CenterContains(position));
 
-                        if (reachedAttacker)
+                        if (reachedTarget)
                         {
                             hitPosition = position - creep.Position;
                         }
@@ -102,10 +102,10 @@ namespace Orb_Tower_Defense
                     {
                         // The hit flag makes damage apply exactly once, on the first update after
                         // landing.
-                        if (!hasItHappend)
+                        if (!damageDealt)
                         {
-                            hasItHappend = true;
-                            switchItUp();
+                            damageDealt = true;
+                            DealDamageAndShowHit();
                         }
 
                         actor2.Update(gameTime, new Vector2(hitPosition.X + creep.Position.X,

@@ -9,7 +9,7 @@ namespace Orb_Tower_Defense
     public class PlantTowerMelee : Tower
     {
         /// <summary>
-        /// Build price of this tier. The fourth base argument adds PlantTowerBase.Price, so it is
+        /// Build price of this tier. The totalCost base argument adds PlantTowerBase.Price, so it is
         /// the total spent to reach this tier (150 + base price).
         /// </summary>
         public static readonly int Price = 150;
@@ -265,7 +265,7 @@ namespace Orb_Tower_Defense
             /// Must be called before any PlantAttack is built, because the constructor and Update
             /// index this dictionary.
             /// </summary>
-            public static void InitilizeMovements()
+            public static void InitializeMovements()
             {
                 movements = new Dictionary<Directions, Vector2>(8);
                 movements.Add(Directions.Up, new Vector2(0, -75));

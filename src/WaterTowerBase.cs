@@ -67,9 +67,9 @@ namespace Orb_Tower_Defense
         public class WaterAttack : Effect
         {
             Creep creep;
-            bool reachedAttacker;
+            bool reachedTarget;
             int TowerOwner;
-            bool hasItHappend = false;
+            bool damageDealt = false;
             Vector2 hitPosition;
 
 
@@ -78,10 +78,10 @@ namespace Orb_Tower_Defense
             {
                 this.TowerOwner = TowerOwner;
                 creep = Creep;
-                reachedAttacker = false;
+                reachedTarget = false;
             }
 
-            void switchItUp()
+            void DealDamageAndShowHit()
             {
                 DealDamage();
                 actor1.Done = true;
@@ -101,14 +101,14 @@ namespace Orb_Tower_Defense
                 }
                 if (!done)
                 {
-                    if (!reachedAttacker)
+                    if (!reachedTarget)
                     {
                         actor1.Rotation += 2;
                         // Moves 300 per second, scaled by frame time.
                         MoveTowardsPoint(creep.bCircle.position, 300, gameTime);
-                        reachedAttacker = creep.bCircle.CenterContains(position);
+                        reachedTarget = creep.bCircle.CenterContains(position);
 
-                        if(reachedAttacker)
+                        if(reachedTarget)
                         {
                             // Stores the hit offset from the creep so the hit animation stays
                             // stuck to the same spot as the creep moves.
@@ -121,10 +121,10 @@ namespace Orb_Tower_Defense
                     {
                         // Guard so damage is dealt once, even though this branch runs every frame
                         // after contact.
-                        if (!hasItHappend)
+                        if (!damageDealt)
                         {
-                            hasItHappend = true;
-                            switchItUp();
+                            damageDealt = true;
+                            DealDamageAndShowHit();
                         }
 
                         actor2.Update(gameTime, hitPosition + creep.Position);

@@ -67,7 +67,7 @@ namespace Orb_Tower_Defense
                 actor1.Position = new Vector2(position.X + ((creep.bCircle.position.X - position.X) / 4) + 4, position.Y + ((creep.bCircle.position.Y - position.Y) / 4) + 4);
             }
 
-            bool nono = false;
+            bool damageDealt = false;
 
             public override void Update(GameTime gameTime)
             {
@@ -81,12 +81,12 @@ namespace Orb_Tower_Defense
                     // Re-aimed every frame so the strike follows a moving creep.
                     actor1.Position = new Vector2(position.X + ((creep.bCircle.position.X - position.X) / 4) + 4, position.Y + ((creep.bCircle.position.Y - position.Y) / 4) + 4);
                     
-                    // nono keeps damage to one hit per strike, even though PercentageDone stays at
+                    // damageDealt keeps damage to one hit per strike, even though PercentageDone stays at
                     // or above 0.5 for the rest of it.
-                    if (!nono && actor1.PercentageDone >= 0.5)
+                    if (!damageDealt && actor1.PercentageDone >= 0.5)
                     {
                         DealDamage();
-                        nono = true;
+                        damageDealt = true;
                     }
                     
                     actor1.Update(gameTime);

@@ -66,7 +66,7 @@ namespace Orb_Tower_Defense
                 actor1.Position = new Vector2(position.X + ((creep.bCircle.position.X - position.X) / 4) + 4, position.Y + ((creep.bCircle.position.Y - position.Y) / 4) + 4);
             }
 
-            bool nono = false;
+            bool damageDealt = false;
 
             public override void Update(GameTime gameTime)
             {
@@ -81,10 +81,10 @@ namespace Orb_Tower_Defense
                     
                     // Damage comes later in this tier's animation than in the previous one, at
                     // 0.75 instead of 0.5.
-                    if (!nono && actor1.PercentageDone >= 0.75)
+                    if (!damageDealt && actor1.PercentageDone >= 0.75)
                     {
                         DealDamage();
-                        nono = true;
+                        damageDealt = true;
                     }
 
                     actor1.Update(gameTime);

@@ -55,17 +55,17 @@ namespace Orb_Tower_Defense
                 creep = Creep;
             }
 
-            bool nono = false;
+            bool damageDealt = false;
 
             public override void Update(GameTime gameTime)
             {
                 if (!done)
                 {
                     // Damage lands once, at the halfway point of the animation.
-                    if (!nono && actor1.PercentageDone >= 0.5)
+                    if (!damageDealt && actor1.PercentageDone >= 0.5)
                     {
                         DealDamage();
-                        nono = true;
+                        damageDealt = true;
                     }
 
                     actor1.Update(gameTime);

@@ -60,7 +60,7 @@ namespace Orb_Tower_Defense
 
 
             Vector2 hitPosition;
-            bool switchh;
+            bool reachedTarget;
 
             public override void Update(GameTime gameTime)
             {
@@ -70,7 +70,7 @@ namespace Orb_Tower_Defense
                 }
                 if (!done)
                 {
-                    if (!switchh)
+                    if (!reachedTarget)
                     {
 
                         // Contact is checked before moving, so a shot spawned inside the creep
@@ -80,7 +80,7 @@ namespace Orb_Tower_Defense
                             actor1.Done = true;
                             DealDamage();
 
-                            switchh = true;
+                            reachedTarget = true;
                             drawUpdateActor1 = false;
                             drawUpdateActor2 = true;
                             actor2.Position = position;
