@@ -11,7 +11,7 @@ namespace Orb_Tower_Defense
         public partial class Credits
         {
             /// <summary>
-            /// Line entries held by this part of the credits class.
+            /// The credit lines in display order, built once in the constructor.
             /// </summary>
             List<Line> lines;
         }

@@ -230,42 +230,42 @@ namespace Orb_Tower_Defense
                             // The highlight colour is the fade colour multiplied by green
                             // component by component, so the selected item fades in along with the
                             // rest.
-                            sb.Draw(PlayMenu.DotTexture, this.dotA, new Color((this.color.ToVector4() * green.ToVector4())));
+                            sb.Draw(PlayMenu.DotTexture, this.towerUpgradesDot, new Color((this.color.ToVector4() * green.ToVector4())));
                             sb.DrawString(GameModeFont, "Tower Upgrades", this.TowerUpgradesTextPos, new Color(this.color.ToVector4() * green.ToVector4()));
                         }
                         else
                         {
-                            sb.Draw(PlayMenu.DotTexture, this.dotA, color);
+                            sb.Draw(PlayMenu.DotTexture, this.towerUpgradesDot, color);
                             sb.DrawString(GameModeFont, "Tower Upgrades", this.TowerUpgradesTextPos, this.color);
                         }
                         if (this.selectedState == SelectedState.SelectHTP)
                         {
-                            sb.Draw(PlayMenu.DotTexture, this.dotB, new Color(this.color.ToVector4() * green.ToVector4()));
+                            sb.Draw(PlayMenu.DotTexture, this.howToPlayDot, new Color(this.color.ToVector4() * green.ToVector4()));
                             sb.DrawString(GameModeFont, "How To Play", this.HTPTextPos, new Color(this.color.ToVector4() * green.ToVector4()));
                         }
                         else
                         {
-                            sb.Draw(PlayMenu.DotTexture, this.dotB, color);
+                            sb.Draw(PlayMenu.DotTexture, this.howToPlayDot, color);
                             sb.DrawString(GameModeFont, "How To Play", this.HTPTextPos, this.color);
                         }
                         if (this.selectedState == SelectedState.SelectControls)
                         {
-                            sb.Draw(PlayMenu.DotTexture, this.dotD, new Color(this.color.ToVector4() * green.ToVector4()));
+                            sb.Draw(PlayMenu.DotTexture, this.controlsDot, new Color(this.color.ToVector4() * green.ToVector4()));
                             sb.DrawString(GameModeFont, "Controls", this.ControlTextPos, new Color(this.color.ToVector4() * green.ToVector4()));
                         }
                         else
                         {
-                            sb.Draw(PlayMenu.DotTexture, this.dotD, color);
+                            sb.Draw(PlayMenu.DotTexture, this.controlsDot, color);
                             sb.DrawString(GameModeFont, "Controls", this.ControlTextPos, this.color);
                         }
                         if (this.selectedState == SelectedState.SelectChart)
                         {
-                            sb.Draw(PlayMenu.DotTexture, this.dotC, new Color(this.color.ToVector4() * green.ToVector4()));
+                            sb.Draw(PlayMenu.DotTexture, this.typeChartDot, new Color(this.color.ToVector4() * green.ToVector4()));
                             sb.DrawString(GameModeFont, "Type Chart", this.TypeChartTextPos, new Color(this.color.ToVector4() * green.ToVector4()));
                         }
                         else
                         {
-                            sb.Draw(PlayMenu.DotTexture, this.dotC, color);
+                            sb.Draw(PlayMenu.DotTexture, this.typeChartDot, color);
                             sb.DrawString(GameModeFont, "Type Chart", this.TypeChartTextPos, this.color);
                         }
                         break;
@@ -276,7 +276,7 @@ namespace Orb_Tower_Defense
                             if (this.selectedState == SelectedState.HTPRandom)
                             {
                                 sb.DrawString(GameModeFont, "Random", this.HTPRandomTextPos, new Color(this.color.ToVector4() * green.ToVector4()));
-                                sb.DrawString(GameModeFont, "Mode", this.modeA, new Color(this.color.ToVector4() * green.ToVector4()));
+                                sb.DrawString(GameModeFont, "Mode", this.randomModeTextPos, new Color(this.color.ToVector4() * green.ToVector4()));
                                 sb.Draw(PlayMenu.DotTexture, this.dotsB[0], new Color(this.color.ToVector4() * green.ToVector4()));
 
                             }
@@ -286,31 +286,31 @@ namespace Orb_Tower_Defense
                                 // same colour as the fade colour, so unselected items match the
                                 // plain colour used in the other sections.
                                 sb.DrawString(GameModeFont, "Random", this.HTPRandomTextPos, new Color(this.color.ToVector4()));
-                                sb.DrawString(GameModeFont, "Mode", this.modeA, new Color(this.color.ToVector4()));
+                                sb.DrawString(GameModeFont, "Mode", this.randomModeTextPos, new Color(this.color.ToVector4()));
                                 sb.Draw(PlayMenu.DotTexture, this.dotsB[0], new Color(this.color.ToVector4()));
                             }
                             if (this.selectedState == SelectedState.HTPClassic)
                             {
                                 sb.DrawString(GameModeFont, "Classic", this.HTPClassicTextPos, new Color(this.color.ToVector4() * green.ToVector4()));
-                                sb.DrawString(GameModeFont, "Mode", this.modeB, new Color(this.color.ToVector4() * green.ToVector4()));
+                                sb.DrawString(GameModeFont, "Mode", this.classicModeTextPos, new Color(this.color.ToVector4() * green.ToVector4()));
                                 sb.Draw(PlayMenu.DotTexture, this.dotsB[1], new Color(this.color.ToVector4() * green.ToVector4()));
                             }
                             else
                             {
                                 sb.DrawString(GameModeFont, "Classic", this.HTPClassicTextPos, new Color(this.color.ToVector4()));
-                                sb.DrawString(GameModeFont, "Mode", this.modeB, new Color(this.color.ToVector4()));
+                                sb.DrawString(GameModeFont, "Mode", this.classicModeTextPos, new Color(this.color.ToVector4()));
                                 sb.Draw(PlayMenu.DotTexture, this.dotsB[1], new Color(this.color.ToVector4()));
                             }
                             if (this.selectedState == SelectedState.HTPFreestyle)
                             {
                                 sb.DrawString(GameModeFont, "Freestyle", this.HTPFreestyleTextPos, new Color(this.color.ToVector4() * green.ToVector4()));
-                                sb.DrawString(GameModeFont, "Mode", this.modeC, new Color(this.color.ToVector4() * green.ToVector4()));
+                                sb.DrawString(GameModeFont, "Mode", this.freestyleModeTextPos, new Color(this.color.ToVector4() * green.ToVector4()));
                                 sb.Draw(PlayMenu.DotTexture, this.dotsB[2], new Color(this.color.ToVector4() * green.ToVector4()));
                             }
                             else
                             {
                                 sb.DrawString(GameModeFont, "Freestyle", this.HTPFreestyleTextPos, new Color(this.color.ToVector4()));
-                                sb.DrawString(GameModeFont, "Mode", this.modeC, new Color(this.color.ToVector4()));
+                                sb.DrawString(GameModeFont, "Mode", this.freestyleModeTextPos, new Color(this.color.ToVector4()));
                                 sb.Draw(PlayMenu.DotTexture, this.dotsB[2], new Color(this.color.ToVector4()));
                             }
                             if (this.selectedState == SelectedState.HTPInGeneral)

@@ -164,7 +164,7 @@ namespace Orb_Tower_Defense
                             // 100. Below 6 it is treated as mute.
                             if (soundSlider.Value >= 6 && soundSlider.Value <= 94)
                             {
-                                game1.SoundVolume = (float)soundSlider.Value / 100.0f;
+                                game1.SoundVolume = soundSlider.Value / 100.0f;
                                 // The text is measured as a two-digit string here and as "100"
                                 // when the volume is full, so the label stays centred.
                                 SpercentTextPos = new Vector2((475 - MainMenu.GameModeFont.MeasureString("00").X) / 2 + 165, 180);
@@ -194,7 +194,7 @@ namespace Orb_Tower_Defense
                             musicSlider.Update(game1.ControllingPlayer, ts);
                             if (musicSlider.Value >= 6 && musicSlider.Value <= 94)
                             {
-                                game1.MusicVolume = (float)musicSlider.Value / 100.0f;
+                                game1.MusicVolume = musicSlider.Value / 100.0f;
                                 MpercentTextPos = new Vector2((475 - MainMenu.GameModeFont.MeasureString("00").X) / 2 + 165, 300);
                                 Mmuted = false;
                             }
@@ -354,7 +354,7 @@ namespace Orb_Tower_Defense
                             soundSlider.Update(PlayingPlayer, ts);
                             if (soundSlider.Value >= 6 && soundSlider.Value <= 94)
                             {
-                                game1.SoundVolume = (float)soundSlider.Value / 100.0f;
+                                game1.SoundVolume = soundSlider.Value / 100.0f;
                                 SpercentTextPos = new Vector2((475 - MainMenu.GameModeFont.MeasureString("00").X) / 2 + 165, 180);
                                 Smuted = false;
                             }
@@ -382,7 +382,7 @@ namespace Orb_Tower_Defense
                             musicSlider.Update(PlayingPlayer, ts);
                             if (musicSlider.Value >= 6 && musicSlider.Value <= 94)
                             {
-                                game1.MusicVolume = (float)musicSlider.Value / 100.0f;
+                                game1.MusicVolume = musicSlider.Value / 100.0f;
                                 MpercentTextPos = new Vector2((475 - MainMenu.GameModeFont.MeasureString("00").X) / 2 + 165, 300);
                                 Mmuted = false;
                             }
@@ -614,7 +614,7 @@ namespace Orb_Tower_Defense
             #region member variables
 
             /// <summary>
-            /// Shared by every PlayMenu; it is not assigned in this class body.
+            /// Dot marker shared by every PlayMenu, the message boxes and the help menu; loaded in Game1.LoadContent.
             /// </summary>
             public static Texture2D DotTexture;
 
@@ -637,14 +637,14 @@ namespace Orb_Tower_Defense
             Vector2 RandomTextPosition;
             Vector2 FreestyleTextPosition;
             Vector2 ClassicTextPosition;
-            Vector2 Dot1;
-            Vector2 Dot2;
-            Vector2 Dot3;
-            Vector2 Dot4;
+            Vector2 randomDot;
+            Vector2 classicDot;
+            Vector2 freestyleDot;
+            Vector2 multiplayerDot;
 
             //multiplayer
             Vector2 MultiplayerTextPosition;
-            Vector2 SelectAMapa;
+            Vector2 selectAMapTitlePosition;
 
             //playing Game
             Vector2 gameModeText;
@@ -653,7 +653,7 @@ namespace Orb_Tower_Defense
             Vector2 twentyRoundsTextPosition;
             Vector2 thirtyRoundsTextPosition;
             Vector2 endlessRoundsTextPosition;
-            Vector2 diffcultyTextPosition;
+            Vector2 difficultyTextPosition;
             Vector2 easyTextPosition;
             Vector2 mediumTextPosition;
             Vector2 hardTextPosition;
@@ -663,7 +663,7 @@ namespace Orb_Tower_Defense
             Vector2 backTextPosition;
 
             MenuState state;
-            SelectedSate selectedState;
+            SelectedState selectedState;
 
             /// <summary>
             /// Cooldown in milliseconds between menu moves, like the one in OptionsMenu.

@@ -20,7 +20,7 @@ namespace Orb_Tower_Defense
             public PlayMenu()
             {
                 state = MenuState.Main;
-                selectedState = SelectedSate.SinglePlayer;
+                selectedState = SelectedState.SinglePlayer;
 
                 multiplayerMenu = new MultiplayerMenu();
 
@@ -60,7 +60,7 @@ namespace Orb_Tower_Defense
 
                 MultiplayerTextPosition = new Vector2((800 - GameModeFont.MeasureString("Multiplayer").X) / 2, 240 + 10);
 
-                Dot4 = new Vector2(MultiplayerTextPosition.X + GameModeFont.MeasureString("Multiplayer").X / 2 - 10, 240 + (GameModeFont.MeasureString("Multiplayer").Y));
+                multiplayerDot = new Vector2(MultiplayerTextPosition.X + GameModeFont.MeasureString("Multiplayer").X / 2 - 10, 240 + (GameModeFont.MeasureString("Multiplayer").Y));
 
                 // The three mode labels are placed left to right. Each starts after the previous
                 // label plus two spaces, so the spacing follows the font.
@@ -68,20 +68,20 @@ namespace Orb_Tower_Defense
 
                 // All three dots use the height of "Random" for their vertical offset, so they sit
                 // on one line whatever the label.
-                Dot1 = new Vector2(RandomTextPosition.X + (GameModeFont.MeasureString("Random").X / 2 - 10), 210 + GameModeFont.MeasureString("Random").Y);
+                randomDot = new Vector2(RandomTextPosition.X + (GameModeFont.MeasureString("Random").X / 2 - 10), 210 + GameModeFont.MeasureString("Random").Y);
 
                 ClassicTextPosition = new Vector2(RandomTextPosition.X + GameModeFont.MeasureString("Random  ").X, 220);
 
-                Dot2 = new Vector2(ClassicTextPosition.X + (GameModeFont.MeasureString("Classic").X / 2 - 10), 210 + GameModeFont.MeasureString("Random").Y);
+                classicDot = new Vector2(ClassicTextPosition.X + (GameModeFont.MeasureString("Classic").X / 2 - 10), 210 + GameModeFont.MeasureString("Random").Y);
 
                 FreestyleTextPosition = new Vector2(ClassicTextPosition.X + GameModeFont.MeasureString("Classic  ").X, 220);
 
-                Dot3 = new Vector2(FreestyleTextPosition.X + (GameModeFont.MeasureString("Freestyle").X / 2 - 10), 210 + GameModeFont.MeasureString("Random").Y);
+                freestyleDot = new Vector2(FreestyleTextPosition.X + (GameModeFont.MeasureString("Freestyle").X / 2 - 10), 210 + GameModeFont.MeasureString("Random").Y);
 
 
                 #endregion
 
-                SelectAMapa = new Vector2(60, 60);
+                selectAMapTitlePosition = new Vector2(60, 60);
 
                 #region Rounds vectors
                 roundsTextPosition = new Vector2(60, 60);
@@ -109,7 +109,7 @@ namespace Orb_Tower_Defense
                 #region Difficultys vectors
                 // Difficulty sits two "Rounds" line heights below the rounds heading, leaving one
                 // line for the round options between them.
-                diffcultyTextPosition = new Vector2(60, 60 + Font.MeasureString("Rounds").Y * 2);
+                difficultyTextPosition = new Vector2(60, 60 + Font.MeasureString("Rounds").Y * 2);
 
                 x = GameModeFont.MeasureString("easy medium hard sandbox").X;
                     x = 710 - x;
@@ -117,15 +117,15 @@ namespace Orb_Tower_Defense
 
                     x += 45;
 
-                easyTextPosition = new Vector2(x, diffcultyTextPosition.Y + Font.MeasureString("Difficulty").Y);
+                easyTextPosition = new Vector2(x, difficultyTextPosition.Y + Font.MeasureString("Difficulty").Y);
 
-                mediumTextPosition = new Vector2(easyTextPosition.X + GameModeFont.MeasureString("easy ").X, diffcultyTextPosition.Y + Font.MeasureString("Difficulty").Y);
+                mediumTextPosition = new Vector2(easyTextPosition.X + GameModeFont.MeasureString("easy ").X, difficultyTextPosition.Y + Font.MeasureString("Difficulty").Y);
 
-                hardTextPosition = new Vector2(mediumTextPosition.X + GameModeFont.MeasureString("medium ").X, diffcultyTextPosition.Y + Font.MeasureString("Difficulty").Y);
+                hardTextPosition = new Vector2(mediumTextPosition.X + GameModeFont.MeasureString("medium ").X, difficultyTextPosition.Y + Font.MeasureString("Difficulty").Y);
 
                 // This slot holds the highest difficulty, GameDifficulty.Impossible. Its width is
                 // measured using the preceding "hard " label.
-                impossibleTextPosition = new Vector2(hardTextPosition.X + GameModeFont.MeasureString("hard ").X, diffcultyTextPosition.Y + Font.MeasureString("Difficulty").Y);
+                impossibleTextPosition = new Vector2(hardTextPosition.X + GameModeFont.MeasureString("hard ").X, difficultyTextPosition.Y + Font.MeasureString("Difficulty").Y);
                 #endregion
 
                 // Play and "Select a Map" are right-aligned to x = 740, with their baseline at y =
@@ -184,19 +184,19 @@ namespace Orb_Tower_Defense
                 {
                     case MenuState.Main:
                         {
-                            if (selectedState == SelectedSate.Multiplayer)
+                            if (selectedState == SelectedState.Multiplayer)
                             {
                                 State = MenuState.Multiplayer;
                                 multiplayerMenu.Show();
                             }
-                            else if (selectedState == SelectedSate.SinglePlayer)
+                            else if (selectedState == SelectedState.SinglePlayer)
                             {
                                 // Entering mode selection always highlights Random first, whatever
                                 // was chosen last time.
                                 State = MenuState.SelectGameMode;
-                                selectedState = SelectedSate.Random;
+                                selectedState = SelectedState.Random;
                             }
-                            else if (selectedState == SelectedSate.Back)
+                            else if (selectedState == SelectedState.Back)
                                 return true;
                             break;
                         }
@@ -204,58 +204,58 @@ namespace Orb_Tower_Defense
                         {
                             switch (selectedState)
                             {
-                                case SelectedSate.Classic:
+                                case SelectedState.Classic:
                                     State = MenuState.Classic;
                                     // Every mode screen opens with the Rounds row highlighted. The
                                     // previously chosen rounds and difficulty values are kept.
-                                    selectedState = SelectedSate.Rounds;
+                                    selectedState = SelectedState.Rounds;
                                     break;
-                                case SelectedSate.Freestyle:
+                                case SelectedState.Freestyle:
                                     State = MenuState.Freestyle;
-                                    selectedState = SelectedSate.Rounds;
+                                    selectedState = SelectedState.Rounds;
                                     break;
-                                case SelectedSate.Random:
+                                case SelectedState.Random:
                                     State = MenuState.Random;
-                                    selectedState = SelectedSate.Rounds;
+                                    selectedState = SelectedState.Rounds;
                                     break;
-                                case SelectedSate.Back:
+                                case SelectedState.Back:
                                     return Back();
                             }
                             break;
                         }
                     case MenuState.Freestyle:
                         {
-                            if (selectedState == SelectedSate.Back)
+                            if (selectedState == SelectedState.Back)
                             {
                                 State = MenuState.SelectGameMode;
-                                selectedState = SelectedSate.Freestyle;
+                                selectedState = SelectedState.Freestyle;
                             }
-                            else if (selectedState == SelectedSate.Play)
+                            else if (selectedState == SelectedState.Play)
                                 Play();
                             break;
                         }
                     case MenuState.Random:
                         {
-                            if (selectedState == SelectedSate.Back)
+                            if (selectedState == SelectedState.Back)
                             {
                                 State = MenuState.SelectGameMode;
-                                selectedState = SelectedSate.Random;
+                                selectedState = SelectedState.Random;
                             }
-                            else if (selectedState == SelectedSate.Play)
+                            else if (selectedState == SelectedState.Play)
                                 Play();
                             break;
                         }
                     case MenuState.Classic:
                         {
-                            if (selectedState == SelectedSate.Back)
+                            if (selectedState == SelectedState.Back)
                             {
                                 State = MenuState.SelectGameMode;
-                                selectedState = SelectedSate.Classic;
+                                selectedState = SelectedState.Classic;
                             }
-                            else if (selectedState == SelectedSate.Play)
+                            else if (selectedState == SelectedState.Play)
                             {
                                 State = MenuState.SelectAMap;
-                                selectedState = SelectedSate.CMMB;
+                                selectedState = SelectedState.CMMB;
 
                                 // Resets the map bar's highlighted entry to 3 each time map
                                 // selection opens, then refreshes it to match.
@@ -266,12 +266,12 @@ namespace Orb_Tower_Defense
                         }
                     case MenuState.SelectAMap:
                         {
-                            if (selectedState == SelectedSate.Back)
+                            if (selectedState == SelectedState.Back)
                             {
                                 State = MenuState.Classic;
-                                selectedState = SelectedSate.Play;
+                                selectedState = SelectedState.Play;
                             }
-                            else if (selectedState == SelectedSate.CMMB)
+                            else if (selectedState == SelectedState.CMMB)
                             {
                                 Play();
                             }
@@ -344,15 +344,15 @@ namespace Orb_Tower_Defense
                                 {
                                     if (ts.Left.Y > 0.5f)
                                     {
-                                        if (selectedState == SelectedSate.Back)
+                                        if (selectedState == SelectedState.Back)
                                         {
-                                            selectedState = SelectedSate.SinglePlayer;
+                                            selectedState = SelectedState.SinglePlayer;
                                             this.delay = 200;
                                         }
                                     }
-                                    else if (ts.Left.Y < -0.5f && selectedState == SelectedSate.SinglePlayer)
+                                    else if (ts.Left.Y < -0.5f && selectedState == SelectedState.SinglePlayer)
                                     {
-                                        selectedState = SelectedSate.Back;
+                                        selectedState = SelectedState.Back;
                                         this.delay = 200;
                                     }
                                 }
@@ -362,17 +362,17 @@ namespace Orb_Tower_Defense
                                 {
                                     // Left and right only toggle between the two player-count
                                     // options. They are ignored while Back is highlighted.
-                                    if (selectedState != SelectedSate.Back)
+                                    if (selectedState != SelectedState.Back)
                                     {
-                                        selectedState = SelectedSate.Multiplayer;
+                                        selectedState = SelectedState.Multiplayer;
                                         this.delay = 200;
                                     }
                                 }
                                 else if (ts.Left.X < -0.5f)
                                 {
-                                    if (selectedState != SelectedSate.Back)
+                                    if (selectedState != SelectedState.Back)
                                     {
-                                        selectedState = SelectedSate.SinglePlayer;
+                                        selectedState = SelectedState.SinglePlayer;
                                         this.delay = 200;
                                     }
                                 }
@@ -385,9 +385,9 @@ namespace Orb_Tower_Defense
                                 {
                                     if (ts.Left.Y > 0.5f)
                                     {
-                                        if (selectedState == SelectedSate.Back)
+                                        if (selectedState == SelectedState.Back)
                                         {
-                                            selectedState = SelectedSate.Random;
+                                            selectedState = SelectedState.Random;
                                             this.delay = 200;
                                         }
                                     }
@@ -395,33 +395,33 @@ namespace Orb_Tower_Defense
                                     {
                                         // Down always jumps to Back, even if Back is already
                                         // highlighted; in that case it just restarts the delay.
-                                        selectedState = SelectedSate.Back;
+                                        selectedState = SelectedState.Back;
                                         this.delay = 200;
                                     }
                                 }
                                 else if (ts.Left.X > 0.5f)
                                 {
-                                    if (selectedState == SelectedSate.Random)
+                                    if (selectedState == SelectedState.Random)
                                     {
-                                        selectedState = SelectedSate.Classic;
+                                        selectedState = SelectedState.Classic;
                                         this.delay = 200;
                                     }
-                                    else if (selectedState == SelectedSate.Classic)
+                                    else if (selectedState == SelectedState.Classic)
                                     {
-                                        selectedState = SelectedSate.Freestyle;
+                                        selectedState = SelectedState.Freestyle;
                                         this.delay = 200;
                                     }
                                 }
                                 else if (ts.Left.X < -0.5f)
                                 {
-                                    if (selectedState == SelectedSate.Classic)
+                                    if (selectedState == SelectedState.Classic)
                                     {
-                                        selectedState = SelectedSate.Random;
+                                        selectedState = SelectedState.Random;
                                         this.delay = 200;
                                     }
-                                    else if (selectedState == SelectedSate.Freestyle)
+                                    else if (selectedState == SelectedState.Freestyle)
                                     {
-                                        selectedState = SelectedSate.Classic;
+                                        selectedState = SelectedState.Classic;
                                         this.delay = 200;
                                     }
                                 }
@@ -439,27 +439,27 @@ namespace Orb_Tower_Defense
                                         // The column runs Rounds, then Difficulty, then the
                                         // Play/Back row. Up from either Play or Back goes to
                                         // Difficulty.
-                                        if (selectedState == SelectedSate.Back || selectedState == SelectedSate.Play)
+                                        if (selectedState == SelectedState.Back || selectedState == SelectedState.Play)
                                         {
-                                            selectedState = SelectedSate.Difficulty;
+                                            selectedState = SelectedState.Difficulty;
                                             delay = 200;
                                         }
-                                        else if (selectedState == SelectedSate.Difficulty)
+                                        else if (selectedState == SelectedState.Difficulty)
                                         {
-                                            selectedState = SelectedSate.Rounds;
+                                            selectedState = SelectedState.Rounds;
                                             delay = 200;
                                         }
                                     }
                                     else if (ts.Left.Y < -0.5f)
                                     {
-                                        if (selectedState == SelectedSate.Difficulty)
+                                        if (selectedState == SelectedState.Difficulty)
                                         {
-                                            selectedState = SelectedSate.Play;
+                                            selectedState = SelectedState.Play;
                                             delay = 200;
                                         }
-                                        else if (selectedState == SelectedSate.Rounds)
+                                        else if (selectedState == SelectedState.Rounds)
                                         {
-                                            selectedState = SelectedSate.Difficulty;
+                                            selectedState = SelectedState.Difficulty;
                                             delay = 200;
                                         }
                                     }
@@ -470,7 +470,7 @@ namespace Orb_Tower_Defense
                                 {
                                     // Rounds step Ten, Twenty, Thirty, Endless and stop at both
                                     // ends without wrapping. Difficulty behaves the same way.
-                                    if (selectedState == SelectedSate.Rounds)
+                                    if (selectedState == SelectedState.Rounds)
                                     {
                                         if (rounds == Rounds.Thirty)
                                         {
@@ -488,7 +488,7 @@ namespace Orb_Tower_Defense
                                             rounds = Rounds.Twenty;
                                         }
                                     }
-                                    else if (selectedState == SelectedSate.Difficulty)
+                                    else if (selectedState == SelectedState.Difficulty)
                                     {
                                         if (difficulty == GameDifficulty.Easy)
                                         {
@@ -506,15 +506,15 @@ namespace Orb_Tower_Defense
                                             difficulty = GameDifficulty.Impossible;
                                         }
                                     }
-                                    else if (selectedState == SelectedSate.Back)
+                                    else if (selectedState == SelectedState.Back)
                                     {
-                                        selectedState = SelectedSate.Play;
+                                        selectedState = SelectedState.Play;
                                         delay = 200;
                                     }
                                 }
                                 else if (ts.Left.X < -0.5f)
                                 {
-                                    if (selectedState == SelectedSate.Rounds)
+                                    if (selectedState == SelectedState.Rounds)
                                     {
                                         if (rounds == Rounds.Endless)
                                         {
@@ -532,7 +532,7 @@ namespace Orb_Tower_Defense
                                             rounds = Rounds.Ten;
                                         }
                                     }
-                                    else if (selectedState == SelectedSate.Difficulty)
+                                    else if (selectedState == SelectedState.Difficulty)
                                     {
                                         if (difficulty == GameDifficulty.Medium)
                                         {
@@ -550,11 +550,11 @@ namespace Orb_Tower_Defense
                                             difficulty = GameDifficulty.Hard;
                                         }
                                     }
-                                    else if (selectedState == SelectedSate.Play)
+                                    else if (selectedState == SelectedState.Play)
                                     {
                                         // Unlike every other move, this one sets no delay, so the
                                         // Back highlight does not start the 200 ms pause.
-                                        selectedState = SelectedSate.Back;
+                                        selectedState = SelectedState.Back;
                                     }
                                 }
                                 #endregion
@@ -565,25 +565,25 @@ namespace Orb_Tower_Defense
                                     // While the map bar is highlighted it receives the stick too.
                                     // A vertical push can therefore reach both the bar and the
                                     // Back/CMMB switch in the same frame.
-                                    if (selectedState == SelectedSate.CMMB)
+                                    if (selectedState == SelectedState.CMMB)
                                     {
                                         cmmb.Selecting(ts);
                                     }
 
                                     if (ts.Left.Y > 0.5f)
                                     {
-                                        if (selectedState == SelectedSate.Back)
+                                        if (selectedState == SelectedState.Back)
                                         {
                                             delay = 200;
-                                            selectedState = SelectedSate.CMMB;
+                                            selectedState = SelectedState.CMMB;
                                         }
                                     }
                                     else if (ts.Left.Y < -0.5f)
                                     {
-                                        if (selectedState == SelectedSate.CMMB)
+                                        if (selectedState == SelectedState.CMMB)
                                         {
                                             delay = 200;
-                                            selectedState = SelectedSate.Back;
+                                            selectedState = SelectedState.Back;
                                         }
                                     }
 
@@ -650,18 +650,18 @@ namespace Orb_Tower_Defense
                     }
                     else if (State == MenuState.SelectAMap)
                     {
-                        selectedState = SelectedSate.Play;
+                        selectedState = SelectedState.Play;
                         State = MenuState.Classic;
                     }
                     else if (state != MenuState.SelectGameMode)
                     {
-                        selectedState = SelectedSate.Random;
+                        selectedState = SelectedState.Random;
                         State = MenuState.SelectGameMode;
                     }
                     else if (state == MenuState.SelectGameMode)
                     {
                         State = MenuState.Main;
-                        selectedState = SelectedSate.SinglePlayer;
+                        selectedState = SelectedState.SinglePlayer;
                     }
                 }
                 return false;

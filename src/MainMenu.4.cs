@@ -25,7 +25,7 @@ namespace Orb_Tower_Defense
             #region Constructor
 
             /// <summary>
-            /// Builds the credit list once. Each Line takes the running height i by ref, so lines
+            /// Builds the credit list once. Each Line takes the running height prevY by ref, so lines
             /// stack in the order they are added. Inserting, removing or reordering an Add shifts
             /// every line below it.
             /// </summary>
@@ -34,66 +34,66 @@ namespace Orb_Tower_Defense
                 lines = new List<Line>();
                 // Running vertical offset. Each Line constructor advances it by its own height, so
                 // it must start at 0 for the first line to sit at the origin.
-                float i = 0;
-                lines.Add(new Line(Line.Font.Font, "-Game Made By-", ref i, Line.Align.Center));
+                float prevY = 0;
+                lines.Add(new Line(Line.Font.Font, "-Game Made By-", ref prevY, Line.Align.Center));
                 // A blank line in the smallest font gives a smaller gap than a blank line in Font.
                 // The font chosen for a blank entry sets the size of the gap.
-                lines.Add(new Line(Line.Font.TowerCostFont, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.Font, "Robin Halvorsen", ref i, Line.Align.Center));
+                lines.Add(new Line(Line.Font.TowerCostFont, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, "Robin Halvorsen", ref prevY, Line.Align.Center));
 
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.SmallerFont, "-except for-", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.SmallerFont, "-except for-", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
 
-                lines.Add(new Line(Line.Font.Font, "-Code-", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.SmallerFont, "EasyStorage", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.TowerCostFont, "easystorage.codeplex.com", ref i, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, "-Code-", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.SmallerFont, "EasyStorage", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.TowerCostFont, "easystorage.codeplex.com", ref prevY, Line.Align.Center));
 
                 // Two blank lines in Font separate each section from the one above.
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.Font, "-Art-", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.SmallerFont, "Road Tile Textures", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.SmallerFont, "by Tomas Verhoeven", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.TowerCostFont, "Licensed under Creative Commons \"Attribution 3.0\"",ref i, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, "-Art-", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.SmallerFont, "Road Tile Textures", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.SmallerFont, "by Tomas Verhoeven", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.TowerCostFont, "Licensed under Creative Commons \"Attribution 3.0\"",ref prevY, Line.Align.Center));
 
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.Font, "-Music-", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.SmallerFont, "Wallpaper, Cool Rock, Dead Drop,", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.SmallerFont, "Pulse, Delay Rock, Raw", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.SmallerFont, "by Marcus Ellery (musicsite.example)", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.TowerCostFont, "Licensed under Creative Commons \"Attribution 3.0\"", ref i, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, "-Music-", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.SmallerFont, "Wallpaper, Cool Rock, Dead Drop,", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.SmallerFont, "Pulse, Delay Rock, Raw", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.SmallerFont, "by Marcus Ellery (musicsite.example)", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.TowerCostFont, "Licensed under Creative Commons \"Attribution 3.0\"", ref prevY, Line.Align.Center));
 
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.Font, "-Sound-", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.SmallerFont, "Light Bulb Breaking", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.SmallerFont, "by Leo Brandt", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.TowerCostFont, "Licensed under Creative Commons \"Attribution 3.0\"", ref i, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, "-Sound-", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.SmallerFont, "Light Bulb Breaking", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.SmallerFont, "by Leo Brandt", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.TowerCostFont, "Licensed under Creative Commons \"Attribution 3.0\"", ref prevY, Line.Align.Center));
 
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.SmallerFont, "Winning Triumphal Fanfare", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.SmallerFont, "by Owen Fairley", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.TowerCostFont, "Licensed under Creative Commons \"Attribution 3.0\"", ref i, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.SmallerFont, "Winning Triumphal Fanfare", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.SmallerFont, "by Owen Fairley", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.TowerCostFont, "Licensed under Creative Commons \"Attribution 3.0\"", ref prevY, Line.Align.Center));
 
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.SmallerFont, " ", ref i, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.SmallerFont, " ", ref prevY, Line.Align.Center));
 
-                lines.Add(new Line(Line.Font.Font, "Thanks For Playing!", ref i, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, "Thanks For Playing!", ref prevY, Line.Align.Center));
 
-                lines.Add(new Line(Line.Font.Font, " ", ref i, Line.Align.Center));
-                lines.Add(new Line(Line.Font.TowerCostFont, "Feedback? email feedback@gamesite.example", ref i, Line.Align.Center));
+                lines.Add(new Line(Line.Font.Font, " ", ref prevY, Line.Align.Center));
+                lines.Add(new Line(Line.Font.TowerCostFont, "Feedback? email feedback@gamesite.example", ref prevY, Line.Align.Center));
 
-                lines.Add(new Line(Line.Font.TowerCostFont, " ", ref i, Line.Align.Center));
+                lines.Add(new Line(Line.Font.TowerCostFont, " ", ref prevY, Line.Align.Center));
                 // The only right-aligned line, so the version string sits apart from the centred
                 // text at the bottom.
-                lines.Add(new Line(Line.Font.TowerCostFont, Game1.VERSION, ref i, Line.Align.Right));
+                lines.Add(new Line(Line.Font.TowerCostFont, Game1.VERSION, ref prevY, Line.Align.Right));
             }
 
             #endregion
@@ -198,13 +198,13 @@ namespace Orb_Tower_Defense
                     HTPFreestyleTextPos,
                     HTPGeneralTextPos,
                     HTPTitle,
-                    modeA,
-                    modeB,
-                    modeC,
-                    dotA,
-                    dotB,
-                    dotC,
-                    dotD;
+                    randomModeTextPos,
+                    classicModeTextPos,
+                    freestyleModeTextPos,
+                    towerUpgradesDot,
+                    howToPlayDot,
+                    typeChartDot,
+                    controlsDot;
             /// <summary>
             /// dotsA holds the markers under the four tower-upgrade labels, and dotsB those under
             /// the three mode names plus "Orb TD in General". Indexes follow the assignments in the
@@ -219,7 +219,7 @@ namespace Orb_Tower_Defense
                     backTextPosition;
 
             /// <summary>
-            /// Shared textures, set elsewhere and read by all instances.
+            /// Back and Next button textures shared by all instances; loaded in Game1.LoadContent.
             /// </summary>
             public static Texture2D BackTexture, NextTexture;
 
@@ -259,7 +259,7 @@ namespace Orb_Tower_Defense
                 // Centres a 26-pixel-wide marker under the label: x = (labelWidth - 26) / 2 +
                 // labelX. The -8 pulls it 8 pixels up into the bottom of the text line. Every dot
                 // below uses the same formula.
-                dotA = new Vector2((MainMenu.GameModeFont.MeasureString("Tower Upgrades").X - 26) / 2 + TowerUpgradesTextPos.X, TowerUpgradesTextPos.Y + MainMenu.GameModeFont.MeasureString("Tower Upgrades").Y - 8);
+                towerUpgradesDot = new Vector2((MainMenu.GameModeFont.MeasureString("Tower Upgrades").X - 26) / 2 + TowerUpgradesTextPos.X, TowerUpgradesTextPos.Y + MainMenu.GameModeFont.MeasureString("Tower Upgrades").Y - 8);
 
                 // The four element labels are centred as one row with the same 45..755 formula.
                 // Each label's x is found by adding the width of the previous word plus its two
@@ -285,7 +285,7 @@ namespace Orb_Tower_Defense
                 dotsA[3] = new Vector2((MainMenu.GameModeFont.MeasureString("Plant").X - 26) / 2 + TUPlantTextPos.X, TUPlantTextPos.Y + MainMenu.GameModeFont.MeasureString("Plant").Y - 8);
                 
                 HTPTextPos = new Vector2(spot, 165);
-                dotB = new Vector2((MainMenu.GameModeFont.MeasureString("How To Play").X - 26) / 2 + HTPTextPos.X, HTPTextPos.Y + MainMenu.GameModeFont.MeasureString("How To Play").Y - 8);
+                howToPlayDot = new Vector2((MainMenu.GameModeFont.MeasureString("How To Play").X - 26) / 2 + HTPTextPos.X, HTPTextPos.Y + MainMenu.GameModeFont.MeasureString("How To Play").Y - 8);
 
                 // The mode row uses three spaces between words, so its widths differ from the
                 // two-space rows above. Keep the measured strings identical to the drawn ones.
@@ -307,13 +307,13 @@ namespace Orb_Tower_Defense
                 // Centres the word "Mode" under each mode name, raised 5 pixels. Each mode's
                 // marker below sits one more text height down, under "Mode" rather than under the
                 // name.
-                modeA = new Vector2((MainMenu.GameModeFont.MeasureString("Random").X - MainMenu.GameModeFont.MeasureString("Mode").X) / 2 + HTPRandomTextPos.X, HTPRandomTextPos.Y + MainMenu.GameModeFont.MeasureString("Random").Y-5);
+                randomModeTextPos = new Vector2((MainMenu.GameModeFont.MeasureString("Random").X - MainMenu.GameModeFont.MeasureString("Mode").X) / 2 + HTPRandomTextPos.X, HTPRandomTextPos.Y + MainMenu.GameModeFont.MeasureString("Random").Y-5);
                 // Two text heights down, less the same 5 + 8 offsets: the marker sits under the
                 // "Mode" line beneath the name.
                 dotsB[0] = new Vector2((MainMenu.GameModeFont.MeasureString("Random").X - 26) / 2 + HTPRandomTextPos.X, HTPRandomTextPos.Y + MainMenu.GameModeFont.MeasureString("Random").Y * 2 - 5 - 8);
-                modeB = new Vector2((MainMenu.GameModeFont.MeasureString("Classic").X - MainMenu.GameModeFont.MeasureString("Mode").X) / 2 + HTPClassicTextPos.X, HTPClassicTextPos.Y + MainMenu.GameModeFont.MeasureString("Classic").Y-5);
+                classicModeTextPos = new Vector2((MainMenu.GameModeFont.MeasureString("Classic").X - MainMenu.GameModeFont.MeasureString("Mode").X) / 2 + HTPClassicTextPos.X, HTPClassicTextPos.Y + MainMenu.GameModeFont.MeasureString("Classic").Y-5);
                 dotsB[1] = new Vector2((MainMenu.GameModeFont.MeasureString("Classic").X - 26) / 2 + HTPClassicTextPos.X, HTPClassicTextPos.Y + MainMenu.GameModeFont.MeasureString("Classic").Y * 2 - 5 - 8);
-                modeC = new Vector2((MainMenu.GameModeFont.MeasureString("Freestyle").X - MainMenu.GameModeFont.MeasureString("Mode").X) / 2 + HTPFreestyleTextPos.X, HTPFreestyleTextPos.Y + MainMenu.GameModeFont.MeasureString("Freestyle").Y-5);
+                freestyleModeTextPos = new Vector2((MainMenu.GameModeFont.MeasureString("Freestyle").X - MainMenu.GameModeFont.MeasureString("Mode").X) / 2 + HTPFreestyleTextPos.X, HTPFreestyleTextPos.Y + MainMenu.GameModeFont.MeasureString("Freestyle").Y-5);
                 dotsB[2] = new Vector2((MainMenu.GameModeFont.MeasureString("Freestyle").X - 26) / 2 + HTPFreestyleTextPos.X, HTPFreestyleTextPos.Y + MainMenu.GameModeFont.MeasureString("Freestyle").Y * 2 - 5 - 8);
                 dotsB[3] = new Vector2((MainMenu.GameModeFont.MeasureString("Orb TD in General").X - 26) / 2 + HTPGeneralTextPos.X, HTPGeneralTextPos.Y + MainMenu.GameModeFont.MeasureString("Orb TD in General").Y - 8);
 
@@ -329,8 +329,8 @@ namespace Orb_Tower_Defense
                 // text.
                 ControlTextPos = new Vector2((800 - MainMenu.GameModeFont.MeasureString("Controls      Type Chart").X) / 2, 250);
                 TypeChartTextPos = new Vector2((800 - MainMenu.GameModeFont.MeasureString("Controls      Type Chart").X) / 2 + MainMenu.GameModeFont.MeasureString("Controls      ").X, 250);
-                dotD = new Vector2((MainMenu.GameModeFont.MeasureString("Controls").X - 26) / 2 + ControlTextPos.X, ControlTextPos.Y + MainMenu.GameModeFont.MeasureString("Controls").Y - 8);
-                dotC = new Vector2((MainMenu.GameModeFont.MeasureString("Type Chart").X - 26) / 2 + TypeChartTextPos.X, TypeChartTextPos.Y + MainMenu.GameModeFont.MeasureString("Type Chart").Y - 8);
+                controlsDot = new Vector2((MainMenu.GameModeFont.MeasureString("Controls").X - 26) / 2 + ControlTextPos.X, ControlTextPos.Y + MainMenu.GameModeFont.MeasureString("Controls").Y - 8);
+                typeChartDot = new Vector2((MainMenu.GameModeFont.MeasureString("Type Chart").X - 26) / 2 + TypeChartTextPos.X, TypeChartTextPos.Y + MainMenu.GameModeFont.MeasureString("Type Chart").Y - 8);
                 ChartPosition = new Vector2(241, 67);
 
                 // Bottom-aligns "Back" so its lower edge sits at y 420 whatever the font height.

@@ -32,7 +32,7 @@ namespace Orb_Tower_Defense
                     AlphaColor2 = new Color(100, 100, 100, 100);
             }
         }
-        Vector2 pressStartTextPositon,
+        Vector2 pressStartTextPosition,
                 otdTextPosition, 
                 playTextPosition, 
                 helpTextPosition, 
@@ -59,8 +59,8 @@ namespace Orb_Tower_Defense
             helpMenu = new HelpMenu();
             // Positions assume an 800x480 layout; each string is centered by halving the leftover
             // width.
-            this.pressStartTextPositon = new Vector2((800 - Font.MeasureString("Press (Start) to Begin").X) / 2, 250);
-            controllerConnectTExtPos = new Vector2((800 - Font.MeasureString("Reconnect Controller 1").X) / 2, (480 - Font.MeasureString("Reconnect Controller 1").Y) / 2);
+            this.pressStartTextPosition = new Vector2((800 - Font.MeasureString("Press (Start) to Begin").X) / 2, 250);
+            controllerConnectTextPos = new Vector2((800 - Font.MeasureString("Reconnect Controller 1").X) / 2, (480 - Font.MeasureString("Reconnect Controller 1").Y) / 2);
             // The start of "O"rb's "T"ower "D"efense
             this.otdTextPosition = new Vector2((800 - OTDFont.MeasureString("Orb Tower Defense").X) / 2, 80);
             // Centers the four main items as one row: their combined width plus 170, the space
@@ -82,8 +82,7 @@ namespace Orb_Tower_Defense
             State = MenuStates.PressStart;
             this.stateSelected = MenuStates.Play;
             game1.songPlayer.Stop();
-            Playlist pl = new Playlist(new Song[] { WallpaperSong });
-            game1.songPlayer.SetPlaylist(pl);
+            game1.songPlayer.SetPlaylist(new Playlist(new Song[] { WallpaperSong }));
             game1.songPlayer.PlayAll();
             Game1.SetAllGamerPresences(GamerPresenceMode.MainMenu);
         }
@@ -172,8 +171,7 @@ namespace Orb_Tower_Defense
                     break;
                 // Settings are saved only when the options menu reports it is done.
                 case MenuStates.Options: game1.soundEffectPlayer.PlaySound("click"); if (optionsMenu.AButtonDown()) { game1.SaveSettings(); State = MenuStates.MainMenu; } break;
-                // Multiplayer plays no click here, presumably because PlayMenu handles its own
-                // feedback there.
+                // No click here for the multiplayer screen: MultiplayerMenu plays its own clicks.
                 case MenuStates.Play: if (playMenu.State != PlayMenu.MenuState.Multiplayer) game1.soundEffectPlayer.PlaySound("click"); if (playMenu.AButtonDown()) State = MenuStates.MainMenu; break;
                 case MenuStates.Help: game1.soundEffectPlayer.PlaySound("click"); if (this.helpMenu.AButtonDown()) this.State = MenuStates.MainMenu; break;
                 case MenuStates.Credits:  break;
@@ -242,7 +240,7 @@ namespace Orb_Tower_Defense
         bool IsControllerDisconnected;
         float delay = 0f;
         bool goUp=false;
-        Vector2 controllerConnectTExtPos;
+        Vector2 controllerConnectTextPos;
         public void Update(GameTime gameTime)
         {
             // The BuyGame entry exists only in trial mode; once the game is bought, a selection
@@ -434,7 +432,7 @@ namespace Orb_Tower_Defense
                 switch (this.state)
                 {
                     case MenuStates.PressStart:
-                        sb.DrawString(Font, "Press (Start) to Begin", pressStartTextPositon, pressStartColor);
+                        sb.DrawString(Font, "Press (Start) to Begin", pressStartTextPosition, pressStartColor);
                         break;
                     case MenuStates.MainMenu:
                     case MenuStates.Exit:
@@ -505,7 +503,7 @@ namespace Orb_Tower_Defense
             if (this.IsControllerDisconnected)
             {
                 sb.Draw(DarkScreen, -game1.offset, Color.White);
-                sb.DrawString(Font, "Reconnect Controller " + (game1.ControllingPlayer + 1), controllerConnectTExtPos, Color.LightGray);
+                sb.DrawString(Font, "Reconnect Controller " + (game1.ControllingPlayer + 1), controllerConnectTextPos, Color.LightGray);
             }
         }
         public partial class OptionsMenu

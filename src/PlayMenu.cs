@@ -33,7 +33,7 @@ namespace Orb_Tower_Defense
             /// Items that can hold the highlight. Rounds and Difficulty are whole rows; which round
             /// count or difficulty is chosen is held separately in rounds and difficulty.
             /// </summary>
-            public enum SelectedSate
+            public enum SelectedState
             {
                 SinglePlayer,
                 Random,
@@ -68,7 +68,7 @@ namespace Orb_Tower_Defense
                     // The highlight tint is multiplied by color component by component, so a faded
                     // menu color also fades the highlight. With color at half alpha, the green
                     // comes out at half alpha too.
-                    if (selectedState == SelectedSate.Rounds)
+                    if (selectedState == SelectedState.Rounds)
                         sb.DrawString(Font, "Rounds", roundsTextPosition, new Color((green.ToVector4()) * (color.ToVector4())));
                     else
                         sb.DrawString(Font, "Rounds", roundsTextPosition, color);
@@ -100,10 +100,10 @@ namespace Orb_Tower_Defense
                         sb.DrawString(GameModeFont, "endless", endlessRoundsTextPosition, color);
                     #endregion
                     #region Diffcult
-                    if (selectedState == SelectedSate.Difficulty)
-                        sb.DrawString(Font, "Diffculty", diffcultyTextPosition, new Color((green.ToVector4()) * (color.ToVector4())));
+                    if (selectedState == SelectedState.Difficulty)
+                        sb.DrawString(Font, "Diffculty", difficultyTextPosition, new Color((green.ToVector4()) * (color.ToVector4())));
                     else
-                        sb.DrawString(Font, "Diffculty", diffcultyTextPosition, color);
+                        sb.DrawString(Font, "Diffculty", difficultyTextPosition, color);
 
                     if (difficulty == GameDifficulty.Easy)
                         sb.DrawString(GameModeFont, "easy", easyTextPosition,
@@ -140,16 +140,16 @@ namespace Orb_Tower_Defense
                         sb.DrawString(GameModeFont, "sandbox", impossibleTextPosition, color);
                     #endregion
                     #region Back
-                    if (selectedState == SelectedSate.Back)
+                    if (selectedState == SelectedState.Back)
                         sb.DrawString(Font, "Back", backTextPosition, new Color((green.ToVector4()) * (color.ToVector4())));
                     else
                         sb.DrawString(Font, "Back", backTextPosition, color);
                     #endregion
                     // For Classic the Play slot reads "Select a Map" and uses its own position,
-                    // but it is still highlighted by SelectedSate.Play.
+                    // but it is still highlighted by SelectedState.Play.
                     if (state == MenuState.Classic)
                     {
-                        if (selectedState == SelectedSate.Play)
+                        if (selectedState == SelectedState.Play)
                             sb.DrawString(Font, "Select a Map", selectMapTextPosition,
                                 new Color((green.ToVector4()) * (color.ToVector4())));
                         else
@@ -157,7 +157,7 @@ namespace Orb_Tower_Defense
                     }
                     else
                     {
-                        if (selectedState == SelectedSate.Play)
+                        if (selectedState == SelectedState.Play)
                             sb.DrawString(Font, "Play", playTextPosition, new Color((green.ToVector4()) * (color.ToVector4())));
                         else
                             sb.DrawString(Font, "Play", playTextPosition, color);
@@ -168,14 +168,14 @@ namespace Orb_Tower_Defense
                 else if (state == MenuState.SelectAMap)
                 {
                     sb.DrawString(Font, "Classic Mode", gameModeText, color);
-                    sb.DrawString(Font, "Select a Map", SelectAMapa, color);
+                    sb.DrawString(Font, "Select a Map", selectAMapTitlePosition, color);
 
                     // The map list draws itself with the same fade color as the rest of the
                     // screen.
                     cmmb.Draw(sb, color);
 
                     #region Back
-                    if (selectedState == SelectedSate.Back)
+                    if (selectedState == SelectedState.Back)
                         sb.DrawString(Font, "Back", backTextPosition, new Color((green.ToVector4()) * (color.ToVector4())));
                     else
                         sb.DrawString(Font, "Back", backTextPosition, color);
@@ -195,42 +195,41 @@ namespace Orb_Tower_Defense
                     sb.DrawString(Font, "Singleplayer", new Vector2(740 - Font.MeasureString("Singleplayer").X, 420 - Font.MeasureString("Y").Y), color);
                     sb.DrawString(Font, "Choose a Game Mode", ChooseAModeTextPosition, color);
 
-                    if (selectedState == SelectedSate.Random)
+                    if (selectedState == SelectedState.Random)
                     {
                         sb.DrawString(GameModeFont, "Random", RandomTextPosition, new Color((green.ToVector4()) * (color.ToVector4())));
-                        // Each mode's dot is tinted with its label. Note that Dot3 goes with
-                        // Freestyle and Dot2 with Classic.
-                        sb.Draw(DotTexture, Dot1, new Color((green.ToVector4()) * (color.ToVector4())));
+                        // Each mode's dot is tinted with its label.
+                        sb.Draw(DotTexture, randomDot, new Color((green.ToVector4()) * (color.ToVector4())));
                     }
                     else
                     {
                         sb.DrawString(GameModeFont, "Random", RandomTextPosition, color);
-                        sb.Draw(DotTexture, Dot1, color);
+                        sb.Draw(DotTexture, randomDot, color);
                     }
-                    if (selectedState == SelectedSate.Freestyle)
+                    if (selectedState == SelectedState.Freestyle)
                     {
                         sb.DrawString(GameModeFont, "Freestyle", FreestyleTextPosition, new Color((green.ToVector4()) * (color.ToVector4())));
-                        sb.Draw(DotTexture, Dot3, new Color((green.ToVector4()) * (color.ToVector4())));
+                        sb.Draw(DotTexture, freestyleDot, new Color((green.ToVector4()) * (color.ToVector4())));
                     }
 
                     else
                     {
                         sb.DrawString(GameModeFont, "Freestyle", FreestyleTextPosition, color);
-                        sb.Draw(DotTexture, Dot3, color);
+                        sb.Draw(DotTexture, freestyleDot, color);
                     }
-                    if (selectedState == SelectedSate.Classic)
+                    if (selectedState == SelectedState.Classic)
                     {
                         sb.DrawString(GameModeFont, "Classic", ClassicTextPosition, new Color((green.ToVector4()) * (color.ToVector4())));
-                        sb.Draw(DotTexture, Dot2, new Color((green.ToVector4()) * (color.ToVector4())));
+                        sb.Draw(DotTexture, classicDot, new Color((green.ToVector4()) * (color.ToVector4())));
                     }
                     else
                     {
                         sb.DrawString(GameModeFont, "Classic", ClassicTextPosition, color);
-                        sb.Draw(DotTexture, Dot2, color);
+                        sb.Draw(DotTexture, classicDot, color);
                     }
 
                     #region Back
-                    if (selectedState == SelectedSate.Back)
+                    if (selectedState == SelectedState.Back)
                         sb.DrawString(Font, "Back", backTextPosition, new Color((green.ToVector4()) * (color.ToVector4())));
                     else
                         sb.DrawString(Font, "Back", backTextPosition, color);
@@ -243,7 +242,7 @@ namespace Orb_Tower_Defense
                     // Right-aligned to x = 740 with its bottom at y = 420, as on the game mode
                     // screen.
                     sb.DrawString(Font, "Play Menu", new Vector2(740 - Font.MeasureString("Play Menu").X, 420 - Font.MeasureString("Y").Y), color);
-                    if (selectedState == SelectedSate.SinglePlayer)
+                    if (selectedState == SelectedState.SinglePlayer)
                     {
                         sb.DrawString(GameModeFont, "Singleplayer", SinglePlayerTextPos, new Color((green.ToVector4()) * (color.ToVector4())));
                         sb.Draw(DotTexture, DotS, new Color((green.ToVector4()) * (color.ToVector4())));
@@ -253,7 +252,7 @@ namespace Orb_Tower_Defense
                         sb.DrawString(GameModeFont, "Singleplayer", SinglePlayerTextPos, color);
                         sb.Draw(DotTexture, DotS, color);
                     }
-                    if (selectedState == SelectedSate.Multiplayer)
+                    if (selectedState == SelectedState.Multiplayer)
                     {
                         sb.DrawString(GameModeFont, "Multiplayer", MultiPlayerTextPos, new Color((green.ToVector4()) * (color.ToVector4())));
                         sb.Draw(DotTexture, DotM, new Color((green.ToVector4()) * (color.ToVector4())));
@@ -265,7 +264,7 @@ namespace Orb_Tower_Defense
                     }
 
                     #region Back
-                    if (selectedState == SelectedSate.Back)
+                    if (selectedState == SelectedState.Back)
                         sb.DrawString(Font, "Back", backTextPosition, new Color((green.ToVector4()) * (color.ToVector4())));
                     else
                         sb.DrawString(Font, "Back", backTextPosition, color);
@@ -278,8 +277,6 @@ namespace Orb_Tower_Defense
                     multiplayerMenu.Draw(sb);
                     return;
                 }
-                // Reached for SelectedSate-free states with no layout of their own, such as any
-                // MenuState value not handled above. Nothing is drawn for them.
                 return;
             }
             #endregion
