@@ -46,13 +46,12 @@ namespace Orb_Tower_Defense
             {
                 // Distance from the leader picks the size. With five maps it is always 0 to 4, so
                 // every map gets a position.
-                int ldrToTest = Math.Abs(leaderID - ID);
-                switch (ldrToTest)
+                switch (Math.Abs(leaderID - ID))
                 {
                     case 0:
                         // Previews are spaced 125 apart, a 10 gap plus 115 of width. For example,
                         // ID 3 sits at 57 + 30 + 230 = 317.
-                        position = new Vector2(xPos + 10 * ID + (ID - 1) * 115, 145);
+                        position = new Vector2(xPos + 10 * ID + (ID - 1) * 115, yPos);
                         mapSize = MapSize.Large;
                         break;
                     case 1:
@@ -95,7 +94,7 @@ namespace Orb_Tower_Defense
         public ClassicMenuMapBar()
         {
             maps = new Map[5];
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < maps.Length; i++)
             {
                 maps[i] = new Map(i + 1);
             }
@@ -106,7 +105,7 @@ namespace Orb_Tower_Defense
 
         public void SetLeader()
         {
-            for (int b = 0; b < 5; b++)
+            for (int b = 0; b < maps.Length; b++)
                 maps[b].SetLeader(leader);
         }
 
@@ -144,8 +143,8 @@ namespace Orb_Tower_Defense
                 else if (Game1.newGamePadState[MainMenu.game1.ControllingPlayer].ThumbSticks.Left.X > 0.5f)
                 {
                     leader++;
-                    if (leader > 5)
-                        leader = 5;
+                    if (leader > maps.Length)
+                        leader = maps.Length;
                     else
                         delay = 200;
                     SetLeader();
@@ -175,8 +174,8 @@ namespace Orb_Tower_Defense
                 else if (ts.Left.X > 0.5f)
                 {
                     leader++;
-                    if (leader > 5) 
-                        leader = 5;
+                    if (leader > maps.Length) 
+                        leader = maps.Length;
                     else
                         delay = 200;
                     SetLeader();
@@ -188,7 +187,7 @@ namespace Orb_Tower_Defense
         #region Draw
         public void Draw(SpriteBatch sb, Color color)
         {
-            for (int i = 0; i < 5; i++) 
+            for (int i = 0; i < maps.Length; i++) 
                 maps[i].Draw(sb, color);
 
         }

@@ -422,8 +422,8 @@ namespace Orb_Tower_Defense
                 /// Starts at 1 because Back treats reaching 0 as leaving the page. ControlPage
                 /// overrides this to start at 0.
                 /// </summary>
-                public int lineNumber = 1;
-                protected bool yea;
+                public int pageNumber = 1;
+                protected bool titleFadeDone;
                 /// <summary>
                 /// Alpha 80 with equal RGB is the dim start of the fade. Show and Back return to
                 /// this value.
@@ -437,8 +437,8 @@ namespace Orb_Tower_Defense
                     // Restores the starting state so a page opened again fades in from dim at its
                     // first line.
                     this.color2 = this.color = new Color(80, 80, 80, 80);
-                    this.lineNumber = 1;
-                    this.yea = false;
+                    this.pageNumber = 1;
+                    this.titleFadeDone = false;
                 }
 
                 public bool AButtonDown()
@@ -450,11 +450,11 @@ namespace Orb_Tower_Defense
 
                 public virtual bool Back()
                 {
-                    this.lineNumber--;
+                    this.pageNumber--;
                     this.color = new Color(80, 80, 80, 80);
                     // Pages start at line 1, so a single Back from the first line returns true.
                     // Each call also resets the fade, so the previous line fades in again.
-                    return this.lineNumber == 0;
+                    return this.pageNumber == 0;
                 }
 
                 public virtual void Update(GameTime gameTime)
@@ -467,14 +467,14 @@ namespace Orb_Tower_Defense
                         // clamps to 255 on the ninth update.
                         if (this.color.A + 20 > 255) this.color.A = this.color.R = this.color.G = this.color.B = 255;
                         else this.color.B = this.color.G = this.color.R = this.color.A += 20;
-                        // color2 follows color only until color first reaches 255. After that yea
+                        // color2 follows color only until color first reaches 255. After that titleFadeDone
                         // stays true, so later resets of color (on Back or a page turn) do not dim
-                        // color2 again until Show or ControlPage clears yea.
-                        if (!this.yea)
+                        // color2 again until Show or ControlPage clears titleFadeDone.
+                        if (!this.titleFadeDone)
                         {
                             this.color2 = this.color;
                             if (this.color.A == 255)
-                                this.yea = true;
+                                this.titleFadeDone = true;
                         }
                     }
                 }
@@ -491,7 +491,7 @@ namespace Orb_Tower_Defense
                 {
                     // Pages are numbered 0 and 1 here instead of starting at 1. Back and Selecting
                     // are overridden to match.
-                    this.lineNumber = 0;
+                    this.pageNumber = 0;
                 }
 
                 public override void Show()
@@ -499,17 +499,17 @@ namespace Orb_Tower_Defense
                     base.Show();
                     // base.Show sets line 1, so this must come after it to reopen on the first
                     // page.
-                    this.lineNumber = 0;
+                    this.pageNumber = 0;
                 }
 
                 public override bool Back()
                 {
-                    this.lineNumber--;
+                    this.pageNumber--;
                     this.color = new Color(80, 80, 80, 80);
                     // ControlPage counts its pages from 0, so leaving means going below 0. The
                     // base check for exactly 0 would close it one step early, from the second page
                     // straight out of the first.
-                    return this.lineNumber <= -1;
+                    return this.pageNumber <= -1;
                 }
 
                 public override void Update(GameTime gameTime)
@@ -528,17 +528,17 @@ namespace Orb_Tower_Defense
                     if (this.delay <= 0)
                         if (ts.Left.X < -0.5f)
                         {
-                            if (this.lineNumber > 0)
+                            if (this.pageNumber > 0)
                             {
                                 MainMenu.game1.soundEffectPlayer.PlaySound("click");
                                 this.delay = 200;
                             }
-                            // On the first page this drives lineNumber to -1 and the clamp below
+                            // On the first page this drives pageNumber to -1 and the clamp below
                             // sets it back to 0. No sound plays, no delay is set and the colour is
                             // not reset, so pushing past the first page does nothing visible.
-                            this.lineNumber--;
-                            if (this.lineNumber < 0)
-                                this.lineNumber = 0;
+                            this.pageNumber--;
+                            if (this.pageNumber < 0)
+                                this.pageNumber = 0;
                             else this.color = new Color(80, 80, 80, 80);
                         }
                         else if (ts.Left.X > 0.5f)
@@ -546,23 +546,23 @@ namespace Orb_Tower_Defense
                             // The sound and the 200 ms delay only happen when a page is actually
                             // turned. At the last page the stick is read again every frame, but
                             // nothing changes.
-                            if (this.lineNumber < 1)
+                            if (this.pageNumber < 1)
                             {
                                 MainMenu.game1.soundEffectPlayer.PlaySound("click");
                                 this.delay = 200;
                             }
-                            this.lineNumber++;
+                            this.pageNumber++;
                             // Arriving on the second page restarts the color2 fade as well as the
                             // main one.
-                            if (this.lineNumber == 1)
+                            if (this.pageNumber == 1)
                             {
                                 this.color2 = new Color(80, 80, 80, 80);
-                                this.yea = false;
+                                this.titleFadeDone = false;
                             }
                             // There are only two pages, 0 and 1, and anything past 1 clamps back
                             // to 1. The colour is reset only when the page really changed.
-                            if (this.lineNumber > 1)
-                                this.lineNumber = 1;
+                            if (this.pageNumber > 1)
+                                this.pageNumber = 1;
                             else this.color = new Color(80, 80, 80, 80);
                         }
                 }
@@ -574,7 +574,7 @@ namespace Orb_Tower_Defense
                     sb.DrawString(Font, "Controls", new Vector2((800 - Font.MeasureString("Controls").X) / 2, 60), this.color);
                     // Page 0 shows the first image and a Next button. Page 1 shows the second
                     // image, drawn 10 pixels further left, and a Back button.
-                    if (this.lineNumber == 0)
+                    if (this.pageNumber == 0)
                         sb.Draw(Controls1, new Vector2(240, 120), this.color);
                     else
                     {
@@ -583,7 +583,7 @@ namespace Orb_Tower_Defense
                         sb.Draw(BackTexture, BackButtonPosition, this.color);
                     }
                     // Next appears only before the last page, and Back only after the first.
-                    if (this.lineNumber < 1)
+                    if (this.pageNumber < 1)
                         sb.Draw(NextTexture, NextButtonPosition, this.color);
                 }
             }

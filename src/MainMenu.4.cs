@@ -526,7 +526,7 @@ namespace Orb_Tower_Defense
                                     page.Show();
                                     // The line index is reset after Show, so every upgrade page
                                     // opens at its first line.
-                                    page.lineNumber = 0;
+                                    page.pageNumber = 0;
                                 }
                                 else if (selectedState == SelectedState.PlantTU)
                                 {
@@ -535,7 +535,7 @@ namespace Orb_Tower_Defense
                                     selectedState = SelectedState.Back;
                                     page = new PlantTowerUpgrades();
                                     page.Show();
-                                    page.lineNumber = 0;
+                                    page.pageNumber = 0;
                                 }
                                 else if (selectedState == SelectedState.WaterTU)
                                 {
@@ -544,7 +544,7 @@ namespace Orb_Tower_Defense
                                     selectedState = SelectedState.Back;
                                     page = new WaterTowerUpgrades();
                                     page.Show();
-                                    page.lineNumber = 0;
+                                    page.pageNumber = 0;
                                 }
                                 else if (selectedState == SelectedState.FireTU)
                                 {
@@ -553,7 +553,7 @@ namespace Orb_Tower_Defense
                                     page = new FireTowerUpgrades();
                                     selectedState = SelectedState.Back;
                                     page.Show();
-                                    page.lineNumber = 0;
+                                    page.pageNumber = 0;
                                 }
                                 else
                                 {

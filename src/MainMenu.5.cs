@@ -32,7 +32,7 @@ namespace Orb_Tower_Defense
 
                     // Page numbers on this screen are 1-based; page N is drawn from pageLines[N -
                     // 1].
-                    lineNumber = 1;
+                    pageNumber = 1;
 
                     pageLines[0] = new List<Line>();
                     // Each Line moves tempYPos down by its own height through the ref argument.
@@ -83,20 +83,20 @@ namespace Orb_Tower_Defense
                     // The left- and right-aligned names share one row. The Y position is saved
                     // before the first name and restored before the second, so both are placed at
                     // the same height.
-                    float tempfloat = tempYPos;
+                    float rowY = tempYPos;
                     pageLines[6].Add(new Line(Line.Font.GameModeFont, "        Electric", ref tempYPos, Line.Align.Left));
-                    tempYPos = tempfloat;
+                    tempYPos = rowY;
                     pageLines[6].Add(new Line(Line.Font.GameModeFont, "Fire        ", ref tempYPos, Line.Align.Right));
-                    // After the right-hand name, tempYPos is one row height below tempfloat.
+                    // After the right-hand name, tempYPos is one row height below rowY.
                     // Adding that difference again leaves a blank row before the next pair. With
-                    // tempfloat 100 and a row 30 high, the next pair starts at 160, not 130.
-                    tempYPos += (tempYPos - tempfloat);
+                    // rowY 100 and a row 30 high, the next pair starts at 160, not 130.
+                    tempYPos += (tempYPos - rowY);
 
-                    tempfloat = tempYPos;
+                    rowY = tempYPos;
                     pageLines[6].Add(new Line(Line.Font.GameModeFont, "        Water", ref tempYPos, Line.Align.Left));
                     // The second pair shares a row in the same way. Nothing is placed after it, so
                     // no extra gap is added.
-                    tempYPos = tempfloat;
+                    tempYPos = rowY;
                     pageLines[6].Add(new Line(Line.Font.GameModeFont, "Plant        ", ref tempYPos, Line.Align.Right));
 
                     pageLines[7] = new List<Line>();
@@ -149,30 +149,30 @@ namespace Orb_Tower_Defense
                         {
                             // The click and the delay apply only when a turn will really happen.
                             // At the first page, pushing left stays silent and sets no delay.
-                            if (lineNumber > 1)
+                            if (pageNumber > 1)
                             {
                                 game1.soundEffectPlayer.PlaySound("click");
                                 delay = 200;
                             }
                             // The number is decremented and then clamped. On page 1 it drops to 0
                             // and returns to 1, and the colour is not reset.
-                            lineNumber--;
-                            if (lineNumber < 1)
-                                lineNumber = 1;
+                            pageNumber--;
+                            if (pageNumber < 1)
+                                pageNumber = 1;
                             else
                                 color = new Color(80, 80, 80, 80);
                         }
                         else if (ts.Left.X > .5f)
                         {
                             // Same rule on the right: no click and no delay at the last page.
-                            if (lineNumber < pageLines.Length)
+                            if (pageNumber < pageLines.Length)
                             {
                                 game1.soundEffectPlayer.PlaySound("click");
                                 delay = 200;
                             }
-                            lineNumber++;
-                            if (lineNumber > pageLines.Length)
-                                lineNumber = pageLines.Length;
+                            pageNumber++;
+                            if (pageNumber > pageLines.Length)
+                                pageNumber = pageLines.Length;
                             else
                                 color = new Color(80, 80, 80, 80);
                         }
@@ -185,25 +185,25 @@ namespace Orb_Tower_Defense
 
                     // Page 7 lists the elements and is drawn line by line, so each element name
                     // gets its own tint.
-                    if (lineNumber != 7)
-                        for (int i = 0; i < pageLines[lineNumber - 1].Count; i++)
-                            pageLines[lineNumber - 1][i].Draw(sb, color);
+                    if (pageNumber != 7)
+                        for (int i = 0; i < pageLines[pageNumber - 1].Count; i++)
+                            pageLines[pageNumber - 1][i].Draw(sb, color);
                     else
                     {
                         // Index 0 is the heading; index 1 is the blank spacer and is not drawn.
-                        pageLines[lineNumber - 1][0].Draw(sb, color);
+                        pageLines[pageNumber - 1][0].Draw(sb, color);
                         // Multiplying by the current colour keeps each tint under the same dimming
                         // as the other text.
-                        pageLines[lineNumber - 1][2].Draw(sb, new Color(Vector4.Multiply(color.ToVector4(), Color.Yellow.ToVector4())));//electric
-                        pageLines[lineNumber - 1][3].Draw(sb, new Color(Vector4.Multiply(color.ToVector4(), new Color(255, 0, 56).ToVector4())));//fire
-                        pageLines[lineNumber - 1][4].Draw(sb, new Color(Vector4.Multiply(color.ToVector4(), new Color(0, 127, 255).ToVector4())));//water
-                        pageLines[lineNumber - 1][5].Draw(sb, new Color(Vector4.Multiply(color.ToVector4(), Color.LimeGreen.ToVector4())));//plant
+                        pageLines[pageNumber - 1][2].Draw(sb, new Color(Vector4.Multiply(color.ToVector4(), Color.Yellow.ToVector4())));//electric
+                        pageLines[pageNumber - 1][3].Draw(sb, new Color(Vector4.Multiply(color.ToVector4(), new Color(255, 0, 56).ToVector4())));//fire
+                        pageLines[pageNumber - 1][4].Draw(sb, new Color(Vector4.Multiply(color.ToVector4(), new Color(0, 127, 255).ToVector4())));//water
+                        pageLines[pageNumber - 1][5].Draw(sb, new Color(Vector4.Multiply(color.ToVector4(), Color.LimeGreen.ToVector4())));//plant
                     }
                     // The Back arrow appears only when there is a page before this one, and the
                     // Next arrow only when there is a page after it.
-                    if (lineNumber > 1)
+                    if (pageNumber > 1)
                         sb.Draw(BackTexture, BackButtonPosition, color);
-                    if (lineNumber < pageLines.Length)
+                    if (pageNumber < pageLines.Length)
                         sb.Draw(NextTexture, NextButtonPosition, color);
                 }
             }
@@ -218,7 +218,7 @@ namespace Orb_Tower_Defense
             {
                 public RandomPage()
                 {
-                    lineNumber = 1;
+                    pageNumber = 1;
                     htp = new Vector2(740f - SmallerFont.MeasureString("How To Play - Random Mode").X, 420f - SmallerFont.MeasureString("How To Play - Random Mode").Y);
 
                     page1Lines = new List<Line>();
@@ -263,28 +263,28 @@ namespace Orb_Tower_Defense
                         // no sound.
                         if (ts.Left.X < -.5f)
                         {
-                            if (lineNumber > 1)
+                            if (pageNumber > 1)
                             {
                                 game1.soundEffectPlayer.PlaySound("click");
                                 delay = 200;
                             }
-                            lineNumber--;
-                            if (lineNumber < 1)
-                                lineNumber = 1;
+                            pageNumber--;
+                            if (pageNumber < 1)
+                                pageNumber = 1;
                             else
                                 color = new Color(80, 80, 80, 80);
                         }
                         else if (ts.Left.X > .5f)
                         {
                             // The 2 here must match the number of page lists.
-                            if (lineNumber < 2)
+                            if (pageNumber < 2)
                             {
                                 game1.soundEffectPlayer.PlaySound("click");
                                 delay = 200;
                             }
-                            lineNumber++;
-                            if (lineNumber > 2)
-                                lineNumber = 2;
+                            pageNumber++;
+                            if (pageNumber > 2)
+                                pageNumber = 2;
                             else
                                 color = new Color(80, 80, 80, 80);
                         }
@@ -295,17 +295,17 @@ namespace Orb_Tower_Defense
                 {
                     sb.DrawString(SmallerFont, "How To Play - Random Mode", htp, color2);
 
-                    // Any lineNumber other than 1 or 2 draws no body text.
-                    if (lineNumber == 1)
+                    // Any pageNumber other than 1 or 2 draws no body text.
+                    if (pageNumber == 1)
                         for (int i = 0; i < page1Lines.Count; i++)
                             page1Lines[i].Draw(sb, color);
-                    else if (lineNumber == 2)
+                    else if (pageNumber == 2)
                         for (int i = 0; i < page2Lines.Count; i++)
                             page2Lines[i].Draw(sb, color);
                     // The arrows follow the same 1..2 bounds as Selecting.
-                    if (lineNumber > 1)
+                    if (pageNumber > 1)
                         sb.Draw(BackTexture, BackButtonPosition, color);
-                    if (lineNumber < 2)
+                    if (pageNumber < 2)
                         sb.Draw(NextTexture, NextButtonPosition, color);
                 }
             }
@@ -320,7 +320,7 @@ namespace Orb_Tower_Defense
             {
                 public ClassicPage()
                 {
-                    lineNumber = 1;
+                    pageNumber = 1;
                     htp = new Vector2(740f - SmallerFont.MeasureString("How To Play - Classic Mode").X, 420f - SmallerFont.MeasureString("How To Play - Classic Mode").Y);
 
                     page1Lines = new List<Line>();
@@ -356,7 +356,7 @@ namespace Orb_Tower_Defense
             {
                 public FreestylePage()
                 {
-                    lineNumber = 1;
+                    pageNumber = 1;
                     htp = new Vector2(740f - SmallerFont.MeasureString("How To Play - Freestyle Mode").X, 420f - SmallerFont.MeasureString("How To Play - Freestyle Mode").Y);
 
                     page1Lines = new List<Line>();
@@ -397,27 +397,27 @@ namespace Orb_Tower_Defense
                     {
                         if (ts.Left.X < -.5f)
                         {
-                            if (lineNumber > 1)
+                            if (pageNumber > 1)
                             {
                                 game1.soundEffectPlayer.PlaySound("click");
                                 delay = 200;
                             }
-                            lineNumber--;
-                            if (lineNumber < 1)
-                                lineNumber = 1;
+                            pageNumber--;
+                            if (pageNumber < 1)
+                                pageNumber = 1;
                             else
                                 color = new Color(80, 80, 80, 80);
                         }
                         else if (ts.Left.X > .5f)
                         {
-                            if (lineNumber < 2)
+                            if (pageNumber < 2)
                             {
                                 game1.soundEffectPlayer.PlaySound("click");
                                 delay = 200;
                             }
-                            lineNumber++;
-                            if (lineNumber > 2)
-                                lineNumber = 2;
+                            pageNumber++;
+                            if (pageNumber > 2)
+                                pageNumber = 2;
                             else
                                 color = new Color(80, 80, 80, 80);
                         }
@@ -428,16 +428,16 @@ namespace Orb_Tower_Defense
                 {
                     sb.DrawString(SmallerFont, "How To Play - Freestyle Mode", htp, color2);
 
-                    // Only lineNumber 1 or 2 draws body text.
-                    if (lineNumber == 1)
+                    // Only pageNumber 1 or 2 draws body text.
+                    if (pageNumber == 1)
                         for (int i = 0; i < page1Lines.Count; i++)
                             page1Lines[i].Draw(sb, color);
-                    else if (lineNumber == 2)
+                    else if (pageNumber == 2)
                         for (int i = 0; i < page2Lines.Count; i++)
                             page2Lines[i].Draw(sb, color);
-                    if (lineNumber > 1)
+                    if (pageNumber > 1)
                         sb.Draw(BackTexture, BackButtonPosition, color);
-                    if (lineNumber < 2)
+                    if (pageNumber < 2)
                         sb.Draw(NextTexture, NextButtonPosition, color);
                 }
             }
@@ -445,7 +445,7 @@ namespace Orb_Tower_Defense
 
             #region FireTowerUpgrades
             /// <summary>
-            /// lineNumber 0 is a cover page with a picture and a large centred title. Pages 1 to 4
+            /// pageNumber 0 is a cover page with a picture and a large centred title. Pages 1 to 4
             /// show pageLines[0] to pageLines[3].
             /// </summary>
             public class FireTowerUpgrades : Page
@@ -456,7 +456,7 @@ namespace Orb_Tower_Defense
                     // y 420.
                     textPos = new Vector2(740f - SmallerFont.MeasureString("Fire Tower Upgrades").X, 420f - SmallerFont.MeasureString("Fire Tower Upgrades").Y);
 
-                    // Four text pages. pageLines.Length is the last valid lineNumber, because the
+                    // Four text pages. pageLines.Length is the last valid pageNumber, because the
                     // cover takes the number 0.
                     pageLines = new List<Line>[4];
                     pageLines[0] = new List<Line>();
@@ -498,14 +498,14 @@ namespace Orb_Tower_Defense
 
                 /// <summary>
                 /// Steps back one page. It returns true only when stepping back from the cover,
-                /// which takes lineNumber below 0. A caller can use this to leave the screen.
+                /// which takes pageNumber below 0. A caller can use this to leave the screen.
                 /// </summary>
                 public override bool Back()
                 {
-                    lineNumber--;
+                    pageNumber--;
                     // The colour is reset even when the return value means leaving.
                     color = new Color(80, 80, 80, 80);
-                    if (lineNumber <= -1)
+                    if (pageNumber <= -1)
                         return true;
                     return false;
                 }
@@ -537,39 +537,39 @@ namespace Orb_Tower_Defense
                             // The click and the delay apply only when starting above page 1. Going
                             // from page 1 to the cover, or pushing left on the cover, plays no
                             // sound and sets no delay.
-                            if (lineNumber > 1)
+                            if (pageNumber > 1)
                             {
                                 game1.soundEffectPlayer.PlaySound("click");
                                 delay = 200;
                             }
-                            lineNumber--;
+                            pageNumber--;
                             // Clamped to the cover page. The colour is reset unless the number was
                             // already 0.
-                            if (lineNumber < 0)
-                                lineNumber = 0;
+                            if (pageNumber < 0)
+                                pageNumber = 0;
                             else
                                 color = new Color(80, 80, 80, 80);
                         }
                         else if (ts.Left.X > .5f)
                         {
                             // The click and the delay apply only when a next page exists.
-                            if (lineNumber < pageLines.Length)
+                            if (pageNumber < pageLines.Length)
                             {
                                 game1.soundEffectPlayer.PlaySound("click");
                                 delay = 200;
                             }
-                            lineNumber++;
+                            pageNumber++;
                             // This runs only when moving from the cover to the first text page:
-                            // the corner title restarts from a dim colour and yea is cleared.
-                            if (lineNumber == 1)
+                            // the corner title restarts from a dim colour and titleFadeDone is cleared.
+                            if (pageNumber == 1)
                             {
                                 color2 = new Color(80, 80, 80, 80);
-                                yea = false;
+                                titleFadeDone = false;
                             }
                             // Clamped to the last page. Below the bound, the body text colour
                             // restarts dim.
-                            if (lineNumber > pageLines.Length)
-                                lineNumber = pageLines.Length;
+                            if (pageNumber > pageLines.Length)
+                                pageNumber = pageLines.Length;
                             else
                                 color = new Color(80, 80, 80, 80);
                         }
@@ -579,7 +579,7 @@ namespace Orb_Tower_Defense
                 public override void Draw(SpriteBatch sb)
                 {
                     // The cover draws only the picture and the large title, with no Back arrow.
-                    if (lineNumber == 0)
+                    if (pageNumber == 0)
                     {
                         sb.Draw(FireUpgradeTexture, new Vector2(113, 80f), color);
                         // The title is centred on an 800-wide screen. A title 400 wide starts at x
@@ -588,16 +588,16 @@ namespace Orb_Tower_Defense
                     }
                     else
                     {
-                        // Text pages are 1-based, so lineNumber 1 reads pageLines[0].
-                        for (int i = 0; i < pageLines[lineNumber - 1].Count; i++)
-                            pageLines[lineNumber - 1][i].Draw(sb, color);
+                        // Text pages are 1-based, so pageNumber 1 reads pageLines[0].
+                        for (int i = 0; i < pageLines[pageNumber - 1].Count; i++)
+                            pageLines[pageNumber - 1][i].Draw(sb, color);
                         // Every text page shows Back, because there is always at least the cover
                         // page before it.
                         sb.Draw(BackTexture, BackButtonPosition, color);
                         sb.DrawString(SmallerFont, "Fire Tower Upgrades", textPos, color2);
                     }
                     // The Next arrow also shows on the cover, since the text pages follow it.
-                    if (lineNumber < pageLines.Length)
+                    if (pageNumber < pageLines.Length)
                         sb.Draw(NextTexture, NextButtonPosition, color);
                 }
             }

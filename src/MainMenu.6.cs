@@ -58,8 +58,8 @@ namespace Orb_Tower_Defense
             public partial class WaterTowerUpgrades : HelpMenu.Page
             {
                 /// <summary>
-                /// Builds the four text pages shown after the title screen; lineNumber 0 is the
-                /// title, and lineNumber n shows pageLines[n - 1].
+                /// Builds the four text pages shown after the title screen; pageNumber 0 is the
+                /// title, and pageNumber n shows pageLines[n - 1].
                 /// </summary>
                 public WaterTowerUpgrades()
                     : base()
@@ -68,7 +68,7 @@ namespace Orb_Tower_Defense
                     // 20 tall lands at (540, 400).
                     textPos = new Vector2(740 - MainMenu.SmallerFont.MeasureString("Water Tower Upgrades").X,
                         420 - MainMenu.SmallerFont.MeasureString("Water Tower Upgrades").Y);
-                    // Four pages, so lineNumber runs from 0 (title) to 4 (last page).
+                    // Four pages, so pageNumber runs from 0 (title) to 4 (last page).
                     this.pageLines = new List<Line>[4];
 
                     this.pageLines[0] = new List<Line>();//WTRI, WTRII
@@ -104,17 +104,17 @@ namespace Orb_Tower_Defense
                 }//end of WaterTowerUpgrades
 
                 /// <summary>
-                /// Steps back one screen and returns true only once lineNumber drops below the
+                /// Steps back one screen and returns true only once pageNumber drops below the
                 /// title (0 to -1), which tells the caller to leave this help section.
                 /// </summary>
                 public override bool Back()
                 {
-                    this.lineNumber--;
+                    this.pageNumber--;
 
                     // Every screen change restarts color at the dim value (80, 80, 80, 80).
                     this.color = new Color(80, 80, 80, 80);
 
-                    if (lineNumber <= -1)
+                    if (pageNumber <= -1)
                         return true;
                     else
                         return false;
@@ -147,19 +147,19 @@ namespace Orb_Tower_Defense
                             // Clicks and starts the 200 ms delay only when the move lands on a
                             // text page (2 to 1 or above); moving from page 1 to the title plays
                             // no click and sets no delay.
-                            if (this.lineNumber > 1)
+                            if (this.pageNumber > 1)
                             {
                                 game1.soundEffectPlayer.PlaySound("click");
                                 this.delay = 200;
                             }
 
-                            this.lineNumber--;
+                            this.pageNumber--;
 
                             // Clamps at the title screen and returns before the color reset, so
                             // holding left on the title changes nothing.
-                            if (this.lineNumber < 0)
+                            if (this.pageNumber < 0)
                             {
-                                this.lineNumber = 0;
+                                this.pageNumber = 0;
                                 return;
                             }
 
@@ -168,27 +168,27 @@ namespace Orb_Tower_Defense
                         else if (ts.Left.X > 0.5f)
                         {
                             // Clicks and starts the delay only while a next page exists.
-                            if (lineNumber < this.pageLines.Length)
+                            if (pageNumber < this.pageLines.Length)
                             {
                                 game1.soundEffectPlayer.PlaySound("click");
                                 this.delay = 200;
                             }
 
-                            this.lineNumber++;
+                            this.pageNumber++;
 
                             // Leaving the title for page 1 restarts color2, the corner label's
-                            // color, at the dim value and clears yea.
-                            if (this.lineNumber == 1)
+                            // color, at the dim value and clears titleFadeDone.
+                            if (this.pageNumber == 1)
                             {
                                 this.color2 = new Color(80, 80, 80, 80);
-                                yea = false;
+                                titleFadeDone = false;
                             }
 
                             // Clamps at the last page (4) and returns before the color reset, so
                             // holding right there changes nothing.
-                            if (this.lineNumber > this.pageLines.Length)
+                            if (this.pageNumber > this.pageLines.Length)
                             {
-                                this.lineNumber = this.pageLines.Length;
+                                this.pageNumber = this.pageLines.Length;
                                 return;
                             }
 
@@ -203,7 +203,7 @@ namespace Orb_Tower_Defense
                 /// </summary>
                 public override void Draw(SpriteBatch sb)
                 {
-                    if (this.lineNumber == 0)
+                    if (this.pageNumber == 0)
                     {
                         sb.Draw(HelpMenu.WaterUpgradeTexture, new Vector2(90, 80), this.color);
                         // Centers the title on an 800-wide screen: a 300-wide string starts at x =
@@ -212,11 +212,11 @@ namespace Orb_Tower_Defense
                     }
                     else
                     {
-                        // lineNumber is at least 1 here, so index lineNumber - 1 stays within 0 to
+                        // pageNumber is at least 1 here, so index pageNumber - 1 stays within 0 to
                         // 3.
-                        for (int i = 0; i < this.pageLines[this.lineNumber - 1].Count; i++)
+                        for (int i = 0; i < this.pageLines[this.pageNumber - 1].Count; i++)
                         {
-                            this.pageLines[this.lineNumber - 1][i].Draw(sb, color);
+                            this.pageLines[this.pageNumber - 1][i].Draw(sb, color);
                         }
 
                         sb.Draw(MainMenu.HelpMenu.BackTexture, HelpMenu.BackButtonPosition, this.color);
@@ -226,7 +226,7 @@ namespace Orb_Tower_Defense
                     }
 
                     // The next arrow shows on every screen except the last page.
-                    if (this.lineNumber < this.pageLines.Length)
+                    if (this.pageNumber < this.pageLines.Length)
                         sb.Draw(HelpMenu.NextTexture, HelpMenu.NextButtonPosition, this.color);
                 }//end of Draw
             }//end of WaterTowerUpgrades
@@ -240,7 +240,7 @@ namespace Orb_Tower_Defense
                 int delay;
 
                 /// <summary>
-                /// Same layout as the water pages: title at lineNumber 0, then four text pages,
+                /// Same layout as the water pages: title at pageNumber 0, then four text pages,
                 /// each starting at y = 60.
                 /// </summary>
                 public ElectricTowerUpgrades()
@@ -250,8 +250,6 @@ namespace Orb_Tower_Defense
                     textPos = new Vector2(740 - MainMenu.SmallerFont.MeasureString("Electric Tower Upgrades").X,
                         420 - MainMenu.SmallerFont.MeasureString("Electric Tower Upgrades").Y);
 
-                    // This class declares its own pageLines, textPos and delay, and its methods
-                    // use these fields.
                     this.pageLines = new List<Line>[4];
 
                     this.pageLines[0] = new List<Line>();//ETRI, ETRII
@@ -293,11 +291,11 @@ namespace Orb_Tower_Defense
                 /// </summary>
                 public override bool Back()
                 {
-                    this.lineNumber--;
+                    this.pageNumber--;
 
                     this.color = new Color(80, 80, 80, 80);
 
-                    if (lineNumber <= -1)
+                    if (pageNumber <= -1)
                         return true;
                     else
                         return false;
@@ -326,17 +324,17 @@ namespace Orb_Tower_Defense
                         if (ts.Left.X < -0.5f)
                         {
                             // No click when moving from page 1 back to the title.
-                            if (this.lineNumber > 1)
+                            if (this.pageNumber > 1)
                             {
                                 game1.soundEffectPlayer.PlaySound("click");
                                 this.delay = 200;
                             }
 
-                            this.lineNumber--;
+                            this.pageNumber--;
 
-                            if (this.lineNumber < 0)
+                            if (this.pageNumber < 0)
                             {
-                                this.lineNumber = 0;
+                                this.pageNumber = 0;
                                 return;
                             }
 
@@ -344,26 +342,26 @@ namespace Orb_Tower_Defense
                         }
                         else if (ts.Left.X > 0.5f)
                         {
-                            if (lineNumber < this.pageLines.Length)
+                            if (pageNumber < this.pageLines.Length)
                             {
                                 game1.soundEffectPlayer.PlaySound("click");
                                 this.delay = 200;
                             }
 
-                            this.lineNumber++;
+                            this.pageNumber++;
 
                             // Entering page 1 from the title restarts the corner label's color2
-                            // and clears yea.
-                            if (this.lineNumber == 1)
+                            // and clears titleFadeDone.
+                            if (this.pageNumber == 1)
                             {
                                 this.color2 = new Color(80, 80, 80, 80);
-                                yea = false;
+                                titleFadeDone = false;
                             }
 
                             // Clamps at the last page without resetting color.
-                            if (this.lineNumber > this.pageLines.Length)
+                            if (this.pageNumber > this.pageLines.Length)
                             {
-                                this.lineNumber = this.pageLines.Length;
+                                this.pageNumber = this.pageLines.Length;
                                 return;
                             }
 
@@ -375,17 +373,17 @@ namespace Orb_Tower_Defense
                 public override void Draw(SpriteBatch sb)
                 {
                     // Title screen; the texture sits at (90, 80), behind the centered title text.
-                    if (this.lineNumber == 0)
+                    if (this.pageNumber == 0)
                     {
                         sb.Draw(HelpMenu.ElectricUpgradeTexture, new Vector2(90, 80), this.color);
                         sb.DrawString(MainMenu.Font, "Electric Tower Upgrades", new Vector2((800 - MainMenu.Font.MeasureString("Electric Tower Upgrades").X) / 2, 60), this.color);
                     }
                     else
                     {
-                        // Text pages map lineNumber 1 to 4 onto pageLines[0] to pageLines[3].
-                        for (int i = 0; i < this.pageLines[this.lineNumber - 1].Count; i++)
+                        // Text pages map pageNumber 1 to 4 onto pageLines[0] to pageLines[3].
+                        for (int i = 0; i < this.pageLines[this.pageNumber - 1].Count; i++)
                         {
-                            this.pageLines[this.lineNumber - 1][i].Draw(sb, color);
+                            this.pageLines[this.pageNumber - 1][i].Draw(sb, color);
                         }
 
                         sb.Draw(MainMenu.HelpMenu.BackTexture, HelpMenu.BackButtonPosition, this.color);
@@ -393,7 +391,7 @@ namespace Orb_Tower_Defense
                     }
 
                     // There is no next arrow on the final page.
-                    if (this.lineNumber < this.pageLines.Length)
+                    if (this.pageNumber < this.pageLines.Length)
                         sb.Draw(HelpMenu.NextTexture, HelpMenu.NextButtonPosition, this.color);
                 }//end of Draw
             }//end of ElectricTowerUpgrades
@@ -415,8 +413,6 @@ namespace Orb_Tower_Defense
                     textPos = new Vector2(740 - MainMenu.SmallerFont.MeasureString("Plant Tower Upgrades").X,
                         420 - MainMenu.SmallerFont.MeasureString("Plant Tower Upgrades").Y);
 
-                    // This class declares its own pageLines, textPos and delay, like the electric
-                    // pages.
                     this.pageLines = new List<Line>[4];
 
                     this.pageLines[0] = new List<Line>();//PTRI, PTRII
@@ -453,15 +449,15 @@ namespace Orb_Tower_Defense
                 }//end of PlantTowerUpgrades
 
                 /// <summary>
-                /// Returns true once stepping back goes past the title, at lineNumber -1.
+                /// Returns true once stepping back goes past the title, at pageNumber -1.
                 /// </summary>
                 public override bool Back()
                 {
-                    this.lineNumber--;
+                    this.pageNumber--;
 
                     this.color = new Color(80, 80, 80, 80);
 
-                    if (lineNumber <= -1)
+                    if (pageNumber <= -1)
                         return true;
                     else
                         return false;
@@ -486,17 +482,17 @@ namespace Orb_Tower_Defense
                     {
                         if (ts.Left.X < -0.5f)
                         {
-                            if (this.lineNumber > 1)
+                            if (this.pageNumber > 1)
                             {
                                 game1.soundEffectPlayer.PlaySound("click");
                                 this.delay = 200;
                             }
 
-                            this.lineNumber--;
+                            this.pageNumber--;
 
-                            if (this.lineNumber < 0)
+                            if (this.pageNumber < 0)
                             {
-                                this.lineNumber = 0;
+                                this.pageNumber = 0;
                                 return;
                             }
 
@@ -504,24 +500,24 @@ namespace Orb_Tower_Defense
                         }
                         else if (ts.Left.X > 0.5f)
                         {
-                            if (lineNumber < this.pageLines.Length)
+                            if (pageNumber < this.pageLines.Length)
                             {
                                 game1.soundEffectPlayer.PlaySound("click");
                                 this.delay = 200;
                             }
 
-                            this.lineNumber++;
+                            this.pageNumber++;
 
-                            // Entering page 1 restarts color2 and clears yea.
-                            if (this.lineNumber == 1)
+                            // Entering page 1 restarts color2 and clears titleFadeDone.
+                            if (this.pageNumber == 1)
                             {
                                 this.color2 = new Color(80, 80, 80, 80);
-                                yea = false;
+                                titleFadeDone = false;
                             }
 
-                            if (this.lineNumber > this.pageLines.Length)
+                            if (this.pageNumber > this.pageLines.Length)
                             {
-                                this.lineNumber = this.pageLines.Length;
+                                this.pageNumber = this.pageLines.Length;
                                 return;
                             }
 
@@ -532,7 +528,7 @@ namespace Orb_Tower_Defense
 
                 public override void Draw(SpriteBatch sb)
                 {
-                    if (this.lineNumber == 0)
+                    if (this.pageNumber == 0)
                     {
                         // The plant texture is drawn at x = 100, unlike the other tower screens,
                         // which use x = 90.
@@ -541,16 +537,16 @@ namespace Orb_Tower_Defense
                     }
                     else
                     {
-                        for (int i = 0; i < this.pageLines[this.lineNumber - 1].Count; i++)
+                        for (int i = 0; i < this.pageLines[this.pageNumber - 1].Count; i++)
                         {
-                            this.pageLines[this.lineNumber - 1][i].Draw(sb, color);
+                            this.pageLines[this.pageNumber - 1][i].Draw(sb, color);
                         }
 
                         sb.Draw(MainMenu.HelpMenu.BackTexture, HelpMenu.BackButtonPosition, this.color);
                         sb.DrawString(MainMenu.SmallerFont, "Plant Tower Upgrades", this.textPos, this.color2);
                     }
 
-                    if (this.lineNumber < this.pageLines.Length)
+                    if (this.pageNumber < this.pageLines.Length)
                         sb.Draw(HelpMenu.NextTexture, HelpMenu.NextButtonPosition, this.color);
                 }//end of Draw
             }//end of PlantTowerUpgrades

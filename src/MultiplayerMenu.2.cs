@@ -61,7 +61,7 @@ namespace Orb_Tower_Defense
                 /// </summary>
                 int playerXPos = 100;
                 int gamerTagPos = 250;
-                int qos = 625;
+                int latencyXPos = 625;
                 public AvailableNetworkSessionCollection sessions;
                 int currentSelectedMatch;
                 MessageBoxOk messageBox;
@@ -179,10 +179,9 @@ namespace Orb_Tower_Defense
                         {
                             try
                             {
-                                NetworkSession ns = NetworkSession.EndJoin(result);
                                 // Replacing the lobby moves the game on; this list is not updated
                                 // further from here.
-                                Game1.lobby = new LiveLobby(game1, ns);
+                                Game1.lobby = new LiveLobby(game1, NetworkSession.EndJoin(result));
                             }
                             catch (NetworkSessionJoinException)
                             {
@@ -295,13 +294,13 @@ namespace Orb_Tower_Defense
                                     sb.DrawString(Tower.CostFont, sessions[i].HostGamertag, new Vector2(gamerTagPos, 115 + ((i - offset) * 40)), new Color(color.ToVector4() * green.ToVector4()));
                                     // Shows only the milliseconds component of the average
                                     // roundtrip TimeSpan.
-                                    sb.DrawString(Tower.CostFont, sessions[i].QualityOfService.AverageRoundtripTime.Milliseconds.ToString(), new Vector2(qos, 115 + ((i - offset) * 40)), new Color(color.ToVector4() * green.ToVector4()));
+                                    sb.DrawString(Tower.CostFont, sessions[i].QualityOfService.AverageRoundtripTime.Milliseconds.ToString(), new Vector2(latencyXPos, 115 + ((i - offset) * 40)), new Color(color.ToVector4() * green.ToVector4()));
                                 }
                                 else
                                 {
                                     sb.DrawString(Tower.CostFont, sessions[i].CurrentGamerCount + " / 6", new Vector2(playerXPos, 115 + ((i - offset) * 40)), color);
                                     sb.DrawString(Tower.CostFont, sessions[i].HostGamertag, new Vector2(gamerTagPos, 115 + ((i - offset) * 40)), color);
-                                    sb.DrawString(Tower.CostFont, sessions[i].QualityOfService.AverageRoundtripTime.Milliseconds.ToString(), new Vector2(qos, 115 + ((i - offset) * 40)), color);
+                                    sb.DrawString(Tower.CostFont, sessions[i].QualityOfService.AverageRoundtripTime.Milliseconds.ToString(), new Vector2(latencyXPos, 115 + ((i - offset) * 40)), color);
                                 }
                             }
 
@@ -333,16 +332,16 @@ namespace Orb_Tower_Defense
                     }
                     else if (state == State.Finding)
                     {
-                        // dott cycles 0 to 3, adding up to three dots to the status text.
-                        sb.DrawString(GameModeFont, (dott == 0 ? "Finding Matches" : (dott == 1 ? "Finding Matches." : (dott == 2 ? "Finding Matches.." : "Finding Matches..."))), new Vector2(100.0f, 100.0f), color);
+                        // dotCount cycles 0 to 3, adding up to three dots to the status text.
+                        sb.DrawString(GameModeFont, (dotCount == 0 ? "Finding Matches" : (dotCount == 1 ? "Finding Matches." : (dotCount == 2 ? "Finding Matches.." : "Finding Matches..."))), new Vector2(100.0f, 100.0f), color);
                     }
                     else if (state == State.Refresh)
                     {
-                        sb.DrawString(GameModeFont, (dott == 0 ? "Refreshing" : (dott == 1 ? "Refreshing." : (dott == 2 ? "Refreshing.." : "Refreshing..."))), new Vector2(100.0f, 100.0f), color);
+                        sb.DrawString(GameModeFont, (dotCount == 0 ? "Refreshing" : (dotCount == 1 ? "Refreshing." : (dotCount == 2 ? "Refreshing.." : "Refreshing..."))), new Vector2(100.0f, 100.0f), color);
                     }
                     else if (state == State.Joining)
                     {
-                        sb.DrawString(GameModeFont, (dott == 0 ? "Joining Match" : (dott == 1 ? "Joining Match." : (dott == 2 ? "Joining Match.." : "Joining Match..."))), new Vector2(100.0f, 100.0f), color);
+                        sb.DrawString(GameModeFont, (dotCount == 0 ? "Joining Match" : (dotCount == 1 ? "Joining Match." : (dotCount == 2 ? "Joining Match.." : "Joining Match..."))), new Vector2(100.0f, 100.0f), color);
                     }
                 }
             }
@@ -367,32 +366,32 @@ namespace Orb_Tower_Defense
                     buyGameMenu.Update(gameTime, game1.ControllingPlayer);
                 }
 
-                // One dot step every 500 ms; dott wraps from 3 back to 0.
+                // One dot step every 500 ms; dotCount wraps from 3 back to 0.
                 dotDelay += gameTime.ElapsedGameTime.Milliseconds;
                 if (dotDelay > 500)
                 {
                     dotDelay = 0;
-                    dott++;
-                    if (dott > 3)
+                    dotCount++;
+                    if (dotCount > 3)
                     {
-                        dott = 0;
+                        dotCount = 0;
                     }
                 }
 
                 // Fade In
-                if (color.A != (byte)255)
+                if (color.A != 255)
                 {
                     // Steps of 20 per update: from 0, thirteen updates reach 260, which exceeds
                     // 255 and is clamped to full white.
-                    if (color.A + 20 > (byte)255)
+                    if (color.A + 20 > 255)
                     {
-                        color.R = color.G = color.B = color.A = (byte)255;
+                        color.R = color.G = color.B = color.A = 255;
                     }
                     else
                     {
                         // R, G and B track A, giving a premultiplied fade from transparent to
                         // white.
-                        color.R = color.G = color.B = color.A += (byte)20;
+                        color.R = color.G = color.B = color.A += 20;
                     }
                 }
 
@@ -402,7 +401,7 @@ namespace Orb_Tower_Defense
                     delay -= gameTime.ElapsedGameTime.Milliseconds;
                 }
 
-                if (State == States.LocalJoin) // Locla Multiplayer Menu
+                if (State == States.LocalJoin) // Local Multiplayer Menu
                 {
 
                     // Every one of the four pads can join; joining is not restricted to the
@@ -741,14 +740,14 @@ namespace Orb_Tower_Defense
                         sb.DrawString(GameModeFont, "Failed to Join a Match", FailJoinTextPosition, color);
                         break;
                     case States.CreatingSession:
-                        // Status texts use the same dott cycle as the match list.
-                        sb.DrawString(GameModeFont, (dott == 0 ? "Creating Session" : (dott == 1 ? "Creating Session." : (dott == 2 ? "Creating Session.." : "Creating Session..."))), CreatingSessionTextPosition, color);
+                        // Status texts use the same dotCount cycle as the match list.
+                        sb.DrawString(GameModeFont, (dotCount == 0 ? "Creating Session" : (dotCount == 1 ? "Creating Session." : (dotCount == 2 ? "Creating Session.." : "Creating Session..."))), CreatingSessionTextPosition, color);
                         break;
                     case States.JoinSession:
-                        sb.DrawString(GameModeFont, (dott == 0 ? "Joining Session" : (dott == 1 ? "Joining Session." : (dott == 2 ? "Joining Session.." : "Joining Session..."))), JoingSessionTextPosition, color);
+                        sb.DrawString(GameModeFont, (dotCount == 0 ? "Joining Session" : (dotCount == 1 ? "Joining Session." : (dotCount == 2 ? "Joining Session.." : "Joining Session..."))), JoiningSessionTextPosition, color);
                         break;
                     case States.FindSession:
-                        sb.DrawString(GameModeFont, (dott == 0 ? "Finding Session" : (dott == 1 ? "Finding Session." : (dott == 2 ? "Finding Session.." : "Finding Session..."))), FindingSessionTextPosition, color);
+                        sb.DrawString(GameModeFont, (dotCount == 0 ? "Finding Session" : (dotCount == 1 ? "Finding Session." : (dotCount == 2 ? "Finding Session.." : "Finding Session..."))), FindingSessionTextPosition, color);
                         break;
                     case States.FindSessions:
                         sb.DrawString(GameModeFont, "Finding Sessions...", FindingSessionTextPosition, color);

@@ -133,7 +133,7 @@ namespace Orb_Tower_Defense
                 FailCreateTextPosition = new Vector2((800 - GameModeFont.MeasureString("Failed to Create a Match").X) / 2, 165);
                 FailJoinTextPosition = new Vector2((800 - GameModeFont.MeasureString("Failed to Join a Match").X) / 2, 165);
                 CreatingSessionTextPosition = new Vector2((800 - GameModeFont.MeasureString("Creating Session...").X) / 2, 165);
-                JoingSessionTextPosition = new Vector2((800 - GameModeFont.MeasureString("Joining Session...").X) / 2, 165);
+                JoiningSessionTextPosition = new Vector2((800 - GameModeFont.MeasureString("Joining Session...").X) / 2, 165);
                 FindingSessionTextPosition = new Vector2((800 - GameModeFont.MeasureString("Finding Session...").X) / 2, 165);
 
                 backTextPosition = new Vector2(60, 420 - Font.MeasureString("Back").Y);
@@ -150,7 +150,7 @@ namespace Orb_Tower_Defense
             Vector2 FailCreateTextPosition;
             Vector2 FailJoinTextPosition;
             Vector2 CreatingSessionTextPosition;
-            Vector2 JoingSessionTextPosition;
+            Vector2 JoiningSessionTextPosition;
             Vector2 FindingSessionTextPosition;
             Vector2 backTextPosition;
             #endregion
@@ -158,7 +158,7 @@ namespace Orb_Tower_Defense
             IAsyncResult result;
 
             int delay;
-            static int dott;
+            static int dotCount;
             int dotDelay;
             #endregion
             #region methods

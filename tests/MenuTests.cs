@@ -83,7 +83,7 @@ namespace Orb_Tower_Defense.Tests
                     MainMenu.HelpMenu.Page shown = (MainMenu.HelpMenu.Page)GameDriver.Field<object>(help, "page");
                     Assert.Equal(page, shown.GetType().Name);
                     driver.Go(Pad.Right);
-                    Assert.Equal(pageAfterTurn, shown.lineNumber);
+                    Assert.Equal(pageAfterTurn, shown.pageNumber);
                 }
                 for (int i = 0; i < 4 && help.State != MState.Main; i++)
                     driver.Go(Pad.B);
@@ -103,7 +103,7 @@ namespace Orb_Tower_Defense.Tests
                 MainMenu.HelpMenu.Page page = (MainMenu.HelpMenu.Page)GameDriver.Field<object>(GameDriver.Field<object>(Game1.mainMenu, "helpMenu"), "page");
                 for (int i = 0; i < 12; i++)
                     driver.Go(Pad.Right);
-                Assert.Equal(11, page.lineNumber);
+                Assert.Equal(11, page.pageNumber);
             }
         }
 
