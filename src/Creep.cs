@@ -270,7 +270,7 @@ namespace Orb_Tower_Defense
                 Dead = true;
                 DeathCauseReachedEndOfCourse = false;
 
-                game.players[TowerOwner].CaCash += game.currentRound.GetBounty();
+                game.players[TowerOwner].Cash += game.currentRound.GetBounty();
                 // Kill credit depends on the game type: the network gamer Tag in live games, the
                 // lobby player Tag in split screen, and CreepsKilled in single player.
                 if (game as LiveGame != null)

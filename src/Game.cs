@@ -20,7 +20,7 @@ namespace Orb_Tower_Defense
         public TimeSpan TimePlayed { get; set; }
         public int Health { get; set; }
         public int HealthMax { get; private set; }
-        public int CaCash { get; set; }
+        public int Cash { get; set; }
         public int WaterUpgrades { get; set; }
         public int ElectricUpgrades { get; set; }
         public int FireUpgrades { get; set; }
@@ -39,7 +39,7 @@ namespace Orb_Tower_Defense
             ID = id;
             Health = health;
             HealthMax = health;
-            CaCash = cash;
+            Cash = cash;
             TimePlayed = new TimeSpan(0, 0, 0, 0, 0);
         }
     }

@@ -88,8 +88,8 @@ namespace Orb_Tower_Defense
             // Example: widthPercent 0.1 gives offset.X = 1280 * 0.1 / 2 = 64, leaving a
             // 1152-pixel-wide area centred between two 64-pixel bars; heightPercent 0.1 gives
             // offset.Y = 36 and a 648-pixel-high area.
-            Matrix halfPixelOffset = Matrix.CreateOrthographicOffCenter(0, 1280, 720, 0, 0, 1);
-            Matrix fromOffset = Matrix.CreateTranslation(offset.X, offset.Y, 0);
+            Matrix projection = Matrix.CreateOrthographicOffCenter(0, 1280, 720, 0, 0, 1);
+            Matrix translation = Matrix.CreateTranslation(offset.X, offset.Y, 0);
             // Everything is laid out in an 800x480 space and stretched to fill the area inside the
             // margins. With 0.1 for both, X scales by (1280 - 128) / 800 = 1.44 and Y by (720 -
             // 72) / 480 = 1.35.
@@ -98,7 +98,7 @@ namespace Orb_Tower_Defense
             // The translation is applied before the projection, so the scaled 800x480 picture
             // starts at the offset instead of the top-left corner. The orthographic matrix maps
             // 0..1280 by 0..720 back buffer pixels, with Y pointing down, to clip space.
-            effect.Projection = fromOffset * halfPixelOffset;
+            effect.Projection = translation * projection;
             // SpriteBatch is given this effect in place of its default shader, so texturing and
             // vertex colour must be turned on or sprites would lose their texture and tint.
             effect.TextureEnabled = true;
@@ -200,12 +200,12 @@ namespace Orb_Tower_Defense
             base.OnDeactivated(sender, args);
         }
         //Loading the textures for multiplayer
-        public void LoadMultiplyerMap1()
+        public void LoadMultiplayerMap1()
         {
             MultiplayerMap1.MapTexture = LoadTextureFromStream("Maps\\Map1.jpg");
         }
         //Loading the textures for multiplayer
-        public void LoadMultiplyerMap2()
+        public void LoadMultiplayerMap2()
         {
             MultiplayerMap2.MapTexture = LoadTextureFromStream("Maps\\Map2.jpg");
         }
@@ -318,8 +318,8 @@ namespace Orb_Tower_Defense
             //Set the screen scale
             SetScreenScale(settingsInfo.Width, settingsInfo.Height);
             //Loads some of the maps
-            new Thread(LoadMultiplyerMap1).Start();
-            new Thread(LoadMultiplyerMap2).Start();
+            new Thread(LoadMultiplayerMap1).Start();
+            new Thread(LoadMultiplayerMap2).Start();
             //Random variables
             Random r = new Random();
             //Sets up the Fonts
@@ -761,9 +761,8 @@ namespace Orb_Tower_Defense
 
             // ControllingPlayer indexes the four-entry pad arrays, so it must stay in the range 0
             // to 3.
-            GamePadButtons oldButtons = oldGamePadState[ControllingPlayer].Buttons;
             //Determines if the gamepad pressed the back button to exit
-            if (oldButtons.Back == ButtonState.Pressed)
+            if (oldGamePadState[ControllingPlayer].Buttons.Back == ButtonState.Pressed)
             {
                 if (newGamePadState[ControllingPlayer].Buttons.Back == ButtonState.Released)
                 {

@@ -451,22 +451,22 @@ namespace Orb_Tower_Defense
                     case PlaceTowerPacket:
                         ReadPlaceTower(session.FindGamerById(packet.PacketSenderID));
                         if (fromLocalGamer)
-                            ui.PacketRecived();
+                            ui.PacketReceived();
                         break;
                     case SellTowerPacket:
                         ReadSellTower();
                         if (fromLocalGamer)
-                            ui.PacketRecived();
+                            ui.PacketReceived();
                         break;
                     case UpgradeTowerPacket:
                         ReadUpgradeTower();
                         if (fromLocalGamer)
-                            ui.PacketRecived();
+                            ui.PacketReceived();
                         break;
                     case UpgradeAttackPacket:
                         ReadUpgradeAttack();
                         if (fromLocalGamer)
-                            ui.PacketRecived();
+                            ui.PacketReceived();
                         break;
                     case PlayerReadyToStartPacket:
                         ReadVoteStartRound();
@@ -749,9 +749,9 @@ namespace Orb_Tower_Defense
             if (sender != null && sender.IsLocal)// If the packet is from our self we want to subtract cash.
             {
                 if (type == ElementType.Electric)
-                    players[PlayingPlayer].CaCash -= ElectricTowerBase.Price;
+                    players[PlayingPlayer].Cash -= ElectricTowerBase.Price;
                 else
-                    players[PlayingPlayer].CaCash -= WaterTowerBase.Price;
+                    players[PlayingPlayer].Cash -= WaterTowerBase.Price;
             }
 
             // Switch to create tower.

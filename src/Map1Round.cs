@@ -140,7 +140,7 @@ namespace Orb_Tower_Defense
 
                         for (int i = 0; i < game.players.Length; i++)
                             if (game.players[i] != null)
-                                game.players[i].CaCash += (theBounty);
+                                game.players[i].Cash += (theBounty);
                     }
                 }
             }

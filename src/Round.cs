@@ -728,7 +728,7 @@ namespace Orb_Tower_Defense
                         // Every present player gets the full bounty, not a share of it.
                         for (int i = 0; i < game.players.Length; i++)
                             if (game.players[i] != null)
-                                game.players[i].CaCash += (theBounty);
+                                game.players[i].Cash += (theBounty);
                     }
                 }
             }

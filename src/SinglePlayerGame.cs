@@ -73,7 +73,7 @@ namespace Orb_Tower_Defense
                     break;
             }
             if(gameMode == GameMode.Freestyle)
-                players[PlayingPlayer].CaCash *= 2;
+                players[PlayingPlayer].Cash *= 2;
             if(rounds != Rounds.Endless)
                 elementRounds = new ElementRounds(this, numberOfRounds);
             else
@@ -435,7 +435,7 @@ namespace Orb_Tower_Defense
                 }
 
                 if (SandBoxMode)
-                    players[PlayingPlayer].CaCash = 10000;
+                    players[PlayingPlayer].Cash = 10000;
 
                 // check to see if the start button is pressed to pause the game
                 if (Game1.oldGamePadState[PlayingPlayer].Buttons.Start == ButtonState.Pressed &&

@@ -100,12 +100,12 @@ namespace Orb_Tower_Defense
             if (type == SpecialStructType.SlowDown)
             {
                 // Only the playing player's cash is checked.
-                if ((this.game.players[this.game.PlayingPlayer].CaCash - SlowDownStructure.Price) >= 0)
+                if ((this.game.players[this.game.PlayingPlayer].Cash - SlowDownStructure.Price) >= 0)
                     return true;
                 else
                     return false;
             }
-            if ((this.game.players[this.game.PlayingPlayer].CaCash - DealDamageStructure.Price) >= 0)
+            if ((this.game.players[this.game.PlayingPlayer].Cash - DealDamageStructure.Price) >= 0)
                 return true;
             else
                 return false;
@@ -124,11 +124,11 @@ namespace Orb_Tower_Defense
             // separate.
             if (type == SpecialStructType.SlowDown)
             {
-                if ((this.game.players[this.game.PlayingPlayer].CaCash - SlowDownStructure.Price) >= 0)
+                if ((this.game.players[this.game.PlayingPlayer].Cash - SlowDownStructure.Price) >= 0)
                 {
                     // The charge comes before the slot search, which always ends in a placement,
                     // so every charge yields a trap.
-                    this.game.players[this.game.PlayingPlayer].CaCash -= SlowDownStructure.Price;
+                    this.game.players[this.game.PlayingPlayer].Cash -= SlowDownStructure.Price;
                     for (int i = 0; i < this.structsTar.Count; i++)
                     {
                         if (this.structsTar[i].DeathAnimationDone == true)
@@ -143,10 +143,10 @@ namespace Orb_Tower_Defense
             }
             else
             {
-                if ((this.game.players[this.game.PlayingPlayer].CaCash - DealDamageStructure.Price) >= 0)
+                if ((this.game.players[this.game.PlayingPlayer].Cash - DealDamageStructure.Price) >= 0)
                 {
                     // Same as the slow-down branch, but at the 100 price and in structsSpikes.
-                    this.game.players[this.game.PlayingPlayer].CaCash -= DealDamageStructure.Price;
+                    this.game.players[this.game.PlayingPlayer].Cash -= DealDamageStructure.Price;
                     for (int i = 0; i < this.structsSpikes.Count; i++)
                     {
                         if (this.structsSpikes[i].DeathAnimationDone == true)

@@ -269,7 +269,7 @@ namespace Orb_Tower_Defense
         /// </summary>
         bool EnoughMoney1()
         {
-            if ((game.players[game.PlayingPlayer].CaCash - upgrade1Cost) >= 0)
+            if ((game.players[game.PlayingPlayer].Cash - upgrade1Cost) >= 0)
             {
                 return true;
             }
@@ -278,7 +278,7 @@ namespace Orb_Tower_Defense
 
         bool EnoughMoney2()
         {
-            if ((game.players[game.PlayingPlayer].CaCash - upgrade2Cost) >= 0)
+            if ((game.players[game.PlayingPlayer].Cash - upgrade2Cost) >= 0)
             {
                 return true;
             }
@@ -287,7 +287,7 @@ namespace Orb_Tower_Defense
 
         bool EnoughMoney()
         {
-            if ((game.players[game.PlayingPlayer].CaCash - upgradeCost) >= 0)
+            if ((game.players[game.PlayingPlayer].Cash - upgradeCost) >= 0)
             {
                 return true;
             }

@@ -43,11 +43,11 @@ namespace Orb_Tower_Defense
             {
                 if (tower is ElectricTowerBase)
                 {
-                    game.players[game.PlayingPlayer].CaCash -= ElectricTowerBase.Price;
+                    game.players[game.PlayingPlayer].Cash -= ElectricTowerBase.Price;
                 }
                 else
                 {
-                    game.players[game.PlayingPlayer].CaCash -= WaterTowerBase.Price;
+                    game.players[game.PlayingPlayer].Cash -= WaterTowerBase.Price;
                 }
             }
             PlaceTowerr(tower, xPos, yPos);

@@ -98,8 +98,8 @@ namespace Orb_Tower_Defense
 		public Tower[] selectedTower = new Tower[6];
 		public UIStates[] uiState = new UIStates[6];
 		private Vector2 amountToAdd = Vector2.Zero;
-		public bool[] drawInsufficentFunds = new bool[6];
-		public Color[] insufficentColor = new Color[6];
+		public bool[] drawInsufficientFunds = new bool[6];
+		public Color[] insufficientColor = new Color[6];
 		public bool[] drawCantBuildThere = new bool[6];
 		public Color[] cantBuildThereColor = new Color[6];
 		public bool[] drawTowerInWay = new bool[6];
@@ -109,7 +109,7 @@ namespace Orb_Tower_Defense
 		/// toward 255.
 		/// </summary>
 		bool goUp;
-		private Vector2[] tmSelcetedpos = new Vector2[6];
+		private Vector2[] tmSelectedPos = new Vector2[6];
 		enum BuildingWhat
 		{
 			Cancel,
@@ -193,7 +193,7 @@ namespace Orb_Tower_Defense
 		/// </summary>
 		private bool CanBuy(int cost)
 		{
-			return game.players[game.PlayingPlayer].CaCash >= cost;
+			return game.players[game.PlayingPlayer].Cash >= cost;
 		}
 
 		/// <summary>
@@ -203,8 +203,8 @@ namespace Orb_Tower_Defense
 		public void InsufficientFunds(int player)
 		{
 			game.game1.soundEffectPlayer.PlaySound("error");
-			insufficentColor[player] = Color.Red;
-			drawInsufficentFunds[player] = true;
+			insufficientColor[player] = Color.Red;
+			drawInsufficientFunds[player] = true;
 			drawCantBuildThere[player] = false;
 			drawTowerInWay[player] = false;
 		}
@@ -214,7 +214,7 @@ namespace Orb_Tower_Defense
 			game.game1.soundEffectPlayer.PlaySound("error");
 			cantBuildThereColor[player] = Color.Red;
 			drawCantBuildThere[player] = true;
-			drawInsufficentFunds[player] = false;
+			drawInsufficientFunds[player] = false;
 			drawTowerInWay[player] = false;
 		}
 
@@ -224,7 +224,7 @@ namespace Orb_Tower_Defense
 			TowerInWayColor[player] = Color.Red;
 			drawTowerInWay[player] = true;
 			drawCantBuildThere[player] = false;
-			drawInsufficentFunds[player] = false;
+			drawInsufficientFunds[player] = false;
 		}
 
 		/// <summary>
@@ -234,7 +234,7 @@ namespace Orb_Tower_Defense
 		public void TowerSold(int sell)
 		{
 			uiState[game.PlayingPlayer] = UIStates.Main;
-			game.players[game.PlayingPlayer].CaCash += sell;
+			game.players[game.PlayingPlayer].Cash += sell;
 			game.players[game.PlayingPlayer].TowersSold += 1;
 
 			// This loop must run before the own slot is cleared. Otherwise it would compare
@@ -266,7 +266,7 @@ namespace Orb_Tower_Defense
 			if (game.GetType() == typeof(LiveGame))
 			{
 				((LiveGame)game).SendUpgradeTower(selectedTower[game.PlayingPlayer].element, selectedTower[game.PlayingPlayer].Upgrade().tier, selectedTower[game.PlayingPlayer].position, (byte)game.PlayingPlayer); //This sends the packet
-				game.players[game.PlayingPlayer].CaCash -= cost;
+				game.players[game.PlayingPlayer].Cash -= cost;
 				game.players[game.PlayingPlayer].UpgradesPurchased += 1;
 
 				return;
@@ -275,7 +275,7 @@ namespace Orb_Tower_Defense
 			// The upgraded tower replaces the selection before it is handed to towerManager, so
 			// both refer to the new object.
 			selectedTower[game.PlayingPlayer] = selectedTower[game.PlayingPlayer].Upgrade();
-			game.players[game.PlayingPlayer].CaCash -= cost;
+			game.players[game.PlayingPlayer].Cash -= cost;
 			game.players[game.PlayingPlayer].UpgradesPurchased += 1;
 			game.towerManager.UpgradeTower(selectedTower[game.PlayingPlayer]);
 		}
@@ -288,14 +288,14 @@ namespace Orb_Tower_Defense
 			if (game.GetType() == typeof(LiveGame))
 			{
 				((LiveGame)game).SendUpgradeTower(selectedTower[game.PlayingPlayer].element, selectedTower[game.PlayingPlayer].UpgradeRange().tier, selectedTower[game.PlayingPlayer].position, (byte)game.PlayingPlayer);
-				game.players[game.PlayingPlayer].CaCash -= cost;
+				game.players[game.PlayingPlayer].Cash -= cost;
 				game.players[game.PlayingPlayer].UpgradesPurchased += 1;
 
 				return;
 			}
 
 			selectedTower[game.PlayingPlayer] = selectedTower[game.PlayingPlayer].UpgradeRange();
-			game.players[game.PlayingPlayer].CaCash -= cost;
+			game.players[game.PlayingPlayer].Cash -= cost;
 			game.players[game.PlayingPlayer].UpgradesPurchased += 1;
 			game.towerManager.UpgradeTower(selectedTower[game.PlayingPlayer]);
 		}
@@ -308,14 +308,14 @@ namespace Orb_Tower_Defense
 			if (game.GetType() == typeof(LiveGame))
 			{
 				((LiveGame)game).SendUpgradeTower(selectedTower[game.PlayingPlayer].element, selectedTower[game.PlayingPlayer].UpgradeMelee().tier, selectedTower[game.PlayingPlayer].position, (byte)game.PlayingPlayer);
-				game.players[game.PlayingPlayer].CaCash -= cost;
+				game.players[game.PlayingPlayer].Cash -= cost;
 				game.players[game.PlayingPlayer].UpgradesPurchased += 1;
 
 				return;
 			}
 
 			selectedTower[game.PlayingPlayer] = selectedTower[game.PlayingPlayer].UpgradeMelee();
-			game.players[game.PlayingPlayer].CaCash -= cost;
+			game.players[game.PlayingPlayer].Cash -= cost;
 			game.players[game.PlayingPlayer].UpgradesPurchased += 1;
 			game.towerManager.UpgradeTower(selectedTower[game.PlayingPlayer]);
 		}
@@ -330,7 +330,7 @@ namespace Orb_Tower_Defense
 		/// Clears the network wait. Only an attack-upgrade wait returns the player to the menu they
 		/// were in; every other wait leaves them in Main.
 		/// </summary>
-		public void PacketRecived()
+		public void PacketReceived()
 		{
 			if (isWaiting)
 			{
@@ -380,18 +380,18 @@ namespace Orb_Tower_Defense
 			else if (startRoundColor.A == 255)
 				goUp = false;
 
-			if (drawInsufficentFunds[game.PlayingPlayer])
+			if (drawInsufficientFunds[game.PlayingPlayer])
 			{
 				// Color.Red starts at alpha 255, and 255 is divisible by 3. The fade reaches 0
 				// exactly after 85 frames instead of wrapping. R tracks A, so the text also
 				// darkens.
-				insufficentColor[game.PlayingPlayer].A -= 3;
-				insufficentColor[game.PlayingPlayer].R = insufficentColor[game.PlayingPlayer].A;
+				insufficientColor[game.PlayingPlayer].A -= 3;
+				insufficientColor[game.PlayingPlayer].R = insufficientColor[game.PlayingPlayer].A;
 
 				// A is a byte, so this test only matches 0.
-				if (insufficentColor[game.PlayingPlayer].A <= 0)
+				if (insufficientColor[game.PlayingPlayer].A <= 0)
 				{
-					drawInsufficentFunds[game.PlayingPlayer] = false;
+					drawInsufficientFunds[game.PlayingPlayer] = false;
 				}
 			}
 			else if (drawCantBuildThere[game.PlayingPlayer])
@@ -418,7 +418,7 @@ namespace Orb_Tower_Defense
 			bool isplacable;
 			// The poll returns true once the server has answered, and isplacable then carries the
 			// verdict. The flag is cleared only after an answer arrives.
-			if (IsWaitingForTM[game.PlayingPlayer] && ((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, out isplacable, game.PlayingPlayer))
+			if (IsWaitingForTM[game.PlayingPlayer] && ((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)tmSelectedPos[game.PlayingPlayer].X, (int)tmSelectedPos[game.PlayingPlayer].Y, out isplacable, game.PlayingPlayer))
 			{
 				if(!isplacable)
 				{
@@ -431,46 +431,46 @@ namespace Orb_Tower_Defense
 						case BuildingWhat.Electric:
 							if (game is LiveGame)
 							{
-								((LiveGame)game).SendPlaceTower(ElementType.Electric, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
+								((LiveGame)game).SendPlaceTower(ElementType.Electric, tmSelectedPos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 							}
 							else
 							{
-								game.towerManager.PlaceTower(new ElectricTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
+								game.towerManager.PlaceTower(new ElectricTowerBase(tmSelectedPos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelectedPos[game.PlayingPlayer].X, (int)tmSelectedPos[game.PlayingPlayer].Y, false);
 							}
 
 							break;
 						case BuildingWhat.Fire:
 							if (game is LiveGame)
 							{
-								((LiveGame)game).SendPlaceTower(ElementType.Fire, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
+								((LiveGame)game).SendPlaceTower(ElementType.Fire, tmSelectedPos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 							}
 							else
 							{
-								game.towerManager.PlaceTower(new FireTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
+								game.towerManager.PlaceTower(new FireTowerBase(tmSelectedPos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelectedPos[game.PlayingPlayer].X, (int)tmSelectedPos[game.PlayingPlayer].Y, false);
 							}
 							break;
 						case BuildingWhat.Plant:
 							if (game is LiveGame)
 							{
-								((LiveGame)game).SendPlaceTower(ElementType.Plant, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
+								((LiveGame)game).SendPlaceTower(ElementType.Plant, tmSelectedPos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 							}
 							else
 							{
-								game.towerManager.PlaceTower(new PlantTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
+								game.towerManager.PlaceTower(new PlantTowerBase(tmSelectedPos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelectedPos[game.PlayingPlayer].X, (int)tmSelectedPos[game.PlayingPlayer].Y, false);
 							}
 							break;
 						case BuildingWhat.Water:
 							if (game is LiveGame)
 							{
-								((LiveGame)game).SendPlaceTower(ElementType.Water, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
+								((LiveGame)game).SendPlaceTower(ElementType.Water, tmSelectedPos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 							}
 							else
 							{
-								game.towerManager.PlaceTower(new WaterTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
+								game.towerManager.PlaceTower(new WaterTowerBase(tmSelectedPos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelectedPos[game.PlayingPlayer].X, (int)tmSelectedPos[game.PlayingPlayer].Y, false);
 							}
 							break;
 					}
-					// In LiveGame, the UI stays locked in Main until PacketRecived clears
+					// In LiveGame, the UI stays locked in Main until PacketReceived clears
 					// isWaiting.
 					if (game is LiveGame)
 						isWaiting = true;
@@ -494,7 +494,7 @@ namespace Orb_Tower_Defense
 			{
 				// Same answer handling as in UiUpdateRound. When no answer has arrived,
 				// UiUpdateRound polls a second time in the same frame.
-				if (((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, out isplacable, game.PlayingPlayer))
+				if (((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)tmSelectedPos[game.PlayingPlayer].X, (int)tmSelectedPos[game.PlayingPlayer].Y, out isplacable, game.PlayingPlayer))
 				{
 					if (!isplacable)
 					{
@@ -507,42 +507,42 @@ namespace Orb_Tower_Defense
 							case BuildingWhat.Electric:
 								if (game is LiveGame)
 								{
-									((LiveGame)game).SendPlaceTower(ElementType.Electric, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
+									((LiveGame)game).SendPlaceTower(ElementType.Electric, tmSelectedPos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 								}
 								else
 								{
-									game.towerManager.PlaceTower(new ElectricTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
+									game.towerManager.PlaceTower(new ElectricTowerBase(tmSelectedPos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelectedPos[game.PlayingPlayer].X, (int)tmSelectedPos[game.PlayingPlayer].Y, false);
 								}
 
 								break;
 							case BuildingWhat.Fire:
 								if (game is LiveGame)
 								{
-									((LiveGame)game).SendPlaceTower(ElementType.Fire, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
+									((LiveGame)game).SendPlaceTower(ElementType.Fire, tmSelectedPos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 								}
 								else
 								{
-									game.towerManager.PlaceTower(new FireTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
+									game.towerManager.PlaceTower(new FireTowerBase(tmSelectedPos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelectedPos[game.PlayingPlayer].X, (int)tmSelectedPos[game.PlayingPlayer].Y, false);
 								}
 								break;
 							case BuildingWhat.Plant:
 								if (game is LiveGame)
 								{
-									((LiveGame)game).SendPlaceTower(ElementType.Plant, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
+									((LiveGame)game).SendPlaceTower(ElementType.Plant, tmSelectedPos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 								}
 								else
 								{
-									game.towerManager.PlaceTower(new PlantTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
+									game.towerManager.PlaceTower(new PlantTowerBase(tmSelectedPos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelectedPos[game.PlayingPlayer].X, (int)tmSelectedPos[game.PlayingPlayer].Y, false);
 								}
 								break;
 							case BuildingWhat.Water:
 								if (game is LiveGame)
 								{
-									((LiveGame)game).SendPlaceTower(ElementType.Water, tmSelcetedpos[game.PlayingPlayer], (byte)game.PlayingPlayer);
+									((LiveGame)game).SendPlaceTower(ElementType.Water, tmSelectedPos[game.PlayingPlayer], (byte)game.PlayingPlayer);
 								}
 								else
 								{
-									game.towerManager.PlaceTower(new WaterTowerBase(tmSelcetedpos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelcetedpos[game.PlayingPlayer].X, (int)tmSelcetedpos[game.PlayingPlayer].Y, false);
+									game.towerManager.PlaceTower(new WaterTowerBase(tmSelectedPos[game.PlayingPlayer], game, game.PlayingPlayer), (int)tmSelectedPos[game.PlayingPlayer].X, (int)tmSelectedPos[game.PlayingPlayer].Y, false);
 								}
 								break;
 						}
@@ -697,7 +697,7 @@ namespace Orb_Tower_Defense
 											// the placement once the answer arrives. An immediate
 											// negative answer is reported right away.
 											IsWaitingForTM[game.PlayingPlayer] = true;
-											tmSelcetedpos[game.PlayingPlayer] = TileSelected;					
+											tmSelectedPos[game.PlayingPlayer] = TileSelected;					
 											((IMultiplayerMap)game.towerManager).StartTowerTrulyPlaceable(game.PlayingPlayer);
 											bool checkPlace;
 											if (((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)TileSelected.X, (int)TileSelected.Y, out checkPlace, game.PlayingPlayer))
@@ -730,7 +730,7 @@ namespace Orb_Tower_Defense
 										else //ask server
 										{
 											IsWaitingForTM[game.PlayingPlayer] = true;
-											tmSelcetedpos[game.PlayingPlayer] = TileSelected;
+											tmSelectedPos[game.PlayingPlayer] = TileSelected;
 											((IMultiplayerMap)game.towerManager).StartTowerTrulyPlaceable(game.PlayingPlayer);
 											bool checkPlace;
 											if (((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)TileSelected.X, (int)TileSelected.Y, out checkPlace, game.PlayingPlayer))
@@ -762,7 +762,7 @@ namespace Orb_Tower_Defense
 										else //ask server
 										{
 											IsWaitingForTM[game.PlayingPlayer] = true;
-											tmSelcetedpos[game.PlayingPlayer] = TileSelected;
+											tmSelectedPos[game.PlayingPlayer] = TileSelected;
 											((IMultiplayerMap)game.towerManager).StartTowerTrulyPlaceable(game.PlayingPlayer);
 											bool checkPlace;
 											if (((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)TileSelected.X, (int)TileSelected.Y, out checkPlace, game.PlayingPlayer))
@@ -794,7 +794,7 @@ namespace Orb_Tower_Defense
 										else //ask server
 										{
 											IsWaitingForTM[game.PlayingPlayer] = true;
-											tmSelcetedpos[game.PlayingPlayer] = TileSelected;
+											tmSelectedPos[game.PlayingPlayer] = TileSelected;
 											((IMultiplayerMap)game.towerManager).StartTowerTrulyPlaceable(game.PlayingPlayer);
 											bool checkPlace;
 											if (((IMultiplayerMap)game.towerManager).IsTowerTrulyPlaceableUpdate((int)TileSelected.X, (int)TileSelected.Y, out checkPlace, game.PlayingPlayer))
@@ -837,10 +837,9 @@ namespace Orb_Tower_Defense
 										if (game.ssm.CanBuy(SpecialStructureManager.SpecialStructType.DealDamage))
 										{
 											((LiveGame)game).SendPlaceSpecial(SpecialStructureManager.SpecialStructType.DealDamage, new Vector2(400, 240) - game.map.TopCorner[game.PlayingPlayer]);
-											// 100 and 75 match the prices shown in the
-											// SpecialBuild menu. In LiveGame they are charged
-											// locally at send time.
-											game.players[game.PlayingPlayer].CaCash -= 100;
+											// In LiveGame the price is charged locally at send
+											// time.
+											game.players[game.PlayingPlayer].Cash -= DealDamageStructure.Price;
 										}
 										else
 											InsufficientFunds(game.PlayingPlayer);
@@ -857,7 +856,7 @@ namespace Orb_Tower_Defense
 										if (game.ssm.CanBuy(SpecialStructureManager.SpecialStructType.SlowDown))
 										{
 											((LiveGame)game).SendPlaceSpecial(SpecialStructureManager.SpecialStructType.SlowDown, new Vector2(400, 240) - game.map.TopCorner[game.PlayingPlayer]);
-											game.players[game.PlayingPlayer].CaCash -= 75;
+											game.players[game.PlayingPlayer].Cash -= SlowDownStructure.Price;
 										}
 										else
 											InsufficientFunds(game.PlayingPlayer);
@@ -882,14 +881,14 @@ namespace Orb_Tower_Defense
 								// The next attack upgrade costs (n + 1) * 5 + 45, where n is the
 								// number already bought. For example, 0 bought costs 50 and 3
 								// bought costs 70.
-								if (CanBuy((game.players[game.PlayingPlayer].ElectricUpgrades + 1) * 5 + 45))
+								if (CanBuy((game.players[game.PlayingPlayer].ElectricUpgrades + 1) * Game.UpgradeCostMultiplier + 45))
 								{
 									game.game1.soundEffectPlayer.PlaySound("click");
 									// The price checked is charged before the count goes up, here
 									// off-line or when the packet comes back in LiveGame.
-									game.players[game.PlayingPlayer].CaCash -= (game.players[game.PlayingPlayer].ElectricUpgrades + 1) * 5 + 45;
+									game.players[game.PlayingPlayer].Cash -= (game.players[game.PlayingPlayer].ElectricUpgrades + 1) * Game.UpgradeCostMultiplier + 45;
 									// In LiveGame the upgrade count is not raised here. The UI
-									// waits for PacketRecived and then returns to AttackUpgrade.
+									// waits for PacketReceived and then returns to AttackUpgrade.
 									if (game.GetType() == typeof(LiveGame))
 									{
 										((LiveGame)game).SendUpgradeAttack(ElementType.Electric, (byte)game.PlayingPlayer);
@@ -907,10 +906,10 @@ namespace Orb_Tower_Defense
 								break;
 
 							case BuildingWhat.Fire:
-								if (CanBuy((game.players[game.PlayingPlayer].FireUpgrades + 1) * 5 + 45))
+								if (CanBuy((game.players[game.PlayingPlayer].FireUpgrades + 1) * Game.UpgradeCostMultiplier + 45))
 								{
 									game.game1.soundEffectPlayer.PlaySound("click");
-									game.players[game.PlayingPlayer].CaCash -= (game.players[game.PlayingPlayer].FireUpgrades + 1) * 5 + 45;
+									game.players[game.PlayingPlayer].Cash -= (game.players[game.PlayingPlayer].FireUpgrades + 1) * Game.UpgradeCostMultiplier + 45;
 									if (game.GetType() == typeof(LiveGame))
 									{
 										((LiveGame)game).SendUpgradeAttack(ElementType.Fire, (byte)game.PlayingPlayer);
@@ -927,10 +926,10 @@ namespace Orb_Tower_Defense
 									InsufficientFunds(game.PlayingPlayer);
 								break;
 							case BuildingWhat.Plant:
-								if (CanBuy((game.players[game.PlayingPlayer].PlantUpgrades + 1) * 5 + 45))
+								if (CanBuy((game.players[game.PlayingPlayer].PlantUpgrades + 1) * Game.UpgradeCostMultiplier + 45))
 								{
 									game.game1.soundEffectPlayer.PlaySound("click");
-									game.players[game.PlayingPlayer].CaCash -= (game.players[game.PlayingPlayer].PlantUpgrades + 1) * 5 + 45;
+									game.players[game.PlayingPlayer].Cash -= (game.players[game.PlayingPlayer].PlantUpgrades + 1) * Game.UpgradeCostMultiplier + 45;
 									if (game.GetType() == typeof(LiveGame))
 									{
 										((LiveGame)game).SendUpgradeAttack(ElementType.Plant, (byte)game.PlayingPlayer);
@@ -947,10 +946,10 @@ namespace Orb_Tower_Defense
 									InsufficientFunds(game.PlayingPlayer);
 								break;
 							case BuildingWhat.Water:
-								if (CanBuy((game.players[game.PlayingPlayer].WaterUpgrades + 1) * 5 + 45))
+								if (CanBuy((game.players[game.PlayingPlayer].WaterUpgrades + 1) * Game.UpgradeCostMultiplier + 45))
 								{
 									game.game1.soundEffectPlayer.PlaySound("click");
-									game.players[game.PlayingPlayer].CaCash -= (game.players[game.PlayingPlayer].WaterUpgrades + 1) * 5 + 45;
+									game.players[game.PlayingPlayer].Cash -= (game.players[game.PlayingPlayer].WaterUpgrades + 1) * Game.UpgradeCostMultiplier + 45;
 									if (game.GetType() == typeof(LiveGame))
 									{
 										((LiveGame)game).SendUpgradeAttack(ElementType.Water, (byte)game.PlayingPlayer);
@@ -1049,14 +1048,14 @@ namespace Orb_Tower_Defense
 				uiState[game.PlayingPlayer] = UIStates.SpecialBuild;
 			}
 
-			if (drawInsufficentFunds[game.PlayingPlayer])
+			if (drawInsufficientFunds[game.PlayingPlayer])
 			{
-				insufficentColor[game.PlayingPlayer].A -= 3;
-				insufficentColor[game.PlayingPlayer].R = insufficentColor[game.PlayingPlayer].A;
+				insufficientColor[game.PlayingPlayer].A -= 3;
+				insufficientColor[game.PlayingPlayer].R = insufficientColor[game.PlayingPlayer].A;
 
-				if (insufficentColor[game.PlayingPlayer].A <= 0)
+				if (insufficientColor[game.PlayingPlayer].A <= 0)
 				{
-					drawInsufficentFunds[game.PlayingPlayer] = false;
+					drawInsufficientFunds[game.PlayingPlayer] = false;
 				}
 			}
 			else if (drawCantBuildThere[game.PlayingPlayer])
@@ -1278,11 +1277,10 @@ namespace Orb_Tower_Defense
 							sb.DrawString(MainMenu.GameModeFont, "Cancel", new Vector2((800 - MainMenu.GameModeFont.MeasureString("Cancel").X) / 2, 400), Color.White);
 							break;
 						case BuildingWhat.Tar:
-							// These prices are duplicated from the charges in Update.
-							sb.DrawString(MainMenu.GameModeFont, "Tar - $" + 75, new Vector2((800 - MainMenu.GameModeFont.MeasureString("Tar - $" + 75).X) / 2, 400), Color.Yellow);
+							sb.DrawString(MainMenu.GameModeFont, "Tar - $" + SlowDownStructure.Price, new Vector2((800 - MainMenu.GameModeFont.MeasureString("Tar - $" + SlowDownStructure.Price).X) / 2, 400), Color.Yellow);
 							break;
 						case BuildingWhat.Scraps:
-							sb.DrawString(MainMenu.GameModeFont, "Spikes - $" + 100, new Vector2((800 - MainMenu.GameModeFont.MeasureString("Spikes - $" + 100).X) / 2, 400), Color.Yellow);
+							sb.DrawString(MainMenu.GameModeFont, "Spikes - $" + DealDamageStructure.Price, new Vector2((800 - MainMenu.GameModeFont.MeasureString("Spikes - $" + DealDamageStructure.Price).X) / 2, 400), Color.Yellow);
 							break;
 					}
 					break;
@@ -1305,16 +1303,16 @@ namespace Orb_Tower_Defense
 							break;
 						case BuildingWhat.Electric:
 							// Shows the same (n + 1) * 5 + 45 price that Update checks.
-							sb.DrawString(MainMenu.GameModeFont, "Electric Attack - $" + ((game.players[game.PlayingPlayer].ElectricUpgrades + 1) * 5 + 45), new Vector2((800 - MainMenu.GameModeFont.MeasureString("Electric Attack - $" + ((game.players[game.PlayingPlayer].ElectricUpgrades + 1) * 5 + 45)).X) / 2, 400), Color.Yellow);
+							sb.DrawString(MainMenu.GameModeFont, "Electric Attack - $" + ((game.players[game.PlayingPlayer].ElectricUpgrades + 1) * Game.UpgradeCostMultiplier + 45), new Vector2((800 - MainMenu.GameModeFont.MeasureString("Electric Attack - $" + ((game.players[game.PlayingPlayer].ElectricUpgrades + 1) * Game.UpgradeCostMultiplier + 45)).X) / 2, 400), Color.Yellow);
 							break;
 						case BuildingWhat.Fire:
-							sb.DrawString(MainMenu.GameModeFont, "Fire Attack - $" + ((game.players[game.PlayingPlayer].FireUpgrades + 1) * 5 + 45), new Vector2((800 - MainMenu.GameModeFont.MeasureString("Fire Attack - $" + ((game.players[game.PlayingPlayer].FireUpgrades + 1) * 5 + 45)).X) / 2, 400), new Color(255, 0, 56));
+							sb.DrawString(MainMenu.GameModeFont, "Fire Attack - $" + ((game.players[game.PlayingPlayer].FireUpgrades + 1) * Game.UpgradeCostMultiplier + 45), new Vector2((800 - MainMenu.GameModeFont.MeasureString("Fire Attack - $" + ((game.players[game.PlayingPlayer].FireUpgrades + 1) * Game.UpgradeCostMultiplier + 45)).X) / 2, 400), new Color(255, 0, 56));
 							break;
 						case BuildingWhat.Plant:
-							sb.DrawString(MainMenu.GameModeFont, "Plant Attack - $" + ((game.players[game.PlayingPlayer].PlantUpgrades + 1) * 5 + 45), new Vector2((800 - MainMenu.GameModeFont.MeasureString("Plant Attack - $" + ((game.players[game.PlayingPlayer].PlantUpgrades + 1) * 5 + 45)).X) / 2, 400), Color.LimeGreen);
+							sb.DrawString(MainMenu.GameModeFont, "Plant Attack - $" + ((game.players[game.PlayingPlayer].PlantUpgrades + 1) * Game.UpgradeCostMultiplier + 45), new Vector2((800 - MainMenu.GameModeFont.MeasureString("Plant Attack - $" + ((game.players[game.PlayingPlayer].PlantUpgrades + 1) * Game.UpgradeCostMultiplier + 45)).X) / 2, 400), Color.LimeGreen);
 							break;
 						case BuildingWhat.Water:
-							sb.DrawString(MainMenu.GameModeFont, "Water Attack - $" + ((game.players[game.PlayingPlayer].WaterUpgrades + 1) * 5 + 45), new Vector2((800 - MainMenu.GameModeFont.MeasureString("Water Attack - $" + ((game.players[game.PlayingPlayer].WaterUpgrades + 1) * 5 + 45)).X) / 2, 400), new Color(0, 127, 255));
+							sb.DrawString(MainMenu.GameModeFont, "Water Attack - $" + ((game.players[game.PlayingPlayer].WaterUpgrades + 1) * Game.UpgradeCostMultiplier + 45), new Vector2((800 - MainMenu.GameModeFont.MeasureString("Water Attack - $" + ((game.players[game.PlayingPlayer].WaterUpgrades + 1) * Game.UpgradeCostMultiplier + 45)).X) / 2, 400), new Color(0, 127, 255));
 							break;
 					}
 					if (attackselected[game.PlayingPlayer] == BuildingWhat.Cancel)
@@ -1353,7 +1351,7 @@ namespace Orb_Tower_Defense
 			}
 			else
 			{
-				sb.DrawString(MoneyHeartFont, game.players[game.PlayingPlayer].CaCash + "", moneyTextPos, yellow);
+				sb.DrawString(MoneyHeartFont, game.players[game.PlayingPlayer].Cash + "", moneyTextPos, yellow);
 				sb.DrawString(MoneyHeartFont, game.players[game.PlayingPlayer].Health + "", heartTextPos, Color.White);
 			}
 
@@ -1396,8 +1394,8 @@ namespace Orb_Tower_Defense
 			sb.Draw(Cursor, new Vector2(350, 190), Color.White);
 			// Only one error message is shown at a time. Insufficient funds takes priority, then
 			// can't place, then tower in the way.
-			if (drawInsufficentFunds[game.PlayingPlayer])
-				sb.DrawString(MainMenu.Font, "Insufficent Funds", IFTextPos, insufficentColor[game.PlayingPlayer]);
+			if (drawInsufficientFunds[game.PlayingPlayer])
+				sb.DrawString(MainMenu.Font, "Insufficent Funds", IFTextPos, insufficientColor[game.PlayingPlayer]);
 			else if (drawCantBuildThere[game.PlayingPlayer])
 				sb.DrawString(MainMenu.Font, "Can't Place There", CPTTextPos, cantBuildThereColor[game.PlayingPlayer]);
 			else if (drawTowerInWay[game.PlayingPlayer])

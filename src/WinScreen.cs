@@ -7,7 +7,7 @@ namespace Orb_Tower_Defense
 {
 	public abstract class GameOverScreen
 	{
-		bool drawCountinue;
+		bool drawContinue;
 		public int towersBuilt, towersSold;
 		public int upgradesPurchased;
 		public int creepsKilled;
@@ -16,7 +16,7 @@ namespace Orb_Tower_Defense
 
 		private Vector2 gameOverTextPos;
 		private Vector2 extraTextPos;
-		private Vector2 towersBuildTextPos;
+		private Vector2 towersBuiltTextPos;
 		private Vector2 towersSoldTextPos;
 		private Vector2 upgradesPurchasedTextPos;
 		private Vector2 creepsKilledTextPos;
@@ -24,15 +24,15 @@ namespace Orb_Tower_Defense
 		private Vector2 additionalTextPos;
 		private BoundingRectangle continueRect;
 		/// <summary>
-		/// additonalText holds the Victory or Defeat heading, and AdditionalText holds the
+		/// extraText holds the Victory or Defeat heading, and AdditionalText holds the
 		/// subclass's summary line.
 		/// </summary>
-		public string additonalText, AdditionalText;
+		public string extraText, AdditionalText;
 		public Color color;
 
-		public GameOverScreen(int towersBuilt, int towersSold, int upgradesPurchased, int creepsKilled, TimeSpan timePlayed, string extraText, bool drawCountinue)
+		public GameOverScreen(int towersBuilt, int towersSold, int upgradesPurchased, int creepsKilled, TimeSpan timePlayed, string extraText, bool drawContinue)
 		{	
-			this.drawCountinue = drawCountinue;
+			this.drawContinue = drawContinue;
 			this.towersBuilt = towersBuilt;
 			this.towersSold = towersSold;
 			this.upgradesPurchased = upgradesPurchased;
@@ -40,16 +40,16 @@ namespace Orb_Tower_Defense
 			this.hours = timePlayed.Hours;
 			this.minutes = timePlayed.Minutes;
 			this.seconds = timePlayed.Seconds;
-			this.additonalText = extraText;
+			this.extraText = extraText;
 
 			gameOverTextPos = new Vector2(60, 60);
 			// Places the Victory or Defeat text just after "Game Over - ", pulled back 10 pixels
 			// to close the gap.
 			extraTextPos = new Vector2(gameOverTextPos.X + MainMenu.Font.MeasureString("Game Over - ").X - 10, 60);
-			towersBuildTextPos = new Vector2(100, gameOverTextPos.Y + MainMenu.Font.MeasureString("Game Over").Y);
+			towersBuiltTextPos = new Vector2(100, gameOverTextPos.Y + MainMenu.Font.MeasureString("Game Over").Y);
 			// Each row sits one line height lower than the row above, using the height of "Towers
 			// Sold" as a fixed line height.
-			towersSoldTextPos = new Vector2(100, towersBuildTextPos.Y + Font.MeasureString("Towers Sold").Y);
+			towersSoldTextPos = new Vector2(100, towersBuiltTextPos.Y + Font.MeasureString("Towers Sold").Y);
 			upgradesPurchasedTextPos = new Vector2(100, towersSoldTextPos.Y + Font.MeasureString("Towers Sold").Y);
 			creepsKilledTextPos = new Vector2(100, upgradesPurchasedTextPos.Y + Font.MeasureString("Towers Sold").Y);
 			timePlayedTextPos = new Vector2(100, creepsKilledTextPos.Y + Font.MeasureString("Towers Sold").Y);
@@ -65,8 +65,8 @@ namespace Orb_Tower_Defense
 			sb.Draw(MainMenu.MenuBoardTexture, Vector2.Zero, Color.White);
 			
 			sb.DrawString(MainMenu.Font, "Game Over - ", this.gameOverTextPos, Color.White);
-			sb.DrawString(MainMenu.Font, additonalText, extraTextPos, color);
-			sb.DrawString(Font, "Towers Built: " + this.towersBuilt.ToString(), this.towersBuildTextPos, Color.White);
+			sb.DrawString(MainMenu.Font, extraText, extraTextPos, color);
+			sb.DrawString(Font, "Towers Built: " + this.towersBuilt.ToString(), this.towersBuiltTextPos, Color.White);
 			sb.DrawString(Font, "Towers Sold: " + this.towersSold.ToString(), this.towersSoldTextPos, Color.White);
 			sb.DrawString(Font, "Upgrades Purchased: " + this.upgradesPurchased.ToString(), this.upgradesPurchasedTextPos, Color.White);
 			sb.DrawString(Font, "Creeps killed: " + this.creepsKilled.ToString(), this.creepsKilledTextPos, Color.White);
@@ -74,7 +74,7 @@ namespace Orb_Tower_Defense
 			// hours shows as 01.
 			sb.DrawString(Font, "Time Played: " + ((hours < 10 ? "0" + hours.ToString() : hours.ToString()) + ":" + (minutes < 10 ? "0" + minutes.ToString() : minutes.ToString()) + ":" + (seconds < 10 ? "0" + seconds.ToString() : seconds.ToString())), this.timePlayedTextPos, Color.White);
 			sb.DrawString(Font, AdditionalText, this.additionalTextPos, Color.White);
-			if (drawCountinue)
+			if (drawContinue)
 			{
 				sb.DrawString(MainMenu.Font, "Continue", continueRect.Position, MainMenu.green);
 			}
@@ -84,8 +84,7 @@ namespace Orb_Tower_Defense
 		{
 			// Continue fires when A was held in the previous frame and has been released in this
 			// one, so it acts once, on release.
-			GamePadButtons b = Game1.oldGamePadState[Game1.game.game1.ControllingPlayer].Buttons;
-			if (b.A == ButtonState.Pressed)
+			if (Game1.oldGamePadState[Game1.game.game1.ControllingPlayer].Buttons.A == ButtonState.Pressed)
 			{
 				if (Game1.newGamePadState[Game1.game.game1.ControllingPlayer].Buttons.A == ButtonState.Released)
 				{
@@ -98,8 +97,8 @@ namespace Orb_Tower_Defense
 	public class WinScreen : GameOverScreen
 	{
 		int health, healthMax;
-		public WinScreen(int health, int healthMax, int towersBuilt, int towersSold, int upgradesPurchased, int creepsKilled, TimeSpan timePlayed, bool drawCountinue = true)
-			: base(towersBuilt, towersSold, upgradesPurchased, creepsKilled, timePlayed,"Victory", drawCountinue)
+		public WinScreen(int health, int healthMax, int towersBuilt, int towersSold, int upgradesPurchased, int creepsKilled, TimeSpan timePlayed, bool drawContinue = true)
+			: base(towersBuilt, towersSold, upgradesPurchased, creepsKilled, timePlayed,"Victory", drawContinue)
 		{
 			this.health = health;
 			this.healthMax = healthMax;
@@ -113,8 +112,8 @@ namespace Orb_Tower_Defense
 	public class LoseScreen : GameOverScreen
 	{
 		int round, roundMax;
-		public LoseScreen(int round, int roundMax, int towersBuilt, int towersSold, int upgradesPurchased, int creepsKilled, TimeSpan timePlayed, bool drawCountinue = true)
-			: base(towersBuilt, towersSold, upgradesPurchased, creepsKilled, timePlayed, "Defeat", drawCountinue)
+		public LoseScreen(int round, int roundMax, int towersBuilt, int towersSold, int upgradesPurchased, int creepsKilled, TimeSpan timePlayed, bool drawContinue = true)
+			: base(towersBuilt, towersSold, upgradesPurchased, creepsKilled, timePlayed, "Defeat", drawContinue)
 		{
 			this.round = round;
 			this.color = Color.Red;

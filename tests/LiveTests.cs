@@ -125,7 +125,7 @@ namespace Orb_Tower_Defense.Tests
                 Assert.Equal(1, game.Map);
 
                 // A tower built with the pad goes out as a packet and is placed when it comes back.
-                int cash = game.players[0].CaCash;
+                int cash = game.players[0].Cash;
                 driver.Press(Pad.A);
                 Assert.Equal(UI.UIStates.Building, game.ui.uiState[0]);
                 driver.Axis(1, short.MinValue);     // up: Electric
@@ -134,7 +134,7 @@ namespace Orb_Tower_Defense.Tests
                 driver.Press(Pad.A);
                 Until(driver, () => TowerAtCentre(game) != null, 10, "tower placed");
                 Assert.IsType<ElectricTowerBase>(TowerAtCentre(game));
-                Assert.Equal(cash - ElectricTowerBase.Price, game.players[0].CaCash);
+                Assert.Equal(cash - ElectricTowerBase.Price, game.players[0].Cash);
 
                 // The round vote starts the round; Back shows and hides the scoreboard.
                 driver.Press(Pad.RB);
@@ -240,13 +240,13 @@ namespace Orb_Tower_Defense.Tests
                 LiveGame game = StartMatch(driver, HostMatch(driver));
                 Player player = game.players[game.PlayingPlayer];
                 byte owner = (byte)game.PlayingPlayer;
-                int cash = player.CaCash;
+                int cash = player.Cash;
                 Vector2 at = Centre(game);
                 if (action == "SellTower" || action == "UpgradeTower")
                 {
                     game.SendPlaceTower(ElementType.Electric, at, owner);
                     Until(driver, () => TowerAtCentre(game) != null, 5, "tower placed");
-                    cash = player.CaCash;
+                    cash = player.Cash;
                 }
                 Tower tower = TowerAtCentre(game);
 
@@ -261,12 +261,12 @@ namespace Orb_Tower_Defense.Tests
                         game.SendPlaceTower(ElementType.Fire, at, owner);
                         Until(driver, () => TowerAtCentre(game) != null, 2, "tower placed");
                         Assert.IsType<FireTowerBase>(TowerAtCentre(game));
-                        Assert.Equal(cash - FireTowerBase.Price, player.CaCash);
+                        Assert.Equal(cash - FireTowerBase.Price, player.Cash);
                         break;
                     case "SellTower":
                         game.SendSellTower(tower.position);
                         Until(driver, () => TowerAtCentre(game) == null, 2, "tower sold");
-                        Assert.Equal(cash + tower.SellPrice, player.CaCash);
+                        Assert.Equal(cash + tower.SellPrice, player.Cash);
                         Assert.Equal(1, player.TowersSold);
                         break;
                     case "UpgradeTower":

@@ -143,7 +143,7 @@ namespace Orb_Tower_Defense.Tests
                 Assert.Equal(10, game.numberOfRounds);
                 Assert.Equal(GameDifficulty.Easy, game.difficulty);
                 Assert.Equal(1, game.currentRoundNumber);
-                Assert.Equal(225, game.players[0].CaCash);
+                Assert.Equal(225, game.players[0].Cash);
                 Assert.Equal(150, game.players[0].Health);
 
                 // "loading" on black while the map picture is read on its own thread.
@@ -190,10 +190,10 @@ namespace Orb_Tower_Defense.Tests
             using (GameDriver d = new GameDriver())
             {
                 SinglePlayerGame game = Classic(d);
-                game.players[0].CaCash = 500;
+                game.players[0].Cash = 500;
                 Radial(d, Right);
                 Assert.IsType<FireTowerBase>(TowerAt(game, 5, 3));
-                Assert.Equal(400, game.players[0].CaCash);
+                Assert.Equal(400, game.players[0].Cash);
                 Push(d, 1, 0, 15);
                 Radial(d, DownLeft);
                 Assert.IsType<WaterTowerBase>(TowerAt(game, 6, 3));
@@ -203,7 +203,7 @@ namespace Orb_Tower_Defense.Tests
                 Push(d, -1, 0, 15);
                 Radial(d, Up);
                 Assert.IsType<ElectricTowerBase>(TowerAt(game, 5, 4));
-                Assert.Equal(500 - 100 - 100 - 100 - 120, game.players[0].CaCash);
+                Assert.Equal(500 - 100 - 100 - 100 - 120, game.players[0].Cash);
                 Assert.Equal(4, game.players[0].TowersBuilt);
                 Assert.Equal(UI.UIStates.Main, game.ui.uiState[0]);
             }
@@ -215,7 +215,7 @@ namespace Orb_Tower_Defense.Tests
             using (GameDriver d = new GameDriver())
             {
                 SinglePlayerGame game = Classic(d);
-                game.players[0].CaCash = 100 + 175 + 300 + 525 + 100 + 150 + 275 + 475;
+                game.players[0].Cash = 100 + 175 + 300 + 525 + 100 + 150 + 275 + 475;
                 Radial(d, Right);
                 d.Press(Pad.A);                 // selects the tower
                 Assert.Equal(UI.UIStates.TowerSelected, game.ui.uiState[0]);
@@ -236,7 +236,7 @@ namespace Orb_Tower_Defense.Tests
                 Radial(d, Right, false);
                 Assert.IsType<FireTowerMelee2>(TowerAt(game, 5, 4));
                 Assert.Equal(Tower.TowerTier.FourM, TowerAt(game, 5, 4).tier);
-                Assert.Equal(0, game.players[0].CaCash);
+                Assert.Equal(0, game.players[0].Cash);
                 Assert.Equal(6, game.players[0].UpgradesPurchased);
             }
         }
@@ -273,7 +273,7 @@ namespace Orb_Tower_Defense.Tests
                 d.Press(Pad.A);
                 Radial(d, Down, false);
                 Assert.Null(TowerAt(game, 5, 3));
-                Assert.Equal(225 - 100 + 65, game.players[0].CaCash);
+                Assert.Equal(225 - 100 + 65, game.players[0].Cash);
                 Assert.Equal(1, game.players[0].TowersSold);
                 Assert.Equal(UI.UIStates.Main, game.ui.uiState[0]);
                 Radial(d, Right);
@@ -312,7 +312,7 @@ namespace Orb_Tower_Defense.Tests
             using (GameDriver d = new GameDriver())
             {
                 SinglePlayerGame game = Classic(d);
-                game.players[0].CaCash = 1000;
+                game.players[0].Cash = 1000;
                 d.Press(Pad.LB);
                 Assert.Equal(UI.UIStates.AttackUpgrade, game.ui.uiState[0]);
                 Radial(d, Up, false);
@@ -322,7 +322,7 @@ namespace Orb_Tower_Defense.Tests
                 Radial(d, DownLeft, false);
                 Player player = game.players[0];
                 Assert.Equal(new[] { 1, 2, 1, 1 }, new[] { player.ElectricUpgrades, player.FireUpgrades, player.PlantUpgrades, player.WaterUpgrades });
-                Assert.Equal(1000 - 50 - 50 - 55 - 50 - 50, player.CaCash);
+                Assert.Equal(1000 - 50 - 50 - 55 - 50 - 50, player.Cash);
                 d.Press(Pad.LB);
                 Assert.Equal(UI.UIStates.Main, game.ui.uiState[0]);
             }
@@ -338,16 +338,16 @@ namespace Orb_Tower_Defense.Tests
                 d.Press(Pad.Left);
                 Assert.Equal(UI.UIStates.SpecialBuild, game.ui.uiState[0]);
                 d.Press(Pad.A);
-                Assert.Equal(125, game.players[0].CaCash);
+                Assert.Equal(125, game.players[0].Cash);
                 d.Press(Pad.Right);
                 d.Press(Pad.A);
-                Assert.Equal(50, game.players[0].CaCash);
+                Assert.Equal(50, game.players[0].Cash);
                 d.Press(Pad.B);
 
                 RunRound(d, game);
                 // 79 creeps, 25 of them on the spikes; the round bonus on easy is 79 * 0.75.
                 Assert.Equal(150 - (79 - 25), game.players[0].Health);
-                Assert.Equal(50 + 59, game.players[0].CaCash);
+                Assert.Equal(50 + 59, game.players[0].Cash);
             }
         }
 
@@ -369,7 +369,7 @@ namespace Orb_Tower_Defense.Tests
                 Assert.False(game.ui.HasStarted);
                 Assert.True(player.CreepsKilled > 0);
                 Assert.Equal(150 - (79 - player.CreepsKilled), player.Health);
-                Assert.Equal(25 + 2 * player.CreepsKilled + 59, player.CaCash);
+                Assert.Equal(25 + 2 * player.CreepsKilled + 59, player.Cash);
             }
         }
 
@@ -437,7 +437,7 @@ namespace Orb_Tower_Defense.Tests
             using (GameDriver d = new GameDriver())
             {
                 SinglePlayerGame game = Start(d, new SinglePlayerGame(d.Game, Rounds.Ten, GameDifficulty.Easy, GameMode.Freestyle, false));
-                Assert.Equal(450, game.players[0].CaCash);
+                Assert.Equal(450, game.players[0].Cash);
                 Radial(d, Right);
                 Assert.IsType<FireTowerBase>(game.towerManager.GetTower(400, 390));
                 RunRound(d, game);
@@ -445,7 +445,7 @@ namespace Orb_Tower_Defense.Tests
                 Player player = game.players[0];
                 Assert.True(player.CreepsKilled > 0);
                 Assert.Equal(150 - (79 - player.CreepsKilled), player.Health);
-                Assert.Equal(350 + 2 * player.CreepsKilled + 82, player.CaCash);
+                Assert.Equal(350 + 2 * player.CreepsKilled + 82, player.Cash);
             }
         }
 
@@ -641,12 +641,12 @@ namespace Orb_Tower_Defense.Tests
                 Radial(d, Right);
                 Push(d, 0, -1, 15);
                 Radial(d, Right);
-                Assert.Equal(25, player.CaCash);
+                Assert.Equal(25, player.Cash);
                 Push(d, 0, -1, 15);
                 Radial(d, Right);
-                Assert.True(game.ui.drawInsufficentFunds[0]);
+                Assert.True(game.ui.drawInsufficientFunds[0]);
                 Assert.Null(TowerAt(game, 5, 5));
-                Assert.Equal(25, player.CaCash);
+                Assert.Equal(25, player.Cash);
 
                 // Upgrade buttons the cash can't pay for are drawn grey, and refused.
                 Push(d, 0, 1, 15);
@@ -655,22 +655,22 @@ namespace Orb_Tower_Defense.Tests
                 Color range = screen[210 * 1280 + 640], melee = screen[(int)(221 * 1.5f) * 1280 + 800];
                 Assert.True(Math.Abs(range.R - range.B) < 10 && Math.Abs(melee.R - melee.B) < 10);
                 Radial(d, Up, false);
-                Assert.True(game.ui.drawInsufficentFunds[0]);
+                Assert.True(game.ui.drawInsufficientFunds[0]);
                 Assert.IsType<FireTowerBase>(TowerAt(game, 5, 4));
-                player.CaCash = 1000;
+                player.Cash = 1000;
                 d.Frames(1);
                 screen = Screen(d);
                 range = screen[210 * 1280 + 640];
                 melee = screen[(int)(221 * 1.5f) * 1280 + 800];
                 Assert.True(range.B - range.R > 50 && melee.R - melee.B > 50);
-                player.CaCash = 25;
+                player.Cash = 25;
                 d.Press(Pad.B);
 
                 // Spikes can't go on a tower.
                 d.Press(Pad.Left);
                 d.Press(Pad.A);
                 Assert.True(game.ui.drawCantBuildThere[0]);
-                Assert.Equal(25, player.CaCash);
+                Assert.Equal(25, player.Cash);
                 d.Press(Pad.B);
 
                 // No build menu over the path.
@@ -704,7 +704,7 @@ namespace Orb_Tower_Defense.Tests
                     SinglePlayerGame game = Start(d, (GameMode)row[0] == GameMode.Classic ? new SinglePlayerGame(d.Game, Rounds.Ten, difficulty, 1, false)
                         : new SinglePlayerGame(d.Game, Rounds.Ten, difficulty, GameMode.Freestyle, false));
                     Player player = game.players[0];
-                    int cash = player.CaCash;
+                    int cash = player.Cash;
                     Round round = game.currentRound;
                     round.StartRound();
                     while (!round.Done)
@@ -718,7 +718,7 @@ namespace Orb_Tower_Defense.Tests
                         }
                     }
                     Assert.Equal(79, player.CreepsKilled);
-                    Assert.Equal(cash + 79 * (int)row[2] + (int)row[4], player.CaCash);
+                    Assert.Equal(cash + 79 * (int)row[2] + (int)row[4], player.Cash);
                     for (int i = 0; i < 9; i++)
                         game.RoundOver();
                     Assert.Equal((int)row[3], game.currentRound.GetBounty());

@@ -117,8 +117,8 @@ namespace Orb_Tower_Defense.Tests
                 Assert.NotEqual(centres[0], centres[1]);
                 Assert.Equal(1, game.towerManager.GetTower((int)centres[0].X, (int)centres[0].Y).TowerOwner);
                 Assert.Equal(2, game.towerManager.GetTower((int)centres[1].X, (int)centres[1].Y).TowerOwner);
-                Assert.Equal(1000 - ElectricTowerBase.Price, game.players[1].CaCash);
-                Assert.Equal(1000 - ElectricTowerBase.Price, game.players[2].CaCash);
+                Assert.Equal(1000 - ElectricTowerBase.Price, game.players[1].Cash);
+                Assert.Equal(1000 - ElectricTowerBase.Price, game.players[2].Cash);
 
                 // Both views are drawn with their player's interface: the yellow money icon in
                 // the top left of the upper view (x 150) and of the lower view (x 410, y 362).
