@@ -87,7 +87,7 @@ namespace Orb_Tower_Defense
             numberOfRounds = 30;
             difficulty = GameDifficulty.Hard;
 
-            elementRounds = new ElementRounds(this, 30);
+            elementRounds = new ElementRounds(this, numberOfRounds);
 
             ui = new UI(this);
 
@@ -107,9 +107,9 @@ namespace Orb_Tower_Defense
             }
             
             if (this.Map == 1)
-                currentRound = new Map1Round(this, 30);
+                currentRound = new Map1Round(this, numberOfRounds);
             else
-                currentRound = new Map2Round(this, 30);
+                currentRound = new Map2Round(this, numberOfRounds);
 
             RoundOver();
 
@@ -261,9 +261,9 @@ namespace Orb_Tower_Defense
                 if (dotDelay > 500)
                 {
                     dotDelay = 0;
-                    dott++;
-                    if (dott > 3)
-                        dott = 0;
+                    dotCount++;
+                    if (dotCount > 3)
+                        dotCount = 0;
                 }
                 //Wait for the setup packet to create the game
                 session.Update();
@@ -521,7 +521,7 @@ namespace Orb_Tower_Defense
                 if (done)
                 {
                     sb.Draw(MainMenu.DarkScreen, -game1.offset, Color.White);
-                    playerScreen.DrawNoSelcet(sb);
+                    playerScreen.DrawNoSelect(sb);
 
                     if (!wasVic)
                         sb.DrawString(MainMenu.Font, "Game Over - Defeat", new Vector2((800 - MainMenu.Font.MeasureString("Game Over - Defeat").X) / 2, 25), Color.Red);
@@ -551,7 +551,7 @@ namespace Orb_Tower_Defense
 
             // Still waiting for the host to set up the game.
             sb.Begin(SpriteSortMode.Deferred, null, null, null, null, Game1.effect);
-            sb.DrawString(MainMenu.Font, "waiting" + new string('.', dott), new Vector2((800 - MainMenu.Font.MeasureString("waiting...").X) / 2, 210), Color.White);
+            sb.DrawString(MainMenu.Font, "waiting" + new string('.', dotCount), new Vector2((800 - MainMenu.Font.MeasureString("waiting...").X) / 2, 210), Color.White);
             sb.End();
         }
 
@@ -641,13 +641,13 @@ namespace Orb_Tower_Defense
             if (player >= players.Length)
                 return;
             players[player].SpeedUp = speedUp;
-            bool tempSpeedUp = true;
+            bool everyoneSpeedsUp = true;
 
             for (int i = 0; i < players.Length; i++)
                 if (players[i].IsPlaying && !players[i].SpeedUp)
-                    tempSpeedUp = false;
+                    everyoneSpeedsUp = false;
 
-            SpeedUpGame = tempSpeedUp; // Set speedup to be what we want.
+            SpeedUpGame = everyoneSpeedsUp; // Set speedup to be what we want.
         }        
         
         /// <summary>
@@ -1115,7 +1115,7 @@ namespace Orb_Tower_Defense
         /// <summary>
         /// How many dots are shown when loading.
         /// </summary>
-        private int dott;
+        private int dotCount;
 
         /// <summary>
         /// Remembers the highest round-trip packet time of all gamers

@@ -52,7 +52,7 @@ namespace Orb_Tower_Defense
 
         private int playerSelected;
 
-        private bool startIt;
+        private bool autoStartCountdown;
 
         private int xVotes;
 
@@ -68,7 +68,7 @@ namespace Orb_Tower_Defense
         /// <summary>
         /// Milliseconds gathered toward the next countdown tick.
         /// </summary>
-        private int ttimee;
+        private int countdownTickTime;
 
         private bool hasVoted;
 
@@ -158,7 +158,7 @@ namespace Orb_Tower_Defense
         void session_GamerLeft(object sender, GamerLeftEventArgs e)
         {
             RemovePlayer(e.Gamer.Gamertag, e.Gamer.Id);
-            CallBackVote(votes[e.Gamer]);
+            WithdrawVote(votes[e.Gamer]);
 
             if (playerSelected >= players.Count)
             {
@@ -176,7 +176,7 @@ namespace Orb_Tower_Defense
         {
             AddPlayer(e.Gamer.Gamertag, e.Gamer.Id);
             e.Gamer.Tag = 0;
-            Packet.packetWriter.Write((byte)19);
+            Packet.packetWriter.Write(Packet.PACKETID_TAGREQUEST);
             session.LocalGamers[0].SendData(Packet.packetWriter, SendDataOptions.ReliableInOrder, e.Gamer);
 
             if (hasVoted)
@@ -193,7 +193,7 @@ namespace Orb_Tower_Defense
             // The host tells the newcomer the current map with packet 16.
             if (session.IsHost)
             {
-                Packet.packetWriter.Write((byte)16);
+                Packet.packetWriter.Write(Packet.PACKETID_MAPTOPLAY);
                 Packet.packetWriter.Write((byte)MapToPlay);
                 session.LocalGamers[0].SendData(Packet.packetWriter, SendDataOptions.ReliableInOrder, e.Gamer);
             }
@@ -219,21 +219,21 @@ namespace Orb_Tower_Defense
                 Packet.packetWriter.Write(new Random().Next());
                 Packet.packetWriter.Write((byte)MapToPlay);
 
-                short bigestTime = 0;
+                short highestRoundtrip = 0;
 
                 for (int i = 0; i < session.AllGamers.Count; i++)
                 {
                     // Round trip as milliseconds plus simulated latency. For example, 1.25 s with
                     // 40 ms simulated gives 250 + 1000 + 40 = 1290.
                     if ((session.AllGamers[i].RoundtripTime.Milliseconds +
-                        session.AllGamers[i].RoundtripTime.Seconds * 1000 + session.AllGamers[i].Session.SimulatedLatency.Milliseconds) > bigestTime)
+                        session.AllGamers[i].RoundtripTime.Seconds * 1000 + session.AllGamers[i].Session.SimulatedLatency.Milliseconds) > highestRoundtrip)
                     {
-                        bigestTime = (short)(session.AllGamers[i].RoundtripTime.Milliseconds +
+                        highestRoundtrip = (short)(session.AllGamers[i].RoundtripTime.Milliseconds +
                             session.AllGamers[i].RoundtripTime.Seconds * 1000 + session.AllGamers[i].Session.SimulatedLatency.Milliseconds);
                     }
                 }
 
-                Packet.packetWriter.Write(bigestTime);
+                Packet.packetWriter.Write(highestRoundtrip);
 
                 for (byte i = 0; i < session.AllGamers.Count; i++)
                 {
@@ -275,19 +275,19 @@ namespace Orb_Tower_Defense
             hasVoted = false;
             NoChange = false;
             xVotes = 0;
-            startIt = false;
+            autoStartCountdown = false;
             votes.ClearVotes();
             ((LiveGame)Game1.game).EndGame();
 
             // A full lobby of six restarts the countdown once the results screen ends.
             if (session.AllGamers.Count == 6)
             {
-                startIt = true;
+                autoStartCountdown = true;
             }
 
             if (session.IsHost)
             {
-                Packet.packetWriter.Write((byte)16);
+                Packet.packetWriter.Write(Packet.PACKETID_MAPTOPLAY);
                 Packet.packetWriter.Write((byte)new Random().Next(1, 3));
                 session.LocalGamers[0].SendData(Packet.packetWriter, SendDataOptions.ReliableInOrder);
             }
@@ -328,12 +328,12 @@ namespace Orb_Tower_Defense
         {
             if (Button == 'Y')
             {
-                Packet.packetWriter.Write((byte)12);
+                Packet.packetWriter.Write(Packet.PACKETID_VOTEDY);
                 session.LocalGamers[0].SendData(Packet.packetWriter, SendDataOptions.ReliableInOrder);
             }
             else
             {
-                Packet.packetWriter.Write((byte)11);
+                Packet.packetWriter.Write(Packet.PACKETID_VOTEDX);
                 session.LocalGamers[0].SendData(Packet.packetWriter, SendDataOptions.ReliableInOrder);
             }
         }
@@ -341,7 +341,7 @@ namespace Orb_Tower_Defense
         /// <summary>
         /// Undoes a counted skip vote. Only 'X' votes were counted.
         /// </summary>
-        private void CallBackVote(char Button)
+        private void WithdrawVote(char Button)
         {
             if (Button == 'X')
             {
@@ -357,12 +357,12 @@ namespace Orb_Tower_Defense
         {
             if (Button == 'Y')
             {
-                Packet.packetWriter.Write((byte)12);
+                Packet.packetWriter.Write(Packet.PACKETID_VOTEDY);
                 session.LocalGamers[0].SendData(Packet.packetWriter, SendDataOptions.ReliableInOrder, gamer);
             }
             else
             {
-                Packet.packetWriter.Write((byte)11);
+                Packet.packetWriter.Write(Packet.PACKETID_VOTEDX);
                 session.LocalGamers[0].SendData(Packet.packetWriter, SendDataOptions.ReliableInOrder, gamer);
             }
         }
@@ -371,25 +371,25 @@ namespace Orb_Tower_Defense
         /// Skip votes needed for a given number of gamers: 6→4, 5→3, 4→2, 3→2, 2→1. Any other count
         /// needs 1.
         /// </summary>
-        public static int GetNumberToVote(int maxplayers)
+        public static int GetNumberToVote(int playerCount)
         {
-            if (maxplayers == 6)
+            if (playerCount == 6)
             {
                 return 4;
             }
-            else if (maxplayers == 5)
+            else if (playerCount == 5)
             {
                 return 3;
             }
-            else if (maxplayers == 4)
+            else if (playerCount == 4)
             {
                 return 2;
             }
-            else if (maxplayers == 3)
+            else if (playerCount == 3)
             {
                 return 2;
             }
-            else if (maxplayers == 2)
+            else if (playerCount == 2)
             {
                 return 1;
             }
@@ -411,22 +411,22 @@ namespace Orb_Tower_Defense
                 // and every receiver adopts it through packet 42.
                 if (session.IsHost)
                 {
-                    // startIt is set after a match ends with six gamers.
-                    if (startIt && TimeTillGameStarts == 0)
+                    // autoStartCountdown is set after a match ends with six gamers.
+                    if (autoStartCountdown && TimeTillGameStarts == 0)
                     {
                         TimeTillGameStarts = 30;
                     }
 
                     if (TimeTillGameStarts > 0)
                     {
-                        ttimee += gameTime.ElapsedGameTime.Milliseconds;
+                        countdownTickTime += gameTime.ElapsedGameTime.Milliseconds;
 
-                        if (ttimee > 1000)
+                        if (countdownTickTime > 1000)
                         {
-                            Packet.packetWriter.Write((byte)42);
+                            Packet.packetWriter.Write(Packet.PACKETID_SECONDSTOGO2);
                             Packet.packetWriter.Write(TimeTillGameStarts - 1);
                             session.LocalGamers[0].SendData(Packet.packetWriter, SendDataOptions.ReliableInOrder);
-                            ttimee = 0;
+                            countdownTickTime = 0;
                         }
                     }
                 }
@@ -514,7 +514,7 @@ namespace Orb_Tower_Defense
                             {
                                 players[FindPlayerByID(gamers[playerSelected].Id)].IsMuted = !players[FindPlayerByID(gamers[playerSelected].Id)].IsMuted;
 
-                                Packet.packetWriter.Write((byte)15);
+                                Packet.packetWriter.Write(Packet.PACKETID_VOICE);
                                 Packet.packetWriter.Write(!players[FindPlayerByID(gamers[playerSelected].Id)].IsMuted);
                                 session.LocalGamers[0].SendData(Packet.packetWriter, SendDataOptions.ReliableInOrder, gamers[playerSelected]);
                             }
@@ -560,7 +560,7 @@ namespace Orb_Tower_Defense
 
                 switch (Packet.packetReader.ReadByte())
                 {
-                    case 12:
+                    case Packet.PACKETID_VOTEDY:
                         break;
 
                     case 13:
@@ -571,7 +571,7 @@ namespace Orb_Tower_Defense
 
                     // Counts a skip vote. When the host sees enough votes, it picks the other map
                     // and announces it with packet 17.
-                    case 11:
+                    case Packet.PACKETID_VOTEDX:
                         xVotes++;
                         votes.AddVotes(sender, 'X');
 
@@ -586,20 +586,20 @@ namespace Orb_Tower_Defense
                                 tempMap = new Random().Next(1, 3);
                             }
 
-                            Packet.packetWriter.Write((byte)17);
+                            Packet.packetWriter.Write(Packet.PACKETID_MAPTOPLAYNOCHANGE);
                             Packet.packetWriter.Write((byte)tempMap);
                             session.LocalGamers[0].SendData(Packet.packetWriter, SendDataOptions.ReliableInOrder);
                         }
 
                         break;
 
-                    case 15:
+                    case Packet.PACKETID_VOICE:
                         session.LocalGamers[0].EnableSendVoice(sender, Packet.packetReader.ReadBoolean());
                         break;
 
                     // A countdown tick from the host. When it reaches zero, the host launches the
                     // match.
-                    case 42:
+                    case Packet.PACKETID_SECONDSTOGO2:
                         TimeTillGameStarts = Packet.packetReader.ReadByte();
 
                         if (TimeTillGameStarts == 0 && session.IsHost)
@@ -609,27 +609,27 @@ namespace Orb_Tower_Defense
 
                         break;
 
-                    case 16:
+                    case Packet.PACKETID_MAPTOPLAY:
                         MapToPlay = Packet.packetReader.ReadByte();
                         break;
 
                     // A map chosen by skip vote. It blocks further skipping and clears the tally.
-                    case 17:
+                    case Packet.PACKETID_MAPTOPLAYNOCHANGE:
                         MapToPlay = Packet.packetReader.ReadByte();
                         NoChange = true;
                         xVotes = 0;
                         votes.ClearVotes();
                         break;
                     // A request for our kill count. The reply goes only to the asker.
-                    case 19:
-                        Packet.packetWriter.Write((byte)18);
+                    case Packet.PACKETID_TAGREQUEST:
+                        Packet.packetWriter.Write(Packet.PACKETID_TAG);
                         Packet.packetWriter.Write((Int32)session.LocalGamers[0].Tag);
                         session.LocalGamers[0].SendData(Packet.packetWriter,
                             SendDataOptions.ReliableInOrder, sender);
                         break;
 
                     // The sender's kill count arrived, so the display order is re-sorted.
-                    case 18:
+                    case Packet.PACKETID_TAG:
                         session.FindGamerById(sender.Id).Tag = Packet.packetReader.ReadInt32();
                         gamers = session.AllGamers.ToList().OrderByDescending(gamer => (int)gamer.Tag).ToList();
                         break;

@@ -12,7 +12,7 @@ namespace Orb_Tower_Defense
         public int Tag { get; set; }
 
         /// <summary>
-        /// HasVoted keeps its default of false.
+        /// A lobby entry that is not ready, not muted, has no kills (Tag 0) and has not voted.
         /// </summary>
         public LobbyPlayer(string name, int id)
         {

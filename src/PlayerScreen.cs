@@ -92,9 +92,9 @@ namespace Orb_Tower_Defense
                         Game1.lobby.players[Game1.lobby.FindPlayerByID(gamers[selectedPlayer].Id)].IsMuted = !Game1.lobby.players[Game1.lobby.FindPlayerByID(gamers[selectedPlayer].Id)].IsMuted;
                         // Packet layout: an int 0, the packet type, then a bool sent as the
                         // reverse of the new IsMuted flag.
-                        Packet.packetWriter.Write((int)0);
+                        Packet.packetWriter.Write(0);
                         Packet.packetWriter.Write(Packet.PACKETID_VOICE);
-                        Packet.packetWriter.Write((bool)!Game1.lobby.players[Game1.lobby.FindPlayerByID(gamers[selectedPlayer].Id)].IsMuted);
+                        Packet.packetWriter.Write(!Game1.lobby.players[Game1.lobby.FindPlayerByID(gamers[selectedPlayer].Id)].IsMuted);
                         // The packet is sent reliably and only to the gamer being muted or
                         // unmuted.
                         session.LocalGamers[0].SendData(Packet.packetWriter, SendDataOptions.Reliable, gamers[selectedPlayer]); // sends te player that the should be muted
@@ -184,7 +184,7 @@ namespace Orb_Tower_Defense
         /// Same table as Draw, but with no highlight, and it is drawn whether IsShown is set or
         /// not.
         /// </summary>
-        public void DrawNoSelcet(SpriteBatch sb)
+        public void DrawNoSelect(SpriteBatch sb)
         {
             // title and tages
             sb.DrawString(MainMenu.Font, "Player", new Vector2(60f, 75f), Color.White);

@@ -380,7 +380,7 @@ namespace Orb_Tower_Defense
             players[PlayingPlayer].GameOverScreen = new LoseScreen(currentRoundNumber, numberOfRounds, players[PlayingPlayer].TowersBuilt, players[PlayingPlayer].TowersSold, players[PlayingPlayer].UpgradesPurchased, players[PlayingPlayer].CreepsKilled, players[PlayingPlayer].TimePlayed, true);
         }
         int dotDelay = 0;
-        int dott = 0;
+        int dotCount = 0;
         public override void Update(GameTime gameTime)
         {
             if(toLoad == MapTextureToLoad.Done)
@@ -463,9 +463,9 @@ namespace Orb_Tower_Defense
                 if (dotDelay > 500)
                 {
                     dotDelay = 0;
-                    dott++;
-                    if (dott > 3)
-                        dott = 0;
+                    dotCount++;
+                    if (dotCount > 3)
+                        dotCount = 0;
                 }
             }
         }
@@ -510,7 +510,7 @@ namespace Orb_Tower_Defense
             {
                 // The text is centred by the width of the longest form, on an 800 pixel wide
                 // screen, so it does not shift as dots are added.
-                sb.DrawString(MainMenu.Font, dott == 0 ? "loading" : dott == 1 ? "loading." : dott == 2 ? "loading.." : "loading...", new Vector2((800 - MainMenu.Font.MeasureString("loading...").X) / 2f, 210), Color.White);
+                sb.DrawString(MainMenu.Font, dotCount == 0 ? "loading" : dotCount == 1 ? "loading." : dotCount == 2 ? "loading.." : "loading...", new Vector2((800 - MainMenu.Font.MeasureString("loading...").X) / 2f, 210), Color.White);
             }
             sb.End();
         }

@@ -36,13 +36,13 @@ namespace Orb_Tower_Defense
             {
                 players[PlayingPlayer].IsReadyToStartRound = true;
                 VotesToStart++;
-                bool Votes = true;
+                bool allReady = true;
                 for (int i = 0; i < players.Length; i++)
                 {
                     if (PlayingPlayers[i] && players[i].IsPlaying && !players[i].IsReadyToStartRound)
-                        Votes = false;
+                        allReady = false;
                 }
-                if (Votes)
+                if (allReady)
                 {
                     ui.StartRound();
                     for (int i = 0; i < players.Length; i++)
@@ -105,7 +105,7 @@ namespace Orb_Tower_Defense
             }
             numberOfRounds = 30;
             difficulty = GameDifficulty.Hard;
-            elementRounds = new ElementRounds((Game)this, numberOfRounds);
+            elementRounds = new ElementRounds(this, numberOfRounds);
             ui = new UI(this);
             ssm = new SpecialStructureManager(this);
 
@@ -194,15 +194,15 @@ namespace Orb_Tower_Defense
                     }
                 }
 
-                int playingPlayers = 0;
-                int slowPlayerCount = 0;
+                int playingPlayerCount = 0;
+                int speedUpPlayerCount = 0;
                 for (int i = 0; i < 4; i++)
                 {
                     if (PlayingPlayers[i])
                     {
-                        playingPlayers++;
+                        playingPlayerCount++;
                         if (Game1.newGamePadState[i].Triggers.Right > 0.5f)
-                            slowPlayerCount++;
+                            speedUpPlayerCount++;
                         if (!playerScreen.IsShown(i))
                         {
                             if (Game1.oldGamePadState[i].Buttons.Back == ButtonState.Pressed && Game1.newGamePadState[i].Buttons.Back == ButtonState.Released)
@@ -222,7 +222,7 @@ namespace Orb_Tower_Defense
                 // Only when every playing player holds the right trigger past half does the time
                 // given to structures, the round and towers become a fixed 48 ms per frame. The
                 // countdown and TimePlayed above have already used the real elapsed time.
-                if (playingPlayers == slowPlayerCount)
+                if (playingPlayerCount == speedUpPlayerCount)
                     gameTime = new GameTime(gameTime.TotalGameTime, new TimeSpan(0, 0, 0, 0, 48));
                 ssm.Update(gameTime);
                 if (currentRound != null)
@@ -383,7 +383,7 @@ namespace Orb_Tower_Defense
         {
             // Every playing player loses one health per escaped enemy. The game-over event is
             // raised once per escape, however many players reach zero.
-            bool callGoEvent = false;
+            bool callGameOverEvent = false;
             for (int i = 0; i < 4; i++)
             {
                 if (PlayingPlayers[i])
@@ -392,11 +392,11 @@ namespace Orb_Tower_Defense
                     if (players[i].Health <= 0)
                     {
                         gameOver(i);
-                        callGoEvent = true;
+                        callGameOverEvent = true;
                     }
                 }
             }
-            if (callGoEvent)
+            if (callGameOverEvent)
                 CallGameOverEvent();
         }
 

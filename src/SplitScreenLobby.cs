@@ -227,7 +227,7 @@ namespace Orb_Tower_Defense
                     // Released, so holding the button fires once.
                     if (Game1.oldGamePadState[players[i].ID].Buttons.Start == ButtonState.Pressed)
                     {
-                        if (Game1.newGamePadState[(int)players[i].ID].Buttons.Start == ButtonState.Released)
+                        if (Game1.newGamePadState[players[i].ID].Buttons.Start == ButtonState.Released)
                         {
                             players[i].IsReady = true;
                         }
@@ -293,9 +293,9 @@ namespace Orb_Tower_Defense
                 return;
             }
 
-            if (Game1.oldGamePadState[(int)pausedPlayer].Buttons.A == ButtonState.Pressed)
+            if (Game1.oldGamePadState[pausedPlayer].Buttons.A == ButtonState.Pressed)
             {
-                if (Game1.newGamePadState[(int)pausedPlayer].Buttons.A == ButtonState.Released)
+                if (Game1.newGamePadState[pausedPlayer].Buttons.A == ButtonState.Released)
                 {
                     areYouSure.AButtonDown();
                 }
