@@ -15,7 +15,7 @@ namespace Orb_Tower_Defense
 
         //animator stuff
         private int FPS;
-        private float FAS;
+        private float secondsPerFrame;
         private float time;
 
         //other stuff
@@ -31,7 +31,7 @@ namespace Orb_Tower_Defense
             {
                 // Converts the stored radians back to degrees; 0.01745329 is pi/180, so 1.5708
                 // radians reads as about 90.
-                return (rotation / (float)(.01745329f * 1));
+                return rotation / .01745329f;
             }
             set
             {
@@ -81,7 +81,7 @@ namespace Orb_Tower_Defense
             this.loop = loop;
             // Seconds per frame, e.g. 10 FPS gives 0.1. An FPS of zero makes this infinity, so the
             // animation never advances.
-            FAS = 1.0f / FPS;
+            secondsPerFrame = 1.0f / FPS;
             time = 0;
             done = false;
             this.texture = texture;
@@ -104,9 +104,9 @@ namespace Orb_Tower_Defense
                 Vector2 beamToRotate = new Vector2(34.5f, 0);
             // The angle is taken from the tower to the enemy, and a quarter turn is added to match
             // a sprite drawn pointing up.
-            double currentIteration = Math.Atan2((enemyPos.Y - towerPosition.Y), (enemyPos.X - towerPosition.X)) + (float)(Math.PI / 2);
-                beamToRotate.X = (float)((34.5f) * Math.Cos(currentIteration) - beamToRotate.Y * Math.Sin(currentIteration));
-                beamToRotate.Y = (float)((34.5f) * Math.Sin(currentIteration) + beamToRotate.Y * Math.Cos(currentIteration));
+            double angle = Math.Atan2((enemyPos.Y - towerPosition.Y), (enemyPos.X - towerPosition.X)) + (float)(Math.PI / 2);
+                beamToRotate.X = (float)((34.5f) * Math.Cos(angle) - beamToRotate.Y * Math.Sin(angle));
+                beamToRotate.Y = (float)((34.5f) * Math.Sin(angle) + beamToRotate.Y * Math.Cos(angle));
 
                 // The result is shifted 75 units right of the tower's position after rotating the
                 // 34.5 offset.
@@ -148,7 +148,7 @@ namespace Orb_Tower_Defense
                         // At most one frame advances per update, and the leftover time is
                         // discarded, so slow frames make the animation run slower rather than skip
                         // ahead.
-                        if (time >= FAS)
+                        if (time >= secondsPerFrame)
                         {
                             frameX++;
                             if (frameX >= numberOfFrames.X)

@@ -75,9 +75,8 @@ namespace Orb_Tower_Defense
             tower.Position = new Vector2(x * 75, y * 75);
         }
         /// <summary>
-        /// Returns true when the map reports the cell as not open and false when it is open.
-        /// MoveTower and UpgradeTower rely on that result as it stands; accountForCreeps is never
-        /// read.
+        /// Returns true when the map reports the cell as not open and false when it is open;
+        /// accountForCreeps is not used.
         /// </summary>
         public override bool IsTowerPlaceable(int xPos, int yPos, bool accountForCreeps = true)     //Returns true if a tower can be placed at the given position
         {
@@ -134,7 +133,7 @@ namespace Orb_Tower_Defense
                 return true;
             }
         }
-        public override void PlaceTowerr(Tower tower, int xPos, int yPos)   //Puts the given tower into the List of towers at the appropriate space and removes the space from the map
+        public override void PlaceTowerWithoutCharge(Tower tower, int xPos, int yPos)   //Puts the given tower into the List of towers at the appropriate space and removes the space from the map
         {
             xPos = FixX(xPos);
             yPos = FixY(yPos);

@@ -37,28 +37,27 @@ namespace Orb_Tower_Defense
         #endregion
 
         /// <summary>
-        /// Impossible difficulty uses a fixed speed; the constructor writes the literal 115 rather
-        /// than this constant.
+        /// Fixed creep speed on Impossible difficulty.
         /// </summary>
         const float impossibleSpeed = 115f;
 
         /// <summary>
         /// Multiplies speed in every movement method; SlowDown sets it to 0.25 and Update puts it
-        /// back to 1 when speedTime runs out.
+        /// back to 1 when slowTimeLeft runs out.
         /// </summary>
-        float speedslower = 1f;
+        float slowMultiplier = 1f;
         float speed = 150f;
 
         /// <summary>
         /// Milliseconds of slow left. Update counts it down with the frame time.
         /// </summary>
-        float speedTime = 0f;
+        float slowTimeLeft = 0f;
 
         /// <summary>
-        /// Added to the negated view corner in CalcuateSoundPos, so sound distance is measured from
+        /// Added to the negated view corner in CalculateSoundVolume, so sound distance is measured from
         /// that offset inside the view.
         /// </summary>
-        readonly Vector2 lisAdder = new Vector2(400, 240);
+        readonly Vector2 listenerOffset = new Vector2(400, 240);
         /// <summary>
         /// Draw scale. It shrinks as health drops and is not updated on death.
         /// </summary>
@@ -93,7 +92,7 @@ namespace Orb_Tower_Defense
         /// <summary>
         /// Drawing offset for bosses, which are drawn 1.25 times larger.
         /// </summary>
-        static readonly Vector2 bossMin = new Vector2(-10, -10);
+        static readonly Vector2 bossDrawOffset = new Vector2(-10, -10);
         static readonly Vector2 bossMin2 = new Vector2(-5, -10);
 
         int spwnPos;
@@ -104,20 +103,20 @@ namespace Orb_Tower_Defense
         /// </summary>
         public void SlowDown()
         {
-            speedTime = 150f;
-            speedslower = .25f;
+            slowTimeLeft = 150f;
+            slowMultiplier = .25f;
         }
 
         /// <summary>
         /// Volume falls off linearly over 1000 units. A distance of 250 gives 0.75, and 1000 or
         /// more is silent.
         /// </summary>
-        private float CalcuateSoundPos()
+        private float CalculateSoundVolume()
         {
-            float x = Vector2.Distance(-game.map.TopCorner[game.PlayingPlayer] + lisAdder, position);
+            float distance = Vector2.Distance(-game.map.TopCorner[game.PlayingPlayer] + listenerOffset, position);
                         
-            if (x < 1000)
-                return (1000 - x) / 1000.0f;
+            if (distance < 1000)
+                return (1000 - distance) / 1000.0f;
 
             else
                 return 0f;
@@ -132,7 +131,7 @@ namespace Orb_Tower_Defense
             this.health -= dmg;
 
             if (game.game1.soundEffectPlayer.CanPlaySound)
-                game.game1.soundEffectPlayer.PlaySound("hit", CalcuateSoundPos());
+                game.game1.soundEffectPlayer.PlaySound("hit", CalculateSoundVolume());
 
             if (this.health <= 0)
             {                
@@ -171,52 +170,52 @@ namespace Orb_Tower_Defense
                     switch (attackerElement)
                     {
                         case ElementType.Electric:
-                            return (dmg + (game.players[TowerOwner].ElectricUpgrades * 5)) * ElectricvElectric;
+                            return (dmg + (game.players[TowerOwner].ElectricUpgrades * Game.UpgradeDamageMultiplier)) * ElectricvElectric;
                         case ElementType.Fire:
-                            return (dmg + (game.players[TowerOwner].FireUpgrades * 5)) * FirevElectric;
+                            return (dmg + (game.players[TowerOwner].FireUpgrades * Game.UpgradeDamageMultiplier)) * FirevElectric;
                         case ElementType.Plant:
-                            return (dmg + (game.players[TowerOwner].PlantUpgrades * 5)) * PlantvElectric;
+                            return (dmg + (game.players[TowerOwner].PlantUpgrades * Game.UpgradeDamageMultiplier)) * PlantvElectric;
                         case ElementType.Water:
-                            return (dmg + (game.players[TowerOwner].WaterUpgrades * 5)) * WatervElectric;
+                            return (dmg + (game.players[TowerOwner].WaterUpgrades * Game.UpgradeDamageMultiplier)) * WatervElectric;
                     }
                     break;
                 case ElementType.Fire:
                     switch (attackerElement)
                     {
                         case ElementType.Electric:
-                            return (dmg + (game.players[TowerOwner].ElectricUpgrades * 5)) * ElectricvFire;
+                            return (dmg + (game.players[TowerOwner].ElectricUpgrades * Game.UpgradeDamageMultiplier)) * ElectricvFire;
                         case ElementType.Fire:
-                            return (dmg + (game.players[TowerOwner].FireUpgrades * 5)) * FirevFire;
+                            return (dmg + (game.players[TowerOwner].FireUpgrades * Game.UpgradeDamageMultiplier)) * FirevFire;
                         case ElementType.Plant:
-                            return (dmg + (game.players[TowerOwner].PlantUpgrades * 5)) * PlantvFire;
+                            return (dmg + (game.players[TowerOwner].PlantUpgrades * Game.UpgradeDamageMultiplier)) * PlantvFire;
                         case ElementType.Water:
-                            return (dmg + (game.players[TowerOwner].WaterUpgrades * 5)) * WatervFire;
+                            return (dmg + (game.players[TowerOwner].WaterUpgrades * Game.UpgradeDamageMultiplier)) * WatervFire;
                     }
                     break;
                 case ElementType.Plant:
                     switch (attackerElement)
                     {
                         case ElementType.Electric:
-                            return (dmg + (game.players[TowerOwner].ElectricUpgrades * 5)) * ElectricvPlant;
+                            return (dmg + (game.players[TowerOwner].ElectricUpgrades * Game.UpgradeDamageMultiplier)) * ElectricvPlant;
                         case ElementType.Fire:
-                            return (dmg + (game.players[TowerOwner].FireUpgrades * 5)) * FirevPlant;
+                            return (dmg + (game.players[TowerOwner].FireUpgrades * Game.UpgradeDamageMultiplier)) * FirevPlant;
                         case ElementType.Plant:
-                            return (dmg + (game.players[TowerOwner].PlantUpgrades * 5)) * PlantvPlant;
+                            return (dmg + (game.players[TowerOwner].PlantUpgrades * Game.UpgradeDamageMultiplier)) * PlantvPlant;
                         case ElementType.Water:
-                            return (dmg + (game.players[TowerOwner].WaterUpgrades * 5)) * WatervPlant;
+                            return (dmg + (game.players[TowerOwner].WaterUpgrades * Game.UpgradeDamageMultiplier)) * WatervPlant;
                     }
                     break;
                 case ElementType.Water:
                     switch (attackerElement)
                     {
                         case ElementType.Electric:
-                            return (dmg + (game.players[TowerOwner].ElectricUpgrades * 5)) * ElectricvWater;
+                            return (dmg + (game.players[TowerOwner].ElectricUpgrades * Game.UpgradeDamageMultiplier)) * ElectricvWater;
                         case ElementType.Fire:
-                            return (dmg + (game.players[TowerOwner].FireUpgrades * 5)) * FirevWater;
+                            return (dmg + (game.players[TowerOwner].FireUpgrades * Game.UpgradeDamageMultiplier)) * FirevWater;
                         case ElementType.Plant:
-                            return (dmg + (game.players[TowerOwner].PlantUpgrades * 5)) * PlantvWater;
+                            return (dmg + (game.players[TowerOwner].PlantUpgrades * Game.UpgradeDamageMultiplier)) * PlantvWater;
                         case ElementType.Water:
-                            return (dmg + (game.players[TowerOwner].WaterUpgrades * 5)) * WatervWater;
+                            return (dmg + (game.players[TowerOwner].WaterUpgrades * Game.UpgradeDamageMultiplier)) * WatervWater;
                     }
                     break;
             }
@@ -234,7 +233,7 @@ namespace Orb_Tower_Defense
                 dead = value;
 
                 if (dead)
-                    game.game1.soundEffectPlayer.PlaySound("glassBreak", CalcuateSoundPos());
+                    game.game1.soundEffectPlayer.PlaySound("glassBreak", CalculateSoundVolume());
             }
         }
         public bool DeathAnimationDone { get { return deathActor.Done; } }
@@ -262,7 +261,7 @@ namespace Orb_Tower_Defense
             this.health -= dmgMultiplier(dmg, element, TowerOwner);
 
             if (game.game1.soundEffectPlayer.CanPlaySound)
-                game.game1.soundEffectPlayer.PlaySound("hit", CalcuateSoundPos());
+                game.game1.soundEffectPlayer.PlaySound("hit", CalculateSoundVolume());
 
             if (this.health <= 0)
             {
@@ -319,7 +318,7 @@ namespace Orb_Tower_Defense
                     speed = hardSpeed;
                     break;
                 case GameDifficulty.Impossible:
-                    speed = 115;
+                    speed = impossibleSpeed;
                     break;
             }
 
@@ -333,7 +332,7 @@ namespace Orb_Tower_Defense
                 // A static toggle shared by all creeps, so spawns on two-path maps alternate
                 // between course and course2.
                 aPath = pather = !pather;
-                // Only ClassicMap4 moves spawns to fixed start points and sets map5, which makes
+                // Only ClassicMap4 moves spawns to fixed start points and sets walksStraightLine, which makes
                 // the creep walk in a straight line.
                 if (game.map is ClassicMap4)
                 {
@@ -341,7 +340,7 @@ namespace Orb_Tower_Defense
                         this.position = new Vector2(415, -400);
                     else
                         this.position = new Vector2(-400, 412);
-                    map5 = true;
+                    walksStraightLine = true;
                 }
             }
             #region BoundingCircle
@@ -432,7 +431,7 @@ namespace Orb_Tower_Defense
         /// </summary>
         public void UpdatePath()
         {
-            if (game.gameMode == GameMode.Freestyle && rollingOnAriver == false && Dead == false)
+            if (game.gameMode == GameMode.Freestyle && pastLastColumn == false && Dead == false)
             {
                 freestyleCourse = ((FreestyleMap)game.map).Course;
 
@@ -453,9 +452,9 @@ namespace Orb_Tower_Defense
         }
 
         #region Movement
-        bool map5 = false;
+        bool walksStraightLine = false;
 
-        bool rollingOnAriver = false;
+        bool pastLastColumn = false;
 
         /// <summary>
         /// Movement steps are shared by each mode. The creep heads toward the next point plus 35,
@@ -466,7 +465,7 @@ namespace Orb_Tower_Defense
         {
             {
                 // Only whole milliseconds are used, so a 16.7 ms frame counts as 16.
-                float elapsed = speedslower * speed * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                float elapsed = slowMultiplier * speed * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 
                 if (coursePosition + 1 < game.currentCourse.CoursePoints.Length)
                 {
@@ -510,7 +509,7 @@ namespace Orb_Tower_Defense
         private void FreestyleMovement(GameTime gameTime)
         {
             {
-                float elapsed = speedslower * speed * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                float elapsed = slowMultiplier * speed * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 
                 if (coursePosition + 1 < freestyleCourse.CoursePoints.Length)
                 {
@@ -541,7 +540,7 @@ namespace Orb_Tower_Defense
                 // Past the last node column, 75 px per column, UpdatePath no longer re-targets
                 // this creep.
                 if (position.X > (((FreestyleMap)game.map).pathfinder.Map.Nodes.GetLength(0) - 1) * 75)
-                        rollingOnAriver = true;
+                        pastLastColumn = true;
 
                 // The creep leaves the course 325 px past the grid's right edge.
                 if (position.X > ((((FreestyleMap)game.map).pathfinder.Map.Nodes.GetLength(0)) * 75) + 325)
@@ -560,7 +559,7 @@ namespace Orb_Tower_Defense
         private void MultiplayerMovement(GameTime gameTime)
         {
             {
-                float elapsed = speedslower * speed * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                float elapsed = slowMultiplier * speed * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
 
                 if (coursePosition < ((IFrameUpdatePath)game.map).Course[spwnPos, subSpwn].CoursePoints.Length)
                 {
@@ -605,8 +604,8 @@ namespace Orb_Tower_Defense
         private void ClassicMovement(GameTime gameTime)
         {
             {
-                float elapsed = speedslower * speed * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
-                if (!map5)
+                float elapsed = slowMultiplier * speed * (gameTime.ElapsedGameTime.Milliseconds / 1000f);
+                if (!walksStraightLine)
                 {
                     if (!aPath)
                     {
@@ -746,12 +745,12 @@ namespace Orb_Tower_Defense
         {
             if (!Dead)
             {
-                if (speedTime > 0)
+                if (slowTimeLeft > 0)
                 {
-                    speedTime -= gameTime.ElapsedGameTime.Milliseconds;
+                    slowTimeLeft -= gameTime.ElapsedGameTime.Milliseconds;
 
-                    if (speedTime <= 0)
-                        speedslower = 1;
+                    if (slowTimeLeft <= 0)
+                        slowMultiplier = 1;
                 }
 
                 switch (game.gameMode)
@@ -792,16 +791,16 @@ namespace Orb_Tower_Defense
                     case ElementType.Fire:
                         // Sprites are drawn centred on a 20,20 origin, and bosses are scaled by
                         // 1.25 on top of the health scale.
-                        sb.Draw(FireCreepTexture, position + game.map.TopCorner[game.PlayingPlayer] + (!IsBoss ? Vector2.Zero:bossMin),  null, Color.White, 0, new Vector2(20f, 20f), !IsBoss ? scale : scale * 1.25f, SpriteEffects.None, 0);
+                        sb.Draw(FireCreepTexture, position + game.map.TopCorner[game.PlayingPlayer] + (!IsBoss ? Vector2.Zero:bossDrawOffset),  null, Color.White, 0, new Vector2(20f, 20f), !IsBoss ? scale : scale * 1.25f, SpriteEffects.None, 0);
                         break;
                     case ElementType.Electric:
-                        sb.Draw(ElectricCreepTexture, position + game.map.TopCorner[game.PlayingPlayer] + (!IsBoss ? Vector2.Zero : bossMin), null, Color.White, 0, new Vector2(20f, 20f), !IsBoss ? scale : scale * 1.25f, SpriteEffects.None, 0);
+                        sb.Draw(ElectricCreepTexture, position + game.map.TopCorner[game.PlayingPlayer] + (!IsBoss ? Vector2.Zero : bossDrawOffset), null, Color.White, 0, new Vector2(20f, 20f), !IsBoss ? scale : scale * 1.25f, SpriteEffects.None, 0);
                         break;
                     case ElementType.Plant:
-                        sb.Draw(PlantCreepTexture, position + game.map.TopCorner[game.PlayingPlayer] + (!IsBoss ? Vector2.Zero : bossMin), null, Color.White, 0, new Vector2(20f, 20f), !IsBoss ? scale : scale * 1.25f, SpriteEffects.None, 0);
+                        sb.Draw(PlantCreepTexture, position + game.map.TopCorner[game.PlayingPlayer] + (!IsBoss ? Vector2.Zero : bossDrawOffset), null, Color.White, 0, new Vector2(20f, 20f), !IsBoss ? scale : scale * 1.25f, SpriteEffects.None, 0);
                         break;
                     case ElementType.Water:
-                        sb.Draw(WaterCreepTexture, position + game.map.TopCorner[game.PlayingPlayer] + (!IsBoss ? Vector2.Zero : bossMin), null, Color.White, 0, new Vector2(20f, 20f), !IsBoss ? scale : scale * 1.25f, SpriteEffects.None, 0);
+                        sb.Draw(WaterCreepTexture, position + game.map.TopCorner[game.PlayingPlayer] + (!IsBoss ? Vector2.Zero : bossDrawOffset), null, Color.White, 0, new Vector2(20f, 20f), !IsBoss ? scale : scale * 1.25f, SpriteEffects.None, 0);
                         break;
                         #endregion
                 }

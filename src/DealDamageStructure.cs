@@ -19,8 +19,8 @@ namespace Orb_Tower_Defense
         public override void Update(GameTime gameTime)
         {
             // Set before base.Update so the base switches to the death animation in this same
-            // update. The cast holds because the constructor always passes a DealDamageEffect.
-            if(((DealDamageEffect)this.effect).Done)
+            // update.
+            if(this.effect.Done)
                 this.Dead = true;
 
             base.Update(gameTime);

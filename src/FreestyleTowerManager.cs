@@ -40,23 +40,20 @@ namespace Orb_Tower_Defense
         }
         public override void UpgradeTower(Tower upgradedTower)      //replaces the old tower with an upgraded one of the same tower type
         {
-            // Here the outer variable runs 0..14 and is the column, despite its name; the inner
-            // one runs 0..8 and is the row, so towers[y + 15 * x] is the same column + 15 * row
-            // layout.
-            for (int y = 0; y < 15; y++)
+            for (int x = 0; x < 15; x++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int y = 0; y < 9; y++)
                 {
-                    if (towers[y + 15 * x] != null && towers[y + 15 * x].Position == upgradedTower.Position)
+                    if (towers[x + 15 * y] != null && towers[x + 15 * y].Position == upgradedTower.Position)
                     {
-                        towers[y + 15 * x] = upgradedTower;     //place the upgraded tower
+                        towers[x + 15 * y] = upgradedTower;     //place the upgraded tower
                         // The upgraded tower gets the slot's snapped pixel position, so its later
                         // lookups by position hit the same slot.
-                        towers[y + 15 * x].Position = new Vector2(y * 75 + FreestyleTowerManager.LeftSidePadding, x * 75 + FreestyleTowerManager.TopSidePadding);
+                        towers[x + 15 * y].Position = new Vector2(x * 75 + FreestyleTowerManager.LeftSidePadding, y * 75 + FreestyleTowerManager.TopSidePadding);
 
                         // Setting the outer counter past its bound, together with break, leaves
                         // both loops after the first match.
-                        y = 15;     //exit both for loops
+                        x = 15;     //exit both for loops
                         break;
                     }
                 }
@@ -130,11 +127,11 @@ namespace Orb_Tower_Defense
         {
             int x = FixX((int)tower.position.X);
             int y = FixY((int)tower.position.Y);
-            // Same snapping as PlaceTowerr: cell times 75 plus the border, e.g. cell 2 lands at
+            // Same snapping as PlaceTowerWithoutCharge: cell times 75 plus the border, e.g. cell 2 lands at
             // pixel 225.
             tower.Position = new Vector2(x * 75 + FreestyleTowerManager.LeftSidePadding, y * 75 + FreestyleTowerManager.TopSidePadding);     //the +75 is to account for the border around the playable field
         }
-        public override void PlaceTowerr(Tower tower, int xPos, int yPos)   //Puts the given tower into the List of towers at the appropriate space and removes the space from the map
+        public override void PlaceTowerWithoutCharge(Tower tower, int xPos, int yPos)   //Puts the given tower into the List of towers at the appropriate space and removes the space from the map
         {
             xPos = FixX(xPos);
             yPos = FixY(yPos);
@@ -150,13 +147,13 @@ namespace Orb_Tower_Defense
         public override void Update(GameTime gameTime)
         {
             //loop through each tower and update it
-            for (int y = 0; y < 15; y++)
+            for (int x = 0; x < 15; x++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int y = 0; y < 9; y++)
                 {
-                    if (towers[y + 15 * x] != null)
+                    if (towers[x + 15 * y] != null)
                     {
-                        towers[y + 15 * x].Update(gameTime);
+                        towers[x + 15 * y].Update(gameTime);
                     }
                 }
             }
@@ -164,13 +161,13 @@ namespace Orb_Tower_Defense
         public override void Draw(SpriteBatch sb)
         {
             //loop through all of the towers and draw them if they are not null
-            for (int y = 0; y < 15; y++)
+            for (int x = 0; x < 15; x++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int y = 0; y < 9; y++)
                 {
-                    if (towers[y + 15 * x] != null)
+                    if (towers[x + 15 * y] != null)
                     {
-                        towers[y + 15 * x].Draw(sb, BuildingTower[game.PlayingPlayer]);
+                        towers[x + 15 * y].Draw(sb, BuildingTower[game.PlayingPlayer]);
                     }
                 }
             }
@@ -178,30 +175,30 @@ namespace Orb_Tower_Defense
         public override void DrawEffects(SpriteBatch sb)
         {
             //loop through the towers and draw effects
-            for (int y = 0; y < 15; y++)
+            for (int x = 0; x < 15; x++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int y = 0; y < 9; y++)
                 {
-                    if (towers[y + 15 * x] != null)
+                    if (towers[x + 15 * y] != null)
                     {
-                        towers[y + 15 * x].DrawEffects(sb);
+                        towers[x + 15 * y].DrawEffects(sb);
                     }
                 }
             }
         }
         public override void DrawBurn(SpriteBatch sb)
         {
-            for (int y = 0; y < 15; y++)
+            for (int x = 0; x < 15; x++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int y = 0; y < 9; y++)
                 {
-                    if (towers[y + 15 * x] != null )
+                    if (towers[x + 15 * y] != null )
                     {
                         // HasBurn is taken to mean the tower is a FireTowerRange2; any other type
                         // makes the cast null.
-                        if (towers[y + 15 * x].HasBurn)
+                        if (towers[x + 15 * y].HasBurn)
                         {
-                            (towers[y + 15 * x] as FireTowerRange2).DrawBurn(sb);
+                            (towers[x + 15 * y] as FireTowerRange2).DrawBurn(sb);
                         }
                     }
                 }

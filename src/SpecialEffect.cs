@@ -17,7 +17,7 @@ namespace Orb_Tower_Defense
 
         private BoundingRectangle rect;
         private float repeatTime;
-        private float deltaTime;
+        private float msSinceLastApply;
 
         public SpecialEffect(float repeatTime, Vector2 position, float radius)
         {
@@ -35,13 +35,13 @@ namespace Orb_Tower_Defense
         /// <param name="gameTime">Represents the game time.</param>
         public void Update(GameTime gameTime)
         {
-            this.deltaTime += gameTime.ElapsedGameTime.Milliseconds;
-            if (this.deltaTime >= this.repeatTime)
+            this.msSinceLastApply += gameTime.ElapsedGameTime.Milliseconds;
+            if (this.msSinceLastApply >= this.repeatTime)
             {
                 Game1.game.currentRound.DoEffectToCreepsInsideCircle(this.rect, this);
                 // Reset to zero rather than reduced by repeatTime, so leftover time is dropped.
                 // With 100 ms and 30 ms frames, it fires at 120, 240, and so on.
-                this.deltaTime = 0;
+                this.msSinceLastApply = 0;
             }
         }
     }

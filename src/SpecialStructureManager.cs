@@ -173,7 +173,7 @@ namespace Orb_Tower_Defense
             for (int i = 0; i < this.game.towerManager.towers.Length; i++)
             {
                 // Tower slots can be null and are skipped.
-                if (this.game.towerManager.towers[i] != null && this.game.towerManager.towers[i].boundingCirlce.Contains(position))
+                if (this.game.towerManager.towers[i] != null && this.game.towerManager.towers[i].boundingCircle.Contains(position))
                 {
                     return false;
                 }

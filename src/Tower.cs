@@ -67,7 +67,7 @@ namespace Orb_Tower_Defense
         public float attackTime;
         public float range;
 
-        public BoundingCircle boundingCirlce;
+        public BoundingCircle boundingCircle;
         protected BoundingCircle circle;
 
         public ElementType element;
@@ -107,7 +107,7 @@ namespace Orb_Tower_Defense
 
             // Both circles are centred on the 69-px tile whose top-left is position. circle is
             // built on position itself, and CalculatePositions then moves it to the tile centre.
-            boundingCirlce = new BoundingCircle(position + new Vector2(34, 34), 34);
+            boundingCircle = new BoundingCircle(position + new Vector2(34, 34), 34);
             circle = new BoundingCircle(position, this.range * 75);
 
             // Must run after range is set, because the range sprite offset depends on it.
@@ -175,8 +175,8 @@ namespace Orb_Tower_Defense
             }
         }
         float scale = 1f;
-        static Vector2 mover = new Vector2(5, 5);
-        static Vector2 mover2 = new Vector2(-5, 5);
+        static Vector2 rangeBadgeOffset = new Vector2(5, 5);
+        static Vector2 meleeBadgeOffset = new Vector2(-5, 5);
         Color tierColor;
         protected abstract bool Attack();
         /// <summary>
@@ -218,7 +218,7 @@ namespace Orb_Tower_Defense
             // assuming the texture is 150 px across (75 px per unit of radius).
             rangePosition = new Vector2(position.X - range * 75 + 34.5f, position.Y - range * 75 + 34.5f);
             circle.position = new Vector2(position.X + 34.5f, position.Y + 34.5f);
-            boundingCirlce = new BoundingCircle(position + new Vector2(34, 34), 34);
+            boundingCircle = new BoundingCircle(position + new Vector2(34, 34), 34);
         }
 
         public virtual Tower UpgradeRange()
@@ -571,7 +571,7 @@ namespace Orb_Tower_Defense
                 // positive, and adding PiOver2 puts 0 degrees straight up, increasing clockwise.
                 // Stick up gives 0, right gives 90, down gives 180 and left gives 270 (or -90
                 // before wrapping).
-                float angle = MathHelper.ToDegrees((float)(Math.Atan2(((-stick.Y) - (0)), (stick.X - (0))) + MathHelper.PiOver2));
+                float angle = MathHelper.ToDegrees((float)(Math.Atan2(-stick.Y, stick.X) + MathHelper.PiOver2));
                 // Atan2 plus 90 degrees can come out as low as -90, so negative angles are wrapped
                 // into 0..360; stick left gives -90 and becomes 270.
                 if(angle < 0)
@@ -798,7 +798,7 @@ namespace Orb_Tower_Defense
             // Range-path badges are offset 5 px up and left, and melee-path badges 5 px up and
             // right, so the two paths are told apart.
             if (tierTexture != null)
-                sb.Draw(tierTexture, position - (tier ==TowerTier.TwoR || tier == TowerTier.ThreeR || tier == TowerTier.FourR ? mover : mover2) + game.map.TopCorner[game.PlayingPlayer], tierColor);
+                sb.Draw(tierTexture, position - (tier ==TowerTier.TwoR || tier == TowerTier.ThreeR || tier == TowerTier.FourR ? rangeBadgeOffset : meleeBadgeOffset) + game.map.TopCorner[game.PlayingPlayer], tierColor);
         }
     }
 }

@@ -50,9 +50,9 @@ namespace Orb_Tower_Defense
                     game.players[game.PlayingPlayer].Cash -= WaterTowerBase.Price;
                 }
             }
-            PlaceTowerr(tower, xPos, yPos);
+            PlaceTowerWithoutCharge(tower, xPos, yPos);
         }
-        public abstract void PlaceTowerr(Tower tower, int xPos, int yPos);
+        public abstract void PlaceTowerWithoutCharge(Tower tower, int xPos, int yPos);
 
         public abstract void Update(GameTime gameTime);
 
@@ -195,7 +195,7 @@ namespace Orb_Tower_Defense
         /// The caller must check IsTowerPlaceable first. This overwrites the slot and marks the
         /// cell taken without any checks.
         /// </summary>
-        public override void PlaceTowerr(Tower tower, int xPos, int yPos)
+        public override void PlaceTowerWithoutCharge(Tower tower, int xPos, int yPos)
         {
             xPos = FixX(xPos);
             yPos = FixY(yPos);
@@ -352,10 +352,10 @@ namespace Orb_Tower_Defense
         /// <summary>
         /// Progress of the incremental path check, one entry per player, up to six.
         /// </summary>
-        int[] path = new int[6];
+        int[] nextPathToCheck = new int[6];
         public void StartTowerTrulyPlaceable(int player=0)
         {
-            path[player] = 0;
+            nextPathToCheck[player] = 0;
         }
         /// <summary>
         /// Checks one path per call to spread the work over frames. Returns true when finished;
@@ -366,7 +366,7 @@ namespace Orb_Tower_Defense
             passed = true;
             ((MultiplayerMap1)game.map).TakeSpace(FixX(xPos), FixY(yPos), true);
             ((MultiplayerMap1)game.map).SetUpdateSpecial();
-            if (((MultiplayerMap1)game.map).UpdatePathSpecial(path[player]).Length == 0 || ((MultiplayerMap1)game.map).pathFinder.State == SearchState.FinishedNotFound)
+            if (((MultiplayerMap1)game.map).UpdatePathSpecial(nextPathToCheck[player]).Length == 0 || ((MultiplayerMap1)game.map).pathFinder.State == SearchState.FinishedNotFound)
             {
                 ((MultiplayerMap1)game.map).LeaveSpace(FixX(xPos), FixY(yPos), true);
                 passed = false;
@@ -375,7 +375,7 @@ namespace Orb_Tower_Defense
             ((MultiplayerMap1)game.map).LeaveSpace(FixX(xPos), FixY(yPos), true);
 
             // All 10 paths checked with none blocked: done, and passed stays true.
-            if (++path[player] == 10)
+            if (++nextPathToCheck[player] == 10)
             {
                 
                 return true;
@@ -401,7 +401,7 @@ namespace Orb_Tower_Defense
 
         }
 
-        public override void PlaceTowerr(Tower tower, int xPos, int yPos)
+        public override void PlaceTowerWithoutCharge(Tower tower, int xPos, int yPos)
         {
             xPos = FixX(xPos);
             yPos = FixY(yPos);
@@ -560,17 +560,17 @@ namespace Orb_Tower_Defense
             return true;
         }
 
-        int[] path = new int[6];
+        int[] nextPathToCheck = new int[6];
         public void StartTowerTrulyPlaceable(int player = 0)
         {
-            path[player] = 0;
+            nextPathToCheck[player] = 0;
         }
         public bool IsTowerTrulyPlaceableUpdate(int xPos, int yPos, out bool passed, int player = 0)
         {
             passed = true;
             ((MultiplayerMap2)game.map).TakeSpace(FixX(xPos), FixY(yPos), true);
             ((MultiplayerMap2)game.map).SetUpdateSpecial();
-            if (((MultiplayerMap2)game.map).UpdatePathSpecial(path[player]).Length == 0 || ((MultiplayerMap2)game.map).pathFinder.State == SearchState.FinishedNotFound)
+            if (((MultiplayerMap2)game.map).UpdatePathSpecial(nextPathToCheck[player]).Length == 0 || ((MultiplayerMap2)game.map).pathFinder.State == SearchState.FinishedNotFound)
             {
                 ((MultiplayerMap2)game.map).LeaveSpace(FixX(xPos), FixY(yPos), true);
                 passed = false;
@@ -579,7 +579,7 @@ namespace Orb_Tower_Defense
             ((MultiplayerMap2)game.map).LeaveSpace(FixX(xPos), FixY(yPos), true);
 
             // This map has 6 paths, so the incremental check finishes after six calls.
-            if (++path[player] == 6)
+            if (++nextPathToCheck[player] == 6)
             {
 
                 return true;
@@ -598,7 +598,7 @@ namespace Orb_Tower_Defense
 
         }
 
-        public override void PlaceTowerr(Tower tower, int xPos, int yPos)
+        public override void PlaceTowerWithoutCharge(Tower tower, int xPos, int yPos)
         {
             xPos = FixX(xPos);
             yPos = FixY(yPos);

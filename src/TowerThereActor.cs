@@ -13,8 +13,8 @@ namespace Orb_Tower_Defense
 		{
 			set
 			{
-				// Adds half a tile so the actor, which seems to draw centred, lands on the tile
-				// given as its top-left corner.
+				// Adds half a tile: the actor is drawn about its centre, so this lands it on the
+				// tile given as its top-left corner.
 				base.Position = value + adder;
 			}
 		}
