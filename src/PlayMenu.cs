@@ -15,6 +15,83 @@ namespace Orb_Tower_Defense
     {
         public partial class PlayMenu
         {
+            #region member variables
+
+            /// <summary>
+            /// Dot marker shared by every PlayMenu, the message boxes and the help menu; loaded in Game1.LoadContent.
+            /// </summary>
+            public static Texture2D DotTexture;
+
+            GameDifficulty difficulty;
+            Rounds rounds;
+            MultiplayerMenu multiplayerMenu;
+            ClassicMenuMapBar cmmb;
+
+            //Game Mode
+            Vector2 SinglePlayerTextPos;
+            Vector2 MultiPlayerTextPos;
+            /// <summary>
+            /// Positions for the selection dots next to the game-mode options.
+            /// </summary>
+            Vector2 DotS;
+            Vector2 DotM;
+
+            //difficulty
+            Vector2 ChooseAModeTextPosition;
+            Vector2 RandomTextPosition;
+            Vector2 FreestyleTextPosition;
+            Vector2 ClassicTextPosition;
+            Vector2 randomDot;
+            Vector2 classicDot;
+            Vector2 freestyleDot;
+            Vector2 multiplayerDot;
+
+            //multiplayer
+            Vector2 MultiplayerTextPosition;
+            Vector2 selectAMapTitlePosition;
+
+            //playing Game
+            Vector2 gameModeText;
+            Vector2 roundsTextPosition;
+            Vector2 tenRoundsTextPosition;
+            Vector2 twentyRoundsTextPosition;
+            Vector2 thirtyRoundsTextPosition;
+            Vector2 endlessRoundsTextPosition;
+            Vector2 difficultyTextPosition;
+            Vector2 easyTextPosition;
+            Vector2 mediumTextPosition;
+            Vector2 hardTextPosition;
+            Vector2 impossibleTextPosition;
+            Vector2 playTextPosition;
+            Vector2 selectMapTextPosition;
+            Vector2 backTextPosition;
+
+            MenuState state;
+            SelectedState selectedState;
+
+            /// <summary>
+            /// Cooldown in milliseconds between menu moves, like the one in OptionsMenu.
+            /// </summary>
+            int delay;
+
+            #endregion
+
+            /// <summary>
+            /// Setting the step restarts the fade-in from alpha 80 and refreshes the game-mode
+            /// text, even when the value is the same as before.
+            /// </summary>
+            public MenuState State
+            {
+                get { return state; }
+                set
+                {
+                    state = value;
+                    // Must come before SetGameModeText so the new step starts dim and fades in.
+                    color = new Color(80, 80, 80, 80);
+                    SetGameModeText();
+                }
+            }
+
             /// <summary>
             /// Screens the play menu can show; Draw picks what to render from this value alone.
             /// </summary>

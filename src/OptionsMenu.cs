@@ -13,6 +13,72 @@ namespace Orb_Tower_Defense
     {
         public partial class OptionsMenu
         {
+            Slider soundSlider, musicSlider,widthSlider,heightSlider;
+            SelectedState state;
+            private bool VolumeState;
+            Vector2 optionsTextPos,
+                    soundTextPos,
+                    musicTextPos,
+                    backText,
+                    videoOptions,
+                    volumeOptions,
+                    SmutedTextPos,SpercentTextPos,
+                    MmutedTextPos, MpercentTextPos;
+            public OptionsMenu(Game1 game1)
+            {
+                this.game1 = game1;
+                VolumeState = true;
+                state = SelectedState.Sound;
+                Mmuted = false;
+                MmutedTextPos = new Vector2((475 - MainMenu.GameModeFont.MeasureString("muted").X) / 2+165, 300);
+                MpercentTextPos = new Vector2((475 - MainMenu.GameModeFont.MeasureString("100").X) / 2+165, 300);
+                Smuted = false;
+                SmutedTextPos = new Vector2((475 - MainMenu.GameModeFont.MeasureString("muted").X) / 2 + 165, 180);
+                SpercentTextPos = new Vector2((475 - MainMenu.GameModeFont.MeasureString("100").X) / 2+165, 180);
+                optionsTextPos = new Vector2(60, 60);
+                soundTextPos = new Vector2(110, 125);
+                musicTextPos = new Vector2(110, 245);
+                backText = new Vector2(60, 420 - MainMenu.Font.MeasureString("Back").Y);
+                videoOptions = new Vector2(740 - MainMenu.Font.MeasureString("Video Options").X, 420 - MainMenu.Font.MeasureString("Back").Y);
+                volumeOptions = new Vector2(740 - MainMenu.Font.MeasureString("Volume Options").X, 420 - MainMenu.Font.MeasureString("Back").Y);
+                soundSlider = new Slider(new Vector2(165, 180), 100, 100);
+                musicSlider = new Slider(new Vector2(165, 300), 100, 100);
+                // A volume at or below 0.05 opens as muted. The sliders hold 0 to 100, so 0.37
+                // becomes 37, with the fraction truncated.
+                if (game1.SoundVolume <= 0.05)
+                    Smuted = true;
+                soundSlider.SetValue((int)(game1.SoundVolume * 100));
+                 if (game1.MusicVolume <= 0.05)
+                    Mmuted = true;
+                musicSlider.SetValue((int)(game1.MusicVolume * 100));
+                // Screen-size sliders run from 30 to 60 and store a fraction times 300, so a width
+                // of 0.15 reads 45.
+                widthSlider = new Slider(new Vector2(165, 180), 30, 60);
+                widthSlider.SetValue((int)(game1.settingsInfo.Width * 100*3));
+                heightSlider = new Slider(new Vector2(165, 300), 30, 60);
+                heightSlider.SetValue((int)(game1.settingsInfo.Height * 100*3));
+            }
+            Color color = new Color(80, 80, 80, 80);
+            private bool Smuted=false;
+            private bool Mmuted=false;
+            Game1 game1;
+            int delay = 0;
+            /// <summary>
+            /// Re-reads stored settings into the sliders so the screen shows current values when
+            /// reopened. The muted flags are only ever set here, never cleared.
+            /// </summary>
+            public void FixSpots()
+            {
+                if (game1.SoundVolume <= 0.05)
+                    Smuted = true;
+                soundSlider.SetValue((int)(game1.SoundVolume * 100));
+                if (game1.MusicVolume <= 0.05)
+                    Mmuted = true;
+                musicSlider.SetValue((int)(game1.MusicVolume * 100));
+                widthSlider.SetValue((int)(game1.settingsInfo.Width * 100 * 3));
+                heightSlider.SetValue((int)(game1.settingsInfo.Height * 100 * 3));
+            }
+
             private enum SelectedState
             {
                 Sound,
@@ -606,85 +672,6 @@ namespace Orb_Tower_Defense
                     {
                         sb.DrawString(MainMenu.GameModeFont, (heightSlider.Value/3).ToString() + "%", MpercentTextPos, color);
                     }
-                }
-            }
-        }
-        public partial class PlayMenu
-        {
-            #region member variables
-
-            /// <summary>
-            /// Dot marker shared by every PlayMenu, the message boxes and the help menu; loaded in Game1.LoadContent.
-            /// </summary>
-            public static Texture2D DotTexture;
-
-            GameDifficulty difficulty;
-            Rounds rounds;
-            MultiplayerMenu multiplayerMenu;
-            ClassicMenuMapBar cmmb;
-
-            //Game Mode
-            Vector2 SinglePlayerTextPos;
-            Vector2 MultiPlayerTextPos;
-            /// <summary>
-            /// Positions for the selection dots next to the game-mode options.
-            /// </summary>
-            Vector2 DotS;
-            Vector2 DotM;
-
-            //difficulty
-            Vector2 ChooseAModeTextPosition;
-            Vector2 RandomTextPosition;
-            Vector2 FreestyleTextPosition;
-            Vector2 ClassicTextPosition;
-            Vector2 randomDot;
-            Vector2 classicDot;
-            Vector2 freestyleDot;
-            Vector2 multiplayerDot;
-
-            //multiplayer
-            Vector2 MultiplayerTextPosition;
-            Vector2 selectAMapTitlePosition;
-
-            //playing Game
-            Vector2 gameModeText;
-            Vector2 roundsTextPosition;
-            Vector2 tenRoundsTextPosition;
-            Vector2 twentyRoundsTextPosition;
-            Vector2 thirtyRoundsTextPosition;
-            Vector2 endlessRoundsTextPosition;
-            Vector2 difficultyTextPosition;
-            Vector2 easyTextPosition;
-            Vector2 mediumTextPosition;
-            Vector2 hardTextPosition;
-            Vector2 impossibleTextPosition;
-            Vector2 playTextPosition;
-            Vector2 selectMapTextPosition;
-            Vector2 backTextPosition;
-
-            MenuState state;
-            SelectedState selectedState;
-
-            /// <summary>
-            /// Cooldown in milliseconds between menu moves, like the one in OptionsMenu.
-            /// </summary>
-            int delay;
-
-            #endregion
-
-            /// <summary>
-            /// Setting the step restarts the fade-in from alpha 80 and refreshes the game-mode
-            /// text, even when the value is the same as before.
-            /// </summary>
-            public MenuState State
-            {
-                get { return state; }
-                set
-                {
-                    state = value;
-                    // Must come before SetGameModeText so the new step starts dim and fades in.
-                    color = new Color(80, 80, 80, 80);
-                    SetGameModeText();
                 }
             }
         }
