@@ -44,8 +44,7 @@ namespace Orb_Tower_Defense
 
                 // Next(1, 5) gives 1 to 4. A draw of an element already used retries without
                 // advancing t.
-                int r = game.random.Next(1, 5);
-                switch (r)
+                switch (game.random.Next(1, 5))
                 {
                     case 1:
                         if (!plantIsDone)

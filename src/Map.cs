@@ -87,19 +87,19 @@ namespace Orb_Tower_Defense
 
         /// <summary>
         /// Callers must pass in-range coordinates; unlike IsSpaceOpen there is no clamping here.
-        /// Test placements with isTestinTower skip path recomputation.
+        /// Test placements with isTestingTower skip path recomputation.
         /// </summary>
-        public void TakeSpace(int x, int y, bool isTestinTower = false)
+        public void TakeSpace(int x, int y, bool isTestingTower = false)
         {
             mapSpaces[x + SizeX * y] = true;
-            if (UpdatePathOnChange && !isTestinTower)
+            if (UpdatePathOnChange && !isTestingTower)
                 UpdatePath(x, y);
         }
 
-        public void LeaveSpace(int x, int y, bool isTestinTower = false)
+        public void LeaveSpace(int x, int y, bool isTestingTower = false)
         {
             mapSpaces[x + SizeX * y] = false;
-            if (UpdatePathOnChange && !isTestinTower)
+            if (UpdatePathOnChange && !isTestingTower)
                 UpdatePath(x, y);
         }
     }

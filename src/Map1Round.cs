@@ -73,15 +73,15 @@ namespace Orb_Tower_Defense
 
                 if (!doneMaking)
                 {
-                    createCreep += gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                    spawnTimer += gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
                     // Each tick spawns a batch of up to 20 creeps, two at each of ten spawn
                     // positions.
-                    if (createCreep >= HardSpawnRate * 2.25f)
+                    if (spawnTimer >= HardSpawnRate * 2.25f)
                     {
                         if (creepsToMake > 0)
                         {
-                            createCreep = 0;
+                            spawnTimer = 0;
                             for (int i = 0; i < 10; i++)
                             {
                                 for (int t = 0; t < 2; t++)

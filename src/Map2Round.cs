@@ -73,13 +73,13 @@ namespace Orb_Tower_Defense
 
                 if (!doneMaking)
                 {
-                    createCreep += gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                    spawnTimer += gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
-                    if (createCreep >= HardSpawnRate * 1.75f)
+                    if (spawnTimer >= HardSpawnRate * 1.75f)
                     {
                         if (creepsToMake > 0)
                         {
-                            createCreep = 0;
+                            spawnTimer = 0;
                             for (int i = 0; i < 6; i++)
                             {
                                 for (int t = 0; t < 2; t++)

@@ -28,15 +28,15 @@ namespace Orb_Tower_Defense
         public static Texture2D MapTexture;
         public static Texture2D MapGridTexture;
 
-        private int J = -1;
+        private int updateLaneIndex = -1;
         /// <summary>
         /// Second occupancy layer marking the 3-cell outer border as unbuildable. It is not copied
         /// into path navigability, so paths may still use the border.
         /// </summary>
-        private bool[] mapSpaces2;
+        private bool[] noBuildSpaces;
 
         private bool needsToBeUpdated;
-        int I;
+        int updateSpawnIndex;
 
         #endregion
 
@@ -53,7 +53,7 @@ namespace Orb_Tower_Defense
             TopCorner[5] = new Vector2(-1850, -1120);
             pathFinder = new AStarSearch();
             pathFinder.Map = new XnaPathfidingLibrary.Map(36, 36);
-            mapSpaces2 = new bool[1296];
+            noBuildSpaces = new bool[SizeX * SizeY];
 
             UpdatePathOnChange = true;
             Course = new FreestyleCourse[10, 2];
@@ -66,7 +66,7 @@ namespace Orb_Tower_Defense
                 for (int j = 0; j < 3; j++)
                 {
                     pathFinder.Map.Nodes[i, j].Navigable = false;
-                    mapSpaces[i + 36 * j] = true;
+                    mapSpaces[i + SizeX * j] = true;
                 }
             }
             for (int i = 9; i < 27; i++)
@@ -74,7 +74,7 @@ namespace Orb_Tower_Defense
                 for (int j = 0; j < 3; j++)
                 {
                     pathFinder.Map.Nodes[i, j].Navigable = false;
-                    mapSpaces[i + 36 * j] = true;
+                    mapSpaces[i + SizeX * j] = true;
                 }
             }
             for (int i = 33; i < 36; i++)
@@ -82,7 +82,7 @@ namespace Orb_Tower_Defense
                 for (int j = 0; j < 3; j++)
                 {
                     pathFinder.Map.Nodes[i, j].Navigable = false;
-                    mapSpaces[i + 36 * j] = true;
+                    mapSpaces[i + SizeX * j] = true;
                 }
             }
 
@@ -91,7 +91,7 @@ namespace Orb_Tower_Defense
                 for (int j = 9; j < 15; j++)
                 {
                     pathFinder.Map.Nodes[i, j].Navigable = false;
-                    mapSpaces[i + 36 * j] = true;
+                    mapSpaces[i + SizeX * j] = true;
                 }
             }
             for (int i = 9; i < 27; i++)
@@ -99,7 +99,7 @@ namespace Orb_Tower_Defense
                 for (int j = 9; j < 15; j++)
                 {
                     pathFinder.Map.Nodes[i, j].Navigable = false;
-                    mapSpaces[i + 36 * j] = true;
+                    mapSpaces[i + SizeX * j] = true;
                 }
             }
             for (int i = 33; i < 36; i++)
@@ -107,7 +107,7 @@ namespace Orb_Tower_Defense
                 for (int j = 9; j < 15; j++)
                 {
                     pathFinder.Map.Nodes[i, j].Navigable = false;
-                    mapSpaces[i + 36 * j] = true;
+                    mapSpaces[i + SizeX * j] = true;
                 }
             }
 
@@ -116,7 +116,7 @@ namespace Orb_Tower_Defense
                 for (int j = 21; j < 27; j++)
                 {
                     pathFinder.Map.Nodes[i, j].Navigable = false;
-                    mapSpaces[i + 36 * j] = true;
+                    mapSpaces[i + SizeX * j] = true;
                 }
             }
             for (int i = 9; i < 27; i++)
@@ -124,7 +124,7 @@ namespace Orb_Tower_Defense
                 for (int j = 21; j < 27; j++)
                 {
                     pathFinder.Map.Nodes[i, j].Navigable = false;
-                    mapSpaces[i + 36 * j] = true;
+                    mapSpaces[i + SizeX * j] = true;
                 }
             }
             for (int i = 33; i < 36; i++)
@@ -132,7 +132,7 @@ namespace Orb_Tower_Defense
                 for (int j = 21; j < 27; j++)
                 {
                     pathFinder.Map.Nodes[i, j].Navigable = false;
-                    mapSpaces[i + 36 * j] = true;
+                    mapSpaces[i + SizeX * j] = true;
                 }
             }
             for (int i = 0; i < 3; i++)
@@ -140,7 +140,7 @@ namespace Orb_Tower_Defense
                 for (int j = 33; j < 36; j++)
                 {
                     pathFinder.Map.Nodes[i, j].Navigable = false;
-                    mapSpaces[i + 36 * j] = true;
+                    mapSpaces[i + SizeX * j] = true;
                 }
             }
             for (int i = 9; i < 27; i++)
@@ -148,7 +148,7 @@ namespace Orb_Tower_Defense
                 for (int j = 33; j < 36; j++)
                 {
                     pathFinder.Map.Nodes[i, j].Navigable = false;
-                    mapSpaces[i + 36 * j] = true;
+                    mapSpaces[i + SizeX * j] = true;
                 }
             }
             for (int i = 33; i < 36; i++)
@@ -156,7 +156,7 @@ namespace Orb_Tower_Defense
                 for (int j = 33; j < 36; j++)
                 {
                     pathFinder.Map.Nodes[i, j].Navigable = false;
-                    mapSpaces[i + 36 * j] = true;
+                    mapSpaces[i + SizeX * j] = true;
                 }
             }
 
@@ -164,28 +164,28 @@ namespace Orb_Tower_Defense
             {
                 for (int j = 0; j < 36; j++)
                 {
-                    mapSpaces2[i + 36 * j] = true;
+                    noBuildSpaces[i + SizeX * j] = true;
                 }
             }
             for (int i = 33; i < 36; i++)
             {
                 for (int j = 0; j < 36; j++)
                 {
-                    mapSpaces2[i + 36 * j] = true;
+                    noBuildSpaces[i + SizeX * j] = true;
                 }
             }
             for (int i = 0; i < 36; i++)
             {
                 for (int j = 0; j < 3; j++)
                 {
-                    mapSpaces2[i + 36 * j] = true;
+                    noBuildSpaces[i + SizeX * j] = true;
                 }
             }
             for (int i = 0; i < 36; i++)
             {
                 for (int j = 33; j < 36; j++)
                 {
-                    mapSpaces2[i + 36 * j] = true;
+                    noBuildSpaces[i + SizeX * j] = true;
                 }
             }
 
@@ -385,7 +385,7 @@ namespace Orb_Tower_Defense
             bool space1 = base.IsSpaceOpen(x, y);
             // A cell counts as taken if either layer marks it. The lookup is unclamped, so x and y
             // must be in range.
-            bool space2 = mapSpaces2[x + SizeX * y];
+            bool space2 = noBuildSpaces[x + SizeX * y];
             return space1 || space2;
         }
 
@@ -397,18 +397,18 @@ namespace Orb_Tower_Defense
         {
             pathFinder.Map.Nodes[x, y].Navigable = !IsSpaceOpen(x, y);
             needsToBeUpdated = true;
-            I = 0;
-            J = -1;
+            updateSpawnIndex = 0;
+            updateLaneIndex = -1;
         }
 
         /// <summary>
-        /// Resyncs navigability from mapSpaces only, ignoring mapSpaces2. No search is run.
+        /// Resyncs navigability from mapSpaces only, ignoring noBuildSpaces. No search is run.
         /// </summary>
         public void SetUpdateSpecial()
         {
-            for (int i = 0; i < 36; i++)
+            for (int i = 0; i < SizeX; i++)
             {
-                for (int j = 0; j < 36; j++)
+                for (int j = 0; j < SizeY; j++)
                 {
                     pathFinder.Map.Nodes[i, j].Navigable = !mapSpaces[i + SizeX * j];
                 }
@@ -435,9 +435,9 @@ namespace Orb_Tower_Defense
         /// </summary>
         public override void UpdatePath()
         {
-            for (int i = 0; i < 36; i++)
+            for (int i = 0; i < SizeX; i++)
             {
-                for (int j = 0; j < 36; j++)
+                for (int j = 0; j < SizeY; j++)
                 {
                     pathFinder.Map.Nodes[i, j].Navigable = !mapSpaces[i + SizeX * j];
                 }
@@ -461,28 +461,28 @@ namespace Orb_Tower_Defense
             // route, so a full pass takes 20 frames.
             if (needsToBeUpdated && game.ui.HasStarted)
             {
-                J++;
-                if (J == 2)
+                updateLaneIndex++;
+                if (updateLaneIndex == 2)
                 {
-                    J = 0;
-                    I++;
-                    if (I == 10)
+                    updateLaneIndex = 0;
+                    updateSpawnIndex++;
+                    if (updateSpawnIndex == 10)
                     {
-                        I = 0;
+                        updateSpawnIndex = 0;
                         needsToBeUpdated = false;
                     }
                 }
 
                 // Navigability is rebuilt from mapSpaces every frame, because the search is run
                 // against the node grid and changes may have happened since.
-                for (int i = 0; i < 36; i++)
+                for (int i = 0; i < SizeX; i++)
                 {
-                    for (int j = 0; j < 36; j++)
+                    for (int j = 0; j < SizeY; j++)
                     {
                         pathFinder.Map.Nodes[i, j].Navigable = !mapSpaces[i + SizeX * j];
                     }
                 }
-                SetStartAndDestination((SpawnPosition)I, J);
+                SetStartAndDestination((SpawnPosition)updateSpawnIndex, updateLaneIndex);
 
                 pathFinder.Reset();
                 pathFinder.Start();
@@ -493,7 +493,7 @@ namespace Orb_Tower_Defense
                 {
                     throw new Exception();
                 }
-                Course[I, J].SetPoints(pathFinder.Path.ToArray());
+                Course[updateSpawnIndex, updateLaneIndex].SetPoints(pathFinder.Path.ToArray());
             }
         }
 

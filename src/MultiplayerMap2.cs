@@ -24,7 +24,7 @@ namespace Orb_Tower_Defense
         /// Second blocking layer for the three columns at each side, where towers may not be built
         /// but creatures may still walk, so it never feeds Navigable.
         /// </summary>
-        bool[] mapSpaces2;
+        bool[] noBuildSpaces;
 
         private bool needsToBeUpdated;
 
@@ -55,7 +55,7 @@ namespace Orb_Tower_Defense
             TopCorner[5] = new Vector2(-1855, -1040);
             pathFinder = new AStarSearch();
             pathFinder.Map = new XnaPathfidingLibrary.Map(36, 34);
-            mapSpaces2 = new bool[36 * 34];
+            noBuildSpaces = new bool[SizeX * SizeY];
             UpdatePathOnChange = true;
 
             // Indexed [spawn, sub-route]: six SpawnPosition values times two sub-routes, matching
@@ -104,14 +104,14 @@ namespace Orb_Tower_Defense
                 {
                     // Index is x + SizeX * y, so with SizeX 36 the cell (2, 33) lands at 2 + 36 *
                     // 33 = 1190, inside 36 * 34 = 1224.
-                    mapSpaces2[x + SizeX * y] = true;
+                    noBuildSpaces[x + SizeX * y] = true;
                 }
             }
             for (int x = 33; x < 36; x++)
             {
                 for (int y = 0; y < 34; y++)
                 {
-                    mapSpaces2[x + SizeX * y] = true;
+                    noBuildSpaces[x + SizeX * y] = true;
                 }
             }
 
@@ -284,7 +284,7 @@ namespace Orb_Tower_Defense
         {
             // A cell counts as taken when either layer marks it, so the end-zone columns reject
             // towers even when mapSpaces is clear.
-            return base.IsSpaceOpen(x, y) || mapSpaces2[x + SizeX * y];
+            return base.IsSpaceOpen(x, y) || noBuildSpaces[x + SizeX * y];
         }
 
 
@@ -295,12 +295,13 @@ namespace Orb_Tower_Defense
         /// <param name="y">The y cord desired.</param>
         protected override void UpdatePath(int x, int y)
         {
-            // Only this cell is refreshed now; J = -1 with I = 0 makes the next FrameUpdatePath
-            // step to J = 0, restarting the staggered rebuild at route [0, 0].
+            // Only this cell is refreshed now; updateLaneIndex = -1 with updateSpawnIndex = 0 makes
+            // the next FrameUpdatePath step to updateLaneIndex = 0, restarting the staggered
+            // rebuild at route [0, 0].
             pathFinder.Map.Nodes[x, y].Navigable = !IsSpaceOpen(x, y);
             needsToBeUpdated = true;
-            I = 0;
-            J = -1;
+            updateSpawnIndex = 0;
+            updateLaneIndex = -1;
         }
 
         /// <summary>
@@ -329,20 +330,20 @@ namespace Orb_Tower_Defense
             }
         }
 
-        int I;
-        int J = -1;
+        int updateSpawnIndex;
+        int updateLaneIndex = -1;
         public void FrameUpdatePath()
         {
             if (needsToBeUpdated && game.ui.HasStarted)
             {
-                J += 1;
-                if (J == 2)
+                updateLaneIndex += 1;
+                if (updateLaneIndex == 2)
                 {
-                    J = 0;
-                    I += 1;
-                    if (I == 6)
+                    updateLaneIndex = 0;
+                    updateSpawnIndex += 1;
+                    if (updateSpawnIndex == 6)
                     {
-                        I = 0;
+                        updateSpawnIndex = 0;
                         needsToBeUpdated = false;
                     }
                 }
@@ -356,11 +357,11 @@ namespace Orb_Tower_Defense
                         pathFinder.Map.Nodes[x, y].Navigable = !mapSpaces[x + SizeX * y];
                     }
                 }
-                SetStartAndDestination((SpawnPosition)I, J);
+                SetStartAndDestination((SpawnPosition)updateSpawnIndex, updateLaneIndex);
                 pathFinder.Reset();
                 pathFinder.Start();
                 pathFinder.Update();
-                Course[I, J].SetPoints(pathFinder.Path.ToArray());
+                Course[updateSpawnIndex, updateLaneIndex].SetPoints(pathFinder.Path.ToArray());
             }
         }
 

@@ -36,10 +36,9 @@ namespace Orb_Tower_Defense
 		}
 
 		/// <summary>
-		/// Returns false when (x, y) matches a course point, so true means "not on the path"
-		/// despite the name.
+		/// Returns false when (x, y) matches a course point, and true when it is not on the path.
 		/// </summary>
-		public bool isPath(int x, int y) 
+		public bool isNotOnPath(int x, int y) 
 		{
 			for (int i = 0; i < CoursePoints.Length; i++)
 			{
@@ -66,10 +65,10 @@ namespace Orb_Tower_Defense
 			course = new List<Vector2>();
 
 			// The start row is 2 or 3 because Next's upper bound is exclusive.
-			int goUpDown = game.random.Next(2, 4);
-			course.Add(new Vector2(0, goUpDown));
+			int startRow = game.random.Next(2, 4);
+			course.Add(new Vector2(0, startRow));
 			int hori = 1;
-			int verti = goUpDown;
+			int verti = startRow;
 			course.Add(new Vector2(hori, verti));
 			bool up = true;
 			bool down = true;

@@ -33,11 +33,11 @@ namespace Orb_Tower_Defense
         protected Creep[] creeps;
 
         public ElementType elementType;
-        public ElementType previouseElementType;
+        public ElementType previousElementType;
 
         protected int round;
         protected int creepsToMake;
-        protected float createCreep;
+        protected float spawnTimer;
         protected bool done;
         protected bool doneMaking;
         protected bool showCourse;
@@ -120,7 +120,7 @@ namespace Orb_Tower_Defense
         public void MakeNextRound(ElementType elementType, ElementType prevElementType, int round)
         {
             this.elementType = elementType;
-            this.previouseElementType = prevElementType;
+            this.previousElementType = prevElementType;
             this.round = round;
 
             done = false;
@@ -128,7 +128,7 @@ namespace Orb_Tower_Defense
 
             // game rounds
             doneMaking = false;
-            createCreep = 0;
+            spawnTimer = 0;
             // This count is decremented as creeps are written, and it is also their array index.
             creepsToMake = CreepsToMake();
 
@@ -525,9 +525,8 @@ namespace Orb_Tower_Defense
         protected ElementType getElement()
         {
             // Next(1, 100) returns 1 to 99, so the previous element has a 25 in 99 chance.
-            int i = game.random.Next(1, 100);
-            if (i <= 25)
-                return previouseElementType;
+            if (game.random.Next(1, 100) <= 25)
+                return previousElementType;
             else
                 return elementType;
         }
@@ -601,16 +600,16 @@ namespace Orb_Tower_Defense
                 {
                     // Milliseconds is only the milliseconds component of the elapsed time, so a
                     // frame lasting a second or more is undercounted.
-                    createCreep += gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                    spawnTimer += gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
                     switch (game.difficulty)
                     {
                         case GameDifficulty.Easy:
-                            if (createCreep >= EasySpawnRate * 1.5f)
+                            if (spawnTimer >= EasySpawnRate * 1.5f)
                             {
                                 if (creepsToMake > 0)
                                 {
-                                    createCreep = 0;
+                                    spawnTimer = 0;
                                     creeps[--creepsToMake] = new Creep(getElement(), game, spawnPosition, CreepHealth(), bossRound);
                                 }
                                 else
@@ -622,11 +621,11 @@ namespace Orb_Tower_Defense
                             }
                             break;
                         case GameDifficulty.Medium:
-                            if (createCreep >= MediumSpawnRate * 1.5f)
+                            if (spawnTimer >= MediumSpawnRate * 1.5f)
                             {
                                 if (creepsToMake > 0)
                                 {
-                                    createCreep = 0;
+                                    spawnTimer = 0;
                                     creeps[--creepsToMake] = new Creep(getElement(), game, spawnPosition, CreepHealth(), bossRound);
                                 }
                                 else
@@ -637,11 +636,11 @@ namespace Orb_Tower_Defense
                             }
                             break;
                         case GameDifficulty.Hard:
-                            if (createCreep >= HardSpawnRate * 1.5f)
+                            if (spawnTimer >= HardSpawnRate * 1.5f)
                             {
                                 if (creepsToMake > 0)
                                 {
-                                    createCreep = 0;
+                                    spawnTimer = 0;
                                     creeps[--creepsToMake] = new Creep(getElement(), game, spawnPosition, CreepHealth(), bossRound);
                                 }
                                 else
@@ -652,11 +651,11 @@ namespace Orb_Tower_Defense
                             }
                             break;
                         case GameDifficulty.Impossible:
-                            if (createCreep >= ImpossibleSpawnRate * 1.5f)
+                            if (spawnTimer >= ImpossibleSpawnRate * 1.5f)
                             {
                                 if (creepsToMake > 0)
                                 {
-                                    createCreep = 0;
+                                    spawnTimer = 0;
 
                                     creeps[--creepsToMake] = new Creep(getElement(), game, spawnPosition, CreepHealth(), bossRound);
                                 }

@@ -132,9 +132,9 @@ namespace Orb_Tower_Defense
             {
                 if (accountForCreeps)
                 {
-                    // With creeps taken into account, the cell must also pass the course's isPath
+                    // With creeps taken into account, the cell must also pass the course's isNotOnPath
                     // check, sampled at the cell's pixel origin.
-                    if (!game.currentCourse.isPath(FixX(xPos) * 75, FixY(yPos) * 75))
+                    if (!game.currentCourse.isNotOnPath(FixX(xPos) * 75, FixY(yPos) * 75))
                     {
                         return false;
                     }
@@ -145,7 +145,7 @@ namespace Orb_Tower_Defense
         }
 
         bool IsTowerThere(int xPos, int yPos) { return game.map.IsSpaceOpen(FixX(xPos), FixY(yPos)); }
-        bool IsNotPath(int xPos, int yPos) { return game.currentCourse.isPath(FixX(xPos) * 75, FixY(yPos) * 75); }
+        bool IsNotPath(int xPos, int yPos) { return game.currentCourse.isNotOnPath(FixX(xPos) * 75, FixY(yPos) * 75); }
 
         public override bool MoveTower(Tower tower, int newXPos, int newYPos)
         {

@@ -405,7 +405,7 @@ namespace Orb_Tower_Defense.Tests
                 // beside the cursor's cell (5, 3). The game stays in round 1, whose 79 creeps can't
                 // take all the health.
                 RandomCourse c;
-                while (!(c = game.currentCourse).isPath(375, 225) || (c.isPath(300, 225) && c.isPath(450, 225) && c.isPath(375, 150) && c.isPath(375, 300)))
+                while (!(c = game.currentCourse).isNotOnPath(375, 225) || (c.isNotOnPath(300, 225) && c.isNotOnPath(450, 225) && c.isNotOnPath(375, 150) && c.isNotOnPath(375, 300)))
                     game.currentCourse = new RandomCourse(game);
                 Radial(d, Right);
                 Assert.IsType<FireTowerBase>(TowerAt(game, 5, 3));
@@ -419,7 +419,7 @@ namespace Orb_Tower_Defense.Tests
                 // Whether the tower kills depends on the draw; health counts only the escapes.
                 Assert.Equal(150 - (75 + 4 * round - player.CreepsKilled), player.Health);
 
-                while (game.currentCourse.isPath(375, 225))
+                while (game.currentCourse.isNotOnPath(375, 225))
                     game.RoundOver();
                 d.Press(Pad.RB);
                 Assert.False(game.ui.HasStarted);

@@ -3,7 +3,7 @@ using System;
 namespace XnaPathfidingLibrary
 {
     /// <summary>
-    /// This class is used in the <see cref="NodeVisited"/> event. 
+    /// This class is used in the <see cref="AbstractSearch.OnNodeVisited"/> event. 
     /// It allows the event handler to know which node a search visited 
     /// </summary>
     public class NodeVisitedEventArgs : EventArgs
@@ -34,7 +34,7 @@ namespace XnaPathfidingLibrary
     }//end of NodeVisitedEventArgs
 
     /// <summary>
-    /// This class is used in the <see cref="NodeAdded"/> event. 
+    /// This class is used in the <see cref="AbstractSearch.OnNodeAdded"/> event. 
     /// It allows the event handler to know which node a search added 
     /// </summary>
     public class NodeAddedEventArgs : EventArgs
