@@ -332,8 +332,8 @@ namespace Orb_Tower_Defense
                 // A static toggle shared by all creeps, so spawns on two-path maps alternate
                 // between course and course2.
                 aPath = pather = !pather;
-                // Only ClassicMap4 moves spawns to fixed start points and sets walksStraightLine, which makes
-                // the creep walk in a straight line.
+                // Only ClassicMap4 moves spawns to fixed start points and sets walksStraightLine,
+                // which makes the creep walk in a straight line.
                 if (game.map is ClassicMap4)
                 {
                     if (aPath)

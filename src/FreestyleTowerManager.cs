@@ -127,8 +127,8 @@ namespace Orb_Tower_Defense
         {
             int x = FixX((int)tower.position.X);
             int y = FixY((int)tower.position.Y);
-            // Same snapping as PlaceTowerWithoutCharge: cell times 75 plus the border, e.g. cell 2 lands at
-            // pixel 225.
+            // Same snapping as PlaceTowerWithoutCharge: cell times 75 plus the border, e.g. cell 2
+            // lands at pixel 225.
             tower.Position = new Vector2(x * 75 + FreestyleTowerManager.LeftSidePadding, y * 75 + FreestyleTowerManager.TopSidePadding);     //the +75 is to account for the border around the playable field
         }
         public override void PlaceTowerWithoutCharge(Tower tower, int xPos, int yPos)   //Puts the given tower into the List of towers at the appropriate space and removes the space from the map

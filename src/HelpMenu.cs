@@ -467,9 +467,10 @@ namespace Orb_Tower_Defense
                         // clamps to 255 on the ninth update.
                         if (this.color.A + 20 > 255) this.color.A = this.color.R = this.color.G = this.color.B = 255;
                         else this.color.B = this.color.G = this.color.R = this.color.A += 20;
-                        // color2 follows color only until color first reaches 255. After that titleFadeDone
-                        // stays true, so later resets of color (on Back or a page turn) do not dim
-                        // color2 again until Show or ControlPage clears titleFadeDone.
+                        // color2 follows color only until color first reaches 255. After that
+                        // titleFadeDone stays true, so later resets of color (on Back or a page
+                        // turn) do not dim color2 again until Show or ControlPage clears
+                        // titleFadeDone.
                         if (!this.titleFadeDone)
                         {
                             this.color2 = this.color;

@@ -18,7 +18,8 @@ namespace Orb_Tower_Defense
             #region member variables
 
             /// <summary>
-            /// Dot marker shared by every PlayMenu, the message boxes and the help menu; loaded in Game1.LoadContent.
+            /// Dot marker shared by every PlayMenu, the message boxes and the help menu; loaded in
+            /// Game1.LoadContent.
             /// </summary>
             public static Texture2D DotTexture;
 

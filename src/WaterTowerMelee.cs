@@ -81,8 +81,8 @@ namespace Orb_Tower_Defense
                     // Re-aimed every frame so the strike follows a moving creep.
                     actor1.Position = new Vector2(position.X + ((creep.bCircle.position.X - position.X) / 4) + 4, position.Y + ((creep.bCircle.position.Y - position.Y) / 4) + 4);
                     
-                    // damageDealt keeps damage to one hit per strike, even though PercentageDone stays at
-                    // or above 0.5 for the rest of it.
+                    // damageDealt keeps damage to one hit per strike, even though PercentageDone
+                    // stays at or above 0.5 for the rest of it.
                     if (!damageDealt && actor1.PercentageDone >= 0.5)
                     {
                         DealDamage();
